@@ -1,0 +1,7 @@
+namespace ClipperLib
+{
+  /// <summary>
+  /// Marks whether a path is a subject or a clip input to the operation.
+  /// </summary>
+  public enum PolyType { ptSubject, ptClip };
+}

@@ -1,0 +1,43 @@
+using System;
+
+namespace GalviDex.WTCAMInterface.CustomTool
+{
+    /// <summary>
+    /// Base for all formula errors, so callers can catch this one type for parse and lookup
+    /// failures.
+    /// </summary>
+    public class InterpreterExecption : Exception
+    {
+        public InterpreterExecption(string message)
+            :base(message)
+        {
+        }
+    }
+
+    public class InvalidSyntaxExecption : InterpreterExecption
+    {
+        public InvalidSyntaxExecption(string message)
+            : base(message)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Derives from the syntax error type, although MathOperation also throws it during evaluation.
+    /// </summary>
+    public class InvalidMathOperationExecption : InvalidSyntaxExecption
+    {
+        public InvalidMathOperationExecption(string oper) 
+            : base(String.Format("Mathematical operator '{0}' can only be applied to valid numbers. Check for nullable database values using IsNull() with OBRETIX() and make sure no string value is used.", oper)) 
+        {
+        }
+    }
+
+    public class InvalidCompareExpressionException : InvalidSyntaxExecption
+    {
+        public InvalidCompareExpressionException()
+            : base("Comparison expression in iif() statement is not valid. It must use lt, gt, lt=, gt=, =, != or IsNull().")
+        {
+        }
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+
+namespace GalviDexExample
+{
+    /// <summary>Reaches each library job with one short call, chosen by the first word.</summary>
+    static class Program
+    {
+        [STAThread]
+        static int Main(string[] args)
+        {
+            string word = args.Length > 0 ? args[0] : "";
+            switch (word)
+            {
+                default:
+                    Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
+                    return 1;
+            }
+        }
+    }
+}

@@ -11,6 +11,8 @@ namespace GalviDexExample
             string word = args.Length > 0 ? args[0] : "";
             switch (word)
             {
+                case "geo": return Shapes.Geo(args[1]);
+                case "dxf": return Shapes.Dxf(args[1]);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

@@ -1,0 +1,9 @@
+namespace GalviDex.TORVILIA
+{
+    enum DXFEntityType
+    {
+        DxfEntityPoint,
+        DxfEntityLine,
+        DxfEntityArc
+    }
+}

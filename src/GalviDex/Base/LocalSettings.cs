@@ -5,9 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
-using WTDNCLib;
 using GalviDex.Base;
-using GalviDex.Base.Db;
 
 namespace GalviDex.Base
 {
@@ -56,7 +54,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("WTInitialized", false);
+                return GetSetting<bool>("WTInitialized", false);
             }
             set
             {
@@ -68,7 +66,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("Menu1Collapsed", false);
+                return GetSetting<bool>("Menu1Collapsed", false);
             }
             set
             {
@@ -80,7 +78,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("Menu2Collapsed", false);
+                return GetSetting<bool>("Menu2Collapsed", false);
             }
             set
             {
@@ -92,7 +90,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("Menu3Collapsed", false);
+                return GetSetting<bool>("Menu3Collapsed", false);
             }
             set
             {
@@ -104,7 +102,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("Menu4Collapsed", false);
+                return GetSetting<bool>("Menu4Collapsed", false);
             }
             set
             {
@@ -116,7 +114,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("Menu5Collapsed", false);
+                return GetSetting<bool>("Menu5Collapsed", false);
             }
             set
             {
@@ -139,7 +137,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("UseWinLogon", false);
+                return GetSetting<bool>("UseWinLogon", false);
             }
             set
             {
@@ -151,7 +149,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("UseAutoLogon", false);
+                return GetSetting<bool>("UseAutoLogon", false);
             }
             set
             {
@@ -163,7 +161,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("NoDispSSlow", false);
+                return GetSetting<bool>("NoDispSSlow", false);
             }
             set
             {
@@ -175,7 +173,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("NoDispSOld", false);
+                return GetSetting<bool>("NoDispSOld", false);
             }
             set
             {
@@ -187,7 +185,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("NoDispCOld", false);
+                return GetSetting<bool>("NoDispCOld", false);
             }
             set
             {
@@ -199,7 +197,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("NoDispDBSize", false);
+                return GetSetting<bool>("NoDispDBSize", false);
             }
             set
             {
@@ -211,7 +209,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("SkipStockCheck", false);
+                return GetSetting<bool>("SkipStockCheck", false);
             }
             set
             {
@@ -240,7 +238,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("BatchRebuild", false);
+                return GetSetting<bool>("BatchRebuild", false);
             }
             set
             {
@@ -340,7 +338,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("SkipCatalogUpdate", false);
+                return GetSetting<bool>("SkipCatalogUpdate", false);
             }
         }
         #endregion R/O Setting-Properties

@@ -1,5 +1,3 @@
-using WTDNCLib;
-using GalviDex.Base.Db;
 
 namespace GalviDex.Base
 {

@@ -1,5 +1,3 @@
-using WTDNCLib;
-using GalviDex.Base.Db;
 
 namespace GalviDex.Base
 {
@@ -356,7 +354,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("CNCIsReady", false);
+                return GetSetting<bool>("CNCIsReady", false);
             }
             set
             {
@@ -369,7 +367,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("UserAddNoLogin", false);
+                return GetSetting<bool>("UserAddNoLogin", false);
             }
             set
             {
@@ -381,7 +379,7 @@ namespace GalviDex.Base
         {
             get
             {
-                return GetSetting("WTIsReady", false);
+                return GetSetting<bool>("WTIsReady", false);
             }
             set
             {

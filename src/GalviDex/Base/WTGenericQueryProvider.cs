@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Data;
 using System.Globalization;
 using System.IO;
-using GalviDex.FormControls;
 
 namespace GalviDex.Base {
 	public abstract class WTGenericQueryProvider : IQueryProvider {

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using GalviDex.Base;
-using GalviDex.Base.CommonTypes;
-using GalviDex.Base.XmlTools;
 
 namespace GalviDex.Base
 {

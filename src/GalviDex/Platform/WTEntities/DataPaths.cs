@@ -153,7 +153,7 @@ namespace GalviDex.Platform.WTEntities
 
                 //Is Dataset not empty, return row Nr field value
                 DataPaths result = new DataPaths(wtdp, DS.GetFieldValue<int>("Nr"));
-                result.FillData(readAssociations: true);
+                result.FillData(true);
                 return result;
             }
         }

@@ -53,7 +53,7 @@ namespace GalviDex.Platform.WTEntities
 
                 //Is Dataset not empty, return row Nr field value
                 var res = new Licenses(wtdp, DS.GetFieldValue<int>("Nr"));
-                res.FillData(readAssociations: false);
+                res.FillData(false);
                 return res;
             }
         }

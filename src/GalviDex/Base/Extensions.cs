@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+
+namespace GalviDex.Base
+{
+    public static class StringExtensions
+    {
+        public static string Reverse(string s)
+        {
+            var chars = s.ToCharArray();
+            Array.Reverse(chars);
+            return new string(chars);
+        }
+
+        /// <summary>
+        /// Replaces every occurrence of oldValue, found with the given comparison.
+        /// </summary>
+        public static string Replace(this string s, string oldValue, string newValue, StringComparison comparison)
+        {
+            var sb = new StringBuilder();
+            int start = 0, i;
+            while ((i = s.IndexOf(oldValue, start, comparison)) >= 0)
+            {
+                sb.Append(s, start, i - start).Append(newValue);
+                start = i + oldValue.Length;
+            }
+            return sb.Append(s, start, s.Length - start).ToString();
+        }
+    }
+
+    public static class ListExtensions
+    {
+        public static bool Contains(this IEnumerable<string> list, string value, StringComparison comparison)
+        {
+            return list.Any(s => string.Equals(s, value, comparison));
+        }
+    }
+}

@@ -2,7 +2,7 @@
 
 using System.IO;
 using GalviDex.Base;
-using GalviDex.resdata.img;
+using static GalviDex.resdata.img;
 
 #endregion
 

@@ -11,6 +11,9 @@ namespace GalviDexExample
             string word = args.Length > 0 ? args[0] : "";
             switch (word)
             {
+                case "settings": return Data.Settings(args);
+                case "licences": return Data.Licences(args);
+                case "datapaths": return Data.DataPaths(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

@@ -505,5 +505,11 @@ namespace GalviDex.Base
             // Updates the same single row; the value is passed as @SettingVal.
             return string.Format("UPDATE [{0}] SET [{1}] = @SettingVal WHERE 1=1", TableName, FieldName);
         }
+
+        protected override string GetDeleteQuery(string FieldName)
+        {
+            // A missing setting is a NULL in its column of the single row.
+            return string.Format("UPDATE [{0}] SET [{1}] = NULL WHERE 1=1", TableName, FieldName);
+        }
     }
 }

@@ -1,0 +1,55 @@
+using System;
+using System.Data;
+using GalviDex.Base;
+using GalviDex.Platform.WTEntities;
+
+namespace GalviDexExample
+{
+    /// <summary>The data core's jobs: settings, licences, data paths, on the database file DB.</summary>
+    static class Data
+    {
+        private static WTDataProvider Open(string[] args)
+        {
+            return WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+        }
+
+        /// <summary>settings DB: session and local settings to the database and back, and the XML copy.</summary>
+        public static int Settings(string[] args)
+        {
+            var wtdp = Open(args);
+            var ts = TempSettings.GetInstance();
+            ts.UserName = Environment.UserName;
+            ts.WriteToDB(wtdp, 0);
+            ts.ReRead(wtdp, 0);
+            var ls = LocalSettings.GetInstance();
+            ls.ReReadFromXml();
+            ls.WriteToDB(wtdp, 0);
+            ls.ReRead(wtdp, 0);
+            ls.WriteToXml();
+            Console.WriteLine("TempSettings.UserName={0}; LocalSettings.PreviousUser={1} SiteNr={2} UseAutoLogon={3}; XML copy in {4}",
+                ts.UserName, ls.PreviousUser, ls.SiteNr, ls.UseAutoLogon, WTIO.WTApplicationDataDirectory);
+            return 0;
+        }
+
+        /// <summary>licences DB: which modules are licensed, and how many sites.</summary>
+        public static int Licences(string[] args)
+        {
+            Open(args);
+            foreach (ModuleLicense.licType lt in Enum.GetValues(typeof(ModuleLicense.licType)))
+                Console.WriteLine("{0}: {1}", lt, ModuleLicense.IsRegistered(lt) ? "licensed" : "not licensed");
+            Console.WriteLine("Licensed sites: {0}", ModuleLicense.NumberOfLicensedSites());
+            return 0;
+        }
+
+        /// <summary>datapaths DB [WORKSTATION]: sets up the local data paths and lists all paths.</summary>
+        public static int DataPaths(string[] args)
+        {
+            var wtdp = Open(args);
+            int ws = args.Length > 2 ? int.Parse(args[2]) : 1;
+            DataPathHelper.SetupLocalPaths(ws);
+            foreach (DataRow r in wtdp.OpenDataTable(wtdp.GetQuery.S_DataPaths(ws)).Rows)
+                Console.WriteLine("{0,-4} {1,-18} {2}", r["Nr"], r["DPName"], r["DataPath"]);
+            return 0;
+        }
+    }
+}

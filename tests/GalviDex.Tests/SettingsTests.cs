@@ -1,0 +1,73 @@
+using System.IO;
+using GalviDex.Base;
+using Xunit;
+
+namespace GalviDex.Tests
+{
+    [Collection("data")]
+    public class SettingsTests
+    {
+        private readonly WTDataProvider wtdp;
+
+        public SettingsTests(DataFixture f)
+        {
+            wtdp = f.Wtdp;
+        }
+
+        [Fact]
+        public void SettingsGoToTheDatabaseAndTheXmlCopyAndComeBack()
+        {
+            var ts = TempSettings.GetInstance();
+            ts.UserName = "tester";
+            ts.ActiveToolNr = 7;
+            ts.WTIsReady = true;
+            var ls = LocalSettings.GetInstance();
+            ls.PreviousUser = "anna";
+            ls.SiteNr = 3;
+            ls.UseAutoLogon = true;
+            ts.WriteToDB(wtdp, 0);
+            ls.WriteToDB(wtdp, 0);
+            ts.UserName = "other";
+            ls.PreviousUser = "other";
+
+            ts.ReRead(wtdp, 0);
+            ls.ReRead(wtdp, 0);
+            Assert.Equal("tester", ts.UserName);
+            Assert.Equal(7, ts.ActiveToolNr);
+            Assert.True(ts.WTIsReady);
+            Assert.Equal("anna", ls.PreviousUser);
+            Assert.Equal(3, ls.SiteNr);
+
+            ls.WriteToXml();
+            ls.PreviousUser = "other";
+            ls.UseAutoLogon = false;
+            ls.ReReadFromXml();
+            Assert.Equal("anna", ls.PreviousUser);
+            Assert.True(ls.UseAutoLogon);
+            Assert.Equal(3, ls.SiteNr);
+            File.Delete(Path.Combine(WTIO.WTApplicationDataDirectory, "WTLSet.xml"));
+        }
+
+        [Fact]
+        public void AnUnsetSettingIsRemovedFromTheDatabaseAndReadsAsItsDefault()
+        {
+            var ts = TempSettings.GetInstance();
+            var ls = LocalSettings.GetInstance();
+            ts.ActiveJobMasterId = 5;
+            ls.SetSetting("WorkstationName", "ws1");
+            ts.WriteToDB(wtdp, 0);
+            ls.WriteToDB(wtdp, 0);
+
+            ts.ActiveJobMasterId = null;
+            ls.SetSetting("WorkstationName", null);
+            Assert.False(ts.SettingExists("ActiveJobMasterId"));
+            ts.WriteToDB(wtdp, 0);
+            ls.WriteToDB(wtdp, 0);
+            ts.ReRead(wtdp, 0);
+            ls.ReRead(wtdp, 0);
+            Assert.Null(ts.ActiveJobMasterId);
+            Assert.Equal("", ls.WorkstationName);
+            Assert.False(ts.CNCIsReady);
+        }
+    }
+}

@@ -11,6 +11,8 @@ namespace GalviDexExample
             string word = args.Length > 0 ? args[0] : "";
             switch (word)
             {
+                case "geo": return Shapes.Geo(args[1]);
+                case "dxf": return Shapes.Dxf(args[1]);
                 case "settings": return Data.Settings(args);
                 case "licences": return Data.Licences(args);
                 case "datapaths": return Data.DataPaths(args);

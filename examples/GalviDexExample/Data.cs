@@ -41,12 +41,21 @@ namespace GalviDexExample
             return 0;
         }
 
-        /// <summary>datapaths DB [WORKSTATION]: sets up the local data paths and lists all paths.</summary>
+        /// <summary>datapaths DB [WORKSTATION]: sets up all data paths (and the workstation's) and lists them.
+        /// The default configuration files InitAll copies last come with the drawing options; until then it
+        /// reports them missing.</summary>
         public static int DataPaths(string[] args)
         {
             var wtdp = Open(args);
             int ws = args.Length > 2 ? int.Parse(args[2]) : 1;
-            DataPathHelper.SetupLocalPaths(ws);
+            try
+            {
+                DataPathHelper.InitAll(ws);
+            }
+            catch (System.IO.IOException e)
+            {
+                Console.Error.WriteLine(e.Message);
+            }
             foreach (DataRow r in wtdp.OpenDataTable(wtdp.GetQuery.S_DataPaths(ws)).Rows)
                 Console.WriteLine("{0,-4} {1,-18} {2}", r["Nr"], r["DPName"], r["DataPath"]);
             return 0;

@@ -1,4 +1,6 @@
+using System.Data;
 using System.Data.Common;
+using System.Configuration;
 
 namespace GalviDex.Base
 {
@@ -11,9 +13,19 @@ namespace GalviDex.Base
         public string DBPath { get; private set; }
 
         public WTOleDbDataProvider(string dbPath)
-            : base(DbProviderFactories.GetFactory("System.Data.OleDb"), "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dbPath)
+            : base(GetFactory(), "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dbPath)
         {
             DBPath = dbPath;
+        }
+
+        /// <summary>
+        /// The factory registered as "System.Data.OleDb" in the configuration's system.data
+        /// section (Mono's GetFactory(name) looks at its own list first).
+        /// </summary>
+        private static DbProviderFactory GetFactory()
+        {
+            var section = (DataSet)ConfigurationManager.GetSection("system.data");
+            return DbProviderFactories.GetFactory(section.Tables["DbProviderFactories"].Rows.Find("System.Data.OleDb"));
         }
     }
 }

@@ -191,7 +191,7 @@ namespace GalviDex.Platform.WTEntities
             {
                 // A new key is the current highest key plus one, for example 17 when the last key
                 // is 16, because this table has no autonumber key.
-                Nr = GetLastKey() + 1;
+                Nr = GetLastKey(false) + 1;
                 DisplayName = DPName;
             }
 

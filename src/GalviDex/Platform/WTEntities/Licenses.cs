@@ -70,7 +70,7 @@ namespace GalviDex.Platform.WTEntities
             if (isEntry == null)
             {
                 isEntry = new Licenses(wtdp);
-                isEntry.Nr = isEntry.GetLastKey() + 1;
+                isEntry.Nr = isEntry.GetLastKey(false) + 1;
                 isEntry.Lic = lc;
                 isEntry.HLID = ModuleLicense.DefaultHLID;
             }

@@ -53,7 +53,7 @@ namespace GalviDex.Platform.WTEntities
 
                 //Is Dataset not empty, return row Nr field value
                 var res = new Licenses(wtdp, DS.GetFieldValue<int>("Nr"));
-                res.FillData(readAssociations: false);
+                res.FillData(false);
                 return res;
             }
         }
@@ -70,7 +70,7 @@ namespace GalviDex.Platform.WTEntities
             if (isEntry == null)
             {
                 isEntry = new Licenses(wtdp);
-                isEntry.Nr = isEntry.GetLastKey() + 1;
+                isEntry.Nr = isEntry.GetLastKey(false) + 1;
                 isEntry.Lic = lc;
                 isEntry.HLID = ModuleLicense.DefaultHLID;
             }

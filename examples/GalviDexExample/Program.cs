@@ -16,6 +16,9 @@ namespace GalviDexExample
                 case "settings": return Data.Settings(args);
                 case "licences": return Data.Licences(args);
                 case "datapaths": return Data.DataPaths(args);
+                case "rcsettings": return Forms.RCSettings(args);
+                case "validate": return Forms.Validate(args);
+                case "version": return Forms.Version(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

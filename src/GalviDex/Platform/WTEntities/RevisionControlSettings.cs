@@ -64,19 +64,19 @@ namespace GalviDex.Platform.WTEntities
 
         public bool TrackParts
         {
-            get { return GetSetting("TrackParts", false); }
+            get { return GetSetting<bool>("TrackParts", false); }
             set { SetSetting("TrackParts", value); }
         }
 
         public bool TrackTools
         {
-            get { return GetSetting("TrackTools", false); }
+            get { return GetSetting<bool>("TrackTools", false); }
             set { SetSetting("TrackTools", value); }
         }
 
         public bool TrackToolLists
         {
-            get { return GetSetting("TrackToolLists", false); }
+            get { return GetSetting<bool>("TrackToolLists", false); }
             set { SetSetting("TrackToolLists", value); }
         }
     }

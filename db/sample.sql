@@ -3,3 +3,14 @@ INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (1, 'Own tools', 'OWN'
 INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (2, 'Drill expert', 'DRX', -1);
 INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId) VALUES (1, 'Store', 1, NULL, 1);
 INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId) VALUES (2, 'Shelf A', 2, 1, 2);
+-- German texts of the revision-tracking dialog (shown when the user interface language is German).
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'RCSettingsForm', 'Revisionsverfolgung - Einstellungen');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'gbx_RTOnFor', 'Verfolgung eingeschaltet für:');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'chk_Parts', 'Werkzeugkomponenten');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'chk_Tools', 'Werkzeugbaugruppen');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'chk_Toollists', 'Werkzeuglisten');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'gbx_RTMode', 'Verfolgungsmodus');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'rbt_ISOMode', 'ISO-Modus');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'rbt_FDAMode', 'FDA-Modus');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'rbt_NoMode', 'keiner');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'btn_Cancel', 'Abbrechen');

@@ -12,10 +12,11 @@ namespace GalviDex.Base
     /// </summary>
     public static class NativeMethods
     {
-        private const int WM_USER = 0x0400;
-        public const int WM_CLOSEWTFORM = WM_USER + 1;
-        public const int WM_CLOSEALLWTFORMS = WM_USER + 2;
-        public const int WM_RELOADCUTDATA = WM_USER + 3;
+        // In the WM_APP range, which no control uses (Mono's Windows Forms sends WM_USER + 1 itself).
+        private const int WM_APP = 0x8000;
+        public const int WM_CLOSEWTFORM = WM_APP + 1;
+        public const int WM_CLOSEALLWTFORMS = WM_APP + 2;
+        public const int WM_RELOADCUTDATA = WM_APP + 3;
 
         [DllImport("user32.dll", EntryPoint = "SendMessage")]
         private static extern IntPtr User32SendMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);

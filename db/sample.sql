@@ -3,3 +3,8 @@ INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (1, 'Own tools', 'OWN'
 INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (2, 'Drill expert', 'DRX', -1);
 INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId) VALUES (1, 'Store', 1, NULL, 1);
 INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId) VALUES (2, 'Shelf A', 2, 1, 2);
+INSERT INTO Tools (Nr, [T-Number], Descript, DMC, Length, Drawing) VALUES (1, 12, 'End mill 10', 10, 72.5, NULL);
+INSERT INTO Parts (ID, Descript, DMC, Length, CRadius, NameGiving, Cutter, Adapter) VALUES (1, 'End mill D10', 10, 72, 0.5, -1, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, Length, NameGiving, Cutter, Adapter) VALUES (2, 'Collet chuck ER32', 40, 60, 0, 0, -1);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 1, 1, NULL, 35.5);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 2, 2, NULL, 0);

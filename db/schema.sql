@@ -38,3 +38,22 @@ CREATE TABLE Owner (Nr INT NOT NULL PRIMARY KEY, Description TEXT, OName TEXT, O
 -- Storage locations, nested by UpLocationId.
 CREATE TABLE Locations (LocationId INT NOT NULL PRIMARY KEY, Name TEXT, Dimensions INT, UpLocationId INT,
     LocationTypeId INT, RealPlaces INT, Overload INT, JobMasterId INT);
+
+-- Tools, their parts and the parts of each tool (the custom-tool formulas read any of their fields)
+CREATE TABLE Tools (Nr INT NOT NULL PRIMARY KEY, [T-Number] INT, MachineNr INT, Descript TEXT, Design TEXT,
+    Sort TEXT, Coolent BOOLEAN, CoolentType INT, CenterCut BOOLEAN, Sense INT, Teeth REAL, CRadius REAL, DMC REAL,
+    NonMetric BOOLEAN, LColl REAL, X1 REAL, Z1 REAL, Dp REAL, MaskNr INT, C1 TEXT, C2 TEXT, C3 TEXT, C4 TEXT,
+    C5 TEXT, C6 TEXT, C7 TEXT, C8 TEXT, C9 TEXT, C10 TEXT, C11 TEXT, C12 TEXT, C13 TEXT, C14 TEXT, C15 TEXT,
+    Width REAL, CWidth REAL, Length REAL, p REAL, RColl REAL, CLength REAL, CArc REAL, CMainArc REAL, g REAL,
+    Da REAL, La REAL, v2 REAL, OldName TEXT, Drawing TEXT, ClassNr INT, Weight REAL, Xc REAL, MSign TEXT,
+    ReplacedBy INT, MDate DATETIME, Orientation INT, [Size] TEXT, StockState INT);
+CREATE TABLE Parts (ID INT NOT NULL PRIMARY KEY, Descript TEXT, Design TEXT, DMC REAL, DMNose REAL, MID TEXT,
+    Length REAL, DMConflict REAL, DMMin REAL, DMMax REAL, MatchM1 REAL, MatchMMode1 INT, MatchSize1 REAL,
+    CFreeArc REAL, NeckDia REAL, UseLength REAL, ZNose REAL, Sort TEXT, CLength REAL, CArc REAL, CMainArc REAL,
+    CRadius REAL, Sense INT, XInfluence REAL, YInfluence REAL, ZInfluence REAL, UNr TEXT, CWidth REAL,
+    ZConflict REAL, ZMin REAL, ZMax REAL, MaskNr INT, MasksSubNr INT, ArcInfluence REAL, ArcInfluenceX REAL,
+    ArcInfluenceZ REAL, Standard BOOLEAN, NonMetric BOOLEAN, DINNorm TEXT, ISONorm TEXT, SpinArc REAL,
+    SpinDir INT, Clutch BOOLEAN, Keyword TEXT, AddOn BOOLEAN, NameGiving BOOLEAN, Cutter BOOLEAN,
+    Adapter BOOLEAN, MeasurePoint BOOLEAN, UClass INT);
+CREATE TABLE ToolParts (ToolNr INT NOT NULL, Pos INT NOT NULL, PartID INT, AdjDMVal REAL, AdjZVal REAL,
+    AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));

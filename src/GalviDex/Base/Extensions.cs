@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -27,6 +28,14 @@ namespace GalviDex.Base
                 start = i + oldValue.Length;
             }
             return sb.Append(s, start, s.Length - start).ToString();
+        }
+
+        /// <summary>
+        /// Equal when only case and accents differ ("Tóols" equals "TOOLS").
+        /// </summary>
+        public static bool EqualsIgnoringDiacriticsAndCase(this string s, string other)
+        {
+            return CultureInfo.InvariantCulture.CompareInfo.Compare(s, other, CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace) == 0;
         }
     }
 

@@ -55,9 +55,12 @@ namespace GalviDex.Base
             return WTDataProvider.GetFieldValue<T>(DataSet, column);
         }
 
+        /// <summary>
+        /// The stored value in the first row (DBNull for an empty field); null when there is no row.
+        /// </summary>
         public object GetFieldValue(string column)
         {
-            return WTDataProvider.GetFieldValue(DataSet, column);
+            return Count == 0 ? null : DefaultTable.Rows[0][column];
         }
 
         /// <summary>

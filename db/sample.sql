@@ -14,3 +14,8 @@ INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool
 INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'rbt_FDAMode', 'FDA-Modus');
 INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'rbt_NoMode', 'keiner');
 INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('RCTool', 'de', 'RCSettingsForm', 'btn_Cancel', 'Abbrechen');
+INSERT INTO Tools (Nr, [T-Number], Descript, DMC, Length, Drawing) VALUES (1, 12, 'End mill 10', 10, 72.5, NULL);
+INSERT INTO Parts (ID, Descript, DMC, Length, CRadius, NameGiving, Cutter, Adapter) VALUES (1, 'End mill D10', 10, 72, 0.5, -1, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, Length, NameGiving, Cutter, Adapter) VALUES (2, 'Collet chuck ER32', 40, 60, 0, 0, -1);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 1, 1, NULL, 35.5);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 2, 2, NULL, 0);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 
@@ -38,6 +39,14 @@ namespace GalviDex.Base
             int i = 0;
             while (i < a.Length && i < b.Length && a[i] == b[i]) i++;
             return i;
+        }
+
+        /// <summary>
+        /// Equal when only case and accents differ ("Tóols" equals "TOOLS").
+        /// </summary>
+        public static bool EqualsIgnoringDiacriticsAndCase(this string s, string other)
+        {
+            return CultureInfo.InvariantCulture.CompareInfo.Compare(s, other, CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace) == 0;
         }
     }
 

@@ -19,3 +19,13 @@ INSERT INTO Parts (ID, Descript, DMC, Length, CRadius, NameGiving, Cutter, Adapt
 INSERT INTO Parts (ID, Descript, DMC, Length, NameGiving, Cutter, Adapter) VALUES (2, 'Collet chuck ER32', 40, 60, 0, 0, -1);
 INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 1, 1, NULL, 35.5);
 INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 2, 2, NULL, 0);
+-- Platform entities C: job templates with their steps, status texts of the job steps (language PCS).
+INSERT INTO JobMaster (ID, Name, JobType, UseDefaultPrinter, Preset, DelPresetFile, AutoUnload) VALUES (1, 'Quick job', 1, -1, 0, 0, -1);
+INSERT INTO JobMaster (ID, Name, JobType, UseDefaultPrinter, Preset, DelPresetFile, AutoUnload) VALUES (2, 'Full job', 4, -1, -1, 0, -1);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (1, 10, 0, -1, 0, -1, 0);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (1, 50, 0, -1, 0, -1, 0);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (2, 10, 0, -1, 0, -1, 0);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (2, 20, -1, -1, 0, -1, 0);
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E10Done', 'Planned');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E50Done', 'Tools ready');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'F20Done', 'Tools reserved');

@@ -65,3 +65,35 @@ CREATE TABLE Parts (ID INT NOT NULL PRIMARY KEY, Descript TEXT, Design TEXT, DMC
     Adapter BOOLEAN, MeasurePoint BOOLEAN, UClass INT);
 CREATE TABLE ToolParts (ToolNr INT NOT NULL, Pos INT NOT NULL, PartID INT, AdjDMVal REAL, AdjZVal REAL,
     AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));
+
+-- Platform entities C
+-- Tool copies (duplos) and the places of a location; times are in seconds.
+CREATE TABLE IF NOT EXISTS ToolDuplos (ID INTEGER PRIMARY KEY, ToolNr INT, DuploNr INT, PrevLoc INT, PrevPlace INT,
+    CurLoc INT, CurPlace INT, DefPlace INT, Station INT, T INT, ToolLife INT, D1 INT, D1val FLOAT, H1 INT,
+    H1val FLOAT, D2 INT, D2val FLOAT, H2 INT, H2val FLOAT, D3 INT, D3val FLOAT, H3 INT, H3val FLOAT,
+    Measured DATETIME, LastUsed DATETIME, Locked BOOLEAN, GDate DATETIME, GUser TEXT, MDate DATETIME, MUser TEXT,
+    OriginId INT, OriginState SMALLINT, How TEXT);
+CREATE TABLE IF NOT EXISTS LocationPlaces (ID INTEGER PRIMARY KEY, LocationId INT, Dim1 INT, Dim2 INT, Dim3 INT,
+    Name TEXT, DefTool INT, DefDuploNr INT);
+-- Folders of NC programs and what an NC object type does for a verb.
+CREATE TABLE IF NOT EXISTS NCFolders (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Descript1 TEXT, Descript2 TEXT,
+    Descript3 TEXT, DrawingIdx TEXT, WorkSeq TEXT, NCMachineNr INT, NCFolderStatusNr INT);
+CREATE TABLE IF NOT EXISTS NCObjectTypeVerbs (Nr INT NOT NULL PRIMARY KEY, NCObjectTypeNr INT, NCObjectVerbNr INT,
+    Parameter TEXT);
+-- Job templates (JobType: 1 easy, 2 brutto, 3 netto, 4 full) and their steps; jobs with the date and user
+-- of each main status; the duplos a job uses.
+CREATE TABLE IF NOT EXISTS JobMaster (ID INTEGER PRIMARY KEY, Name TEXT, JobType INT, ToolListReport TEXT,
+    ToolListPrinter TEXT, UseDefaultPrinter BOOLEAN, Preset BOOLEAN, DelPresetFile BOOLEAN, UnloadReport TEXT,
+    AutoUnload BOOLEAN);
+CREATE TABLE IF NOT EXISTS JobSteps (ID INTEGER PRIMARY KEY, JobMasterId INT, JobStep INT, AutoNext BOOLEAN,
+    PreCmd TEXT, PreParam TEXT, PreHalt BOOLEAN, PreHidden BOOLEAN, PostCmd TEXT, PostParam TEXT, PostErr BOOLEAN,
+    PostHidden BOOLEAN);
+CREATE TABLE IF NOT EXISTS Jobs (ID INT NOT NULL PRIMARY KEY, OrderNo TEXT, MLocationId INT, PrepDate DATETIME,
+    EndDate DATETIME, Rem TEXT, MDate DATETIME, MUser TEXT, Qty INT, GDate DATETIME, GUser TEXT, Status INT,
+    ToolListNr INT, PSToolListNr INT, NCFolderNr INT, Effort FLOAT,
+    S00Date DATETIME, S00User TEXT, S10Date DATETIME, S10User TEXT, S20Date DATETIME, S20User TEXT,
+    S30Date DATETIME, S30User TEXT, S40Date DATETIME, S40User TEXT, S50Date DATETIME, S50User TEXT,
+    S60Date DATETIME, S60User TEXT, S70Date DATETIME, S70User TEXT, S80Date DATETIME, S80User TEXT);
+CREATE TABLE IF NOT EXISTS JobDuplos (ID INTEGER PRIMARY KEY, JobId INT, DuploId INT, ToolListTool INT, How TEXT);
+-- The ids a report is run for (WTPrint).
+CREATE TABLE IF NOT EXISTS IDList (ID INT);

@@ -19,6 +19,10 @@ namespace GalviDexExample
                 case "rcsettings": return Forms.RCSettings(args);
                 case "validate": return Forms.Validate(args);
                 case "version": return Forms.Version(args);
+                case "drawing": return EntitiesC.Drawing(args);
+                case "realpath": return EntitiesC.RealPath(args);
+                case "print": return EntitiesC.Print(args);
+                case "jobsteps": return EntitiesC.JobSteps(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 
@@ -14,7 +15,12 @@ namespace GalviDex.Base
             string dbpath = WTDataProvider.GetDefaultInstance().WTConnection.DataSource;
             // The path is written with Windows separators.
             string appPath = WTReportingUtil.GetWTReportingAppPath(dbpath).Replace('\\', Path.DirectorySeparatorChar);
-            var psi = new ProcessStartInfo(appPath, WTReportingUtil.GetWTReportingCmdLine(dbpath, cfgBase, userId, culture))
+            string args = WTReportingUtil.GetWTReportingCmdLine(dbpath, cfgBase, userId, culture);
+            // Mono splits the arguments as a Unix shell does, where a backslash escapes the next
+            // character; the program is to get them as written.
+            if (Type.GetType("Mono.Runtime") != null)
+                args = args.Replace("\\", "\\\\");
+            var psi = new ProcessStartInfo(appPath, args)
             {
                 WorkingDirectory = Path.GetDirectoryName(appPath),
                 UseShellExecute = false

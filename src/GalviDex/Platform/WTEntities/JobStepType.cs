@@ -222,10 +222,9 @@ namespace GalviDex.Platform.WTEntities
         /// <returns></returns>
         public int GetNextStep()
         {
-            // Builds the master with its id, which is widened to long; whether it is actually
-            // loaded from the database here is not evident, and an undefined or unset JobType
-            // falls back to easy.
+            // Loads the master to get its JobType; an undefined JobType falls back to easy.
             JobMaster myJob = new JobMaster(WTDP, JobMasterId);
+            myJob.FillData(true);
             JTNr jobtype = JTNr.easy;
             if (Enum.IsDefined(typeof(JTNr), myJob.JobType))
                 jobtype = myJob.JobType;
@@ -304,14 +303,14 @@ namespace GalviDex.Platform.WTEntities
         }
 
         /// <summary>
-        /// Clears the in-memory list first, then deletes every row whose ItemKeyName column equals
-        /// ParentId; an empty list still issues the DELETE.
+        /// Clears the in-memory list first, then deletes every step of the template ParentId; an
+        /// empty list still issues the DELETE.
         /// </summary>
         public override void DBRemoveAll()
         {
             Clear();
-            WTDP.ExecuteNonQuery("DELETE FROM JobSteps WHERE " + ItemKeyName + "=@" + ItemKeyName + ";", 
-                new string[] { ItemKeyName }, 
+            WTDP.ExecuteNonQuery("DELETE FROM JobSteps WHERE JobMasterId=@JobMasterId;", 
+                new string[] { "JobMasterId" }, 
                 new object[] { ParentId }, 
                 null, null, false);
         }

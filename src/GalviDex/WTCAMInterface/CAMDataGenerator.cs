@@ -203,9 +203,9 @@ namespace GalviDex.WTCAMInterface
                         // cutting and holding parts, so mapping expressions can address those
                         // parts.
                         var interpreter = new CustomToolInterpreter(wtDP, Convert.ToInt32(tb.Nr),
-                            new PartData(tb.PartNG.ID, tb.PartNG.ToolPart.Pos),
-                            new PartData(tb.PartCut.ID, tb.PartCut.ToolPart.Pos),
-                            new PartData(tb.PartHold.ID, tb.PartHold.ToolPart.Pos));
+                            new CustomTool.PartData(tb.PartNG.ID, tb.PartNG.ToolPart.Pos),
+                            new CustomTool.PartData(tb.PartCut.ID, tb.PartCut.ToolPart.Pos),
+                            new CustomTool.PartData(tb.PartHold.ID, tb.PartHold.ToolPart.Pos));
                         tool.customDataReader.ReadAndInterpretValues(interpreter);
                     }
                     catch (InterpreterExecption e)

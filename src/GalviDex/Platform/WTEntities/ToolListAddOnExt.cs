@@ -1,3 +1,5 @@
+using GalviDex.Base;
+
 namespace GalviDex.Platform.WTEntities {
   public class ToolListAddOnExt : ToolListAddOn {
     #region lazy linked objects

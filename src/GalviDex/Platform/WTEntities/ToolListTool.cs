@@ -1,5 +1,4 @@
 using GalviDex.Base;
-using GalviDex.CalcServices;
 
 namespace GalviDex.Platform.WTEntities
 {

@@ -1,0 +1,17 @@
+using GalviDex.Base;
+
+namespace GalviDex.Platform.WTEntities
+{
+    /// <summary>
+    /// The cut data of one part (ParentId is the part ID).
+    /// </summary>
+    public class PartCutDataList : ForeignEntitiesList<PartCutData>
+    {
+        public PartCutDataList(WTDataProvider wtdp, int partId = 0) : base(wtdp, partId) { }
+
+        protected override string GetQuery()
+        {
+            return string.Format("SELECT * FROM CutData WHERE PartId={0} ORDER BY Nr;", ParentId);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System;
+using System.Data.Common;
+using GalviDex.Base;
+
+namespace GalviDex.Platform.WTEntities
+{
+    /// <summary>
+    /// An entity under revision control: its revisions are kept in RevisionsTableName, pointing to
+    /// it by RevisionEntityFieldName.
+    /// </summary>
+    public abstract class RevisionedEntity : WTEntity
+    {
+        protected RevisionedEntity() { }
+
+        protected RevisionedEntity(WTDataProvider wtdp, long activeNr) : base(wtdp, activeNr) { }
+
+        public abstract string RevisionEntityName { get; }
+        public abstract string RevisionEntityDescription { get; }
+        public abstract RevisionBase GetRevisionInstance(WTDataProvider wtdp = null, int nr = 0);
+        public abstract string RevisionsTableName { get; }
+        public abstract string RevisionEntityFieldName { get; }
+
+        /// <summary>
+        /// True when entities this one contains have no revision yet.
+        /// </summary>
+        public abstract bool HasCascaded();
+
+        /// <summary>
+        /// The query listing the contained entities with their last revision.
+        /// </summary>
+        public abstract DbCommand GetCascadedCommand();
+
+        /// <summary>
+        /// The entity the foreign key points to, loaded when the key changed; null without a key.
+        /// </summary>
+        protected T GetForeignRelation<T>(WTDataProvider wtdp, int? key, ref T cached) where T : WTEntity
+        {
+            if (key == null)
+                cached = null;
+            else if (cached == null || cached.Nr != key)
+            {
+                cached = (T)Activator.CreateInstance(typeof(T), wtdp, (long)key.Value);
+                cached.FillData(false);
+            }
+            return cached;
+        }
+    }
+}

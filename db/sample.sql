@@ -3,3 +3,42 @@ INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (1, 'Own tools', 'OWN'
 INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (2, 'Drill expert', 'DRX', -1);
 INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId) VALUES (1, 'Store', 1, NULL, 1);
 INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId) VALUES (2, 'Shelf A', 2, 1, 2);
+-- Platform entities B: a machine, two tools with their parts, cut data, part defaults, owner prices.
+INSERT INTO Owner (Nr, Description, OName, Expert, PriceDate, [Currency]) VALUES (3, 'Catalog data', 'GalviDex', 0, '2024-01-01 00:00:00', 'EUR');
+INSERT INTO OwnerPrices (Nr, PriceDate, [Currency], Description) VALUES (1, '2023-01-01 00:00:00', 'EUR', 'Prices 2023');
+INSERT INTO OwnerPrices (Nr, PriceDate, [Currency], Description) VALUES (2, '2024-01-01 00:00:00', 'USD', 'Prices 2024');
+INSERT INTO Groups (ID, Nr, OwnerNr, Name1) VALUES (65537, 1, 1, 'Milling');
+INSERT INTO Machines (Nr, ShowFS, PresetFileDef) VALUES (1, -1, 'preset.cfg');
+INSERT INTO Tools (Nr, TNumber, ToolLife, Descript, Design, Sort, [Size], NonMetric, MaskNr, DMC, Teeth)
+    VALUES (1, 1, 5400, 'Shell mill D50', 'SM50', 'Milling', 50, 0, 1, 50, 4);
+INSERT INTO Tools (Nr, TNumber, ToolLife, Descript, Design, Sort, [Size], NonMetric, MaskNr, DMC, Teeth)
+    VALUES (2, 2, 1800, 'Drill D10', 'DR10', 'Drilling', 10, 0, 2, 10, 2);
+INSERT INTO Parts (ID, UNr, MID, Descript, Design, OwnerNr, Weight, OPrice, AddOn, NameGiving, Cutter, MeasurePoint, MaskNr, MasksSubNr, ZMin)
+    VALUES (1, 1001, 'SM50-22', 'Shell mill body D50', 'SM50', 0, 0.8, 0, 0, -1, 0, 0, 1, 1, 40);
+INSERT INTO Parts (ID, UNr, MID, Descript, Design, OwnerNr, Weight, OPrice, AddOn, NameGiving, Cutter, MeasurePoint, MaskNr)
+    VALUES (2, 1002, 'SEKT1204', 'Insert SEKT 1204', 'SEKT', 2, 0.01, 7.5, 0, 0, -1, 0, 1);
+INSERT INTO Parts (ID, UNr, MID, Descript, Design, OwnerNr, Weight, OPrice, AddOn, NameGiving, Cutter, MeasurePoint)
+    VALUES (3, 1003, 'HSK63-A22', 'Arbor HSK63 A22', 'HSK63', 0, 1.9, 0, 0, 0, 0, 0);
+INSERT INTO Parts (ID, UNr, MID, Descript, Design, OwnerNr, Weight, OPrice, AddOn, NameGiving, Cutter, MeasurePoint)
+    VALUES (4, 1004, 'TW-T20', 'Torx key T20', 'T20', 0, 0.02, 0, -1, 0, 0, 0);
+INSERT INTO Parts (ID, UNr, MID, Descript, Design, OwnerNr, Weight, OPrice, AddOn, NameGiving, Cutter, MeasurePoint)
+    VALUES (5, 1005, 'DR10', 'Drill D10', 'DR10', 0, 0.1, 0, 0, -1, 0, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (1, 1, 3, 1);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (1, 2, 1, 1);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (1, 3, 2, 4);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (2, 1, 3, 1);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (2, 2, 5, 1);
+INSERT INTO SiteParts (PartID, SiteNr, Stock, Available, Price, Place, PSUsed) VALUES (1, 1, 2, 2, 120, 'A-01', -1);
+INSERT INTO SiteParts (PartID, SiteNr, Stock, Available, Price, Place, PSUsed) VALUES (3, 1, 5, 4, 80, 'A-02', -1);
+INSERT INTO CoolentTypes (Nr, CoolentType) VALUES (1, 'Emulsion');
+INSERT INTO TypeOfCut (Nr, TypeOfCut) VALUES (1, 'Roughing');
+INSERT INTO MatClasses (Nr, DMC, Description, Quality) VALUES (1, 'P', 'Steel', 'unalloyed');
+INSERT INTO Materials (Nr, StNr, Description, Quality) VALUES (1, '1.0503', 'C45', 'normalized');
+INSERT INTO CutData (Nr, Vc, ap, ae, DM, fz, Teeth, Metric, Rem, MaterialNr, MatClassNr, CoolentType, PartId, TypeOfCut)
+    VALUES (1, 200, 2, 40, 50, 0.1, 4, 0, 'steel roughing', 1, 1, 1, 2, 1);
+INSERT INTO Masks (Nr, [Text], Code) VALUES (1, 'Milling cutter', 'MC');
+INSERT INTO MasksSub (Nr, MaskNr) VALUES (1, 1);
+INSERT INTO PartsDefaults (Nr, ValF, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (1, 10, NULL, NULL, 'DMC', 0, 0);
+INSERT INTO PartsDefaults (Nr, ValF, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (2, 20, 1, NULL, 'DMC', 0, 0);
+INSERT INTO PartsDefaults (Nr, ValF, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (3, NULL, 1, 1, 'DMC', -1, 0);
+INSERT INTO PartsDefaults (Nr, ValC, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (4, NULL, NULL, NULL, 'InfoLink2', -1, -1);

@@ -38,3 +38,60 @@ CREATE TABLE Owner (Nr INT NOT NULL PRIMARY KEY, Description TEXT, OName TEXT, O
 -- Storage locations, nested by UpLocationId.
 CREATE TABLE Locations (LocationId INT NOT NULL PRIMARY KEY, Name TEXT, Dimensions INT, UpLocationId INT,
     LocationTypeId INT, RealPlaces INT, Overload INT, JobMasterId INT);
+
+-- Platform entities B: tool lists, tools and parts, cut data, part defaults and validation rules.
+-- ToolLists.Nr and Parts.ID are autonumbers that the code reads as Int32, so they are INT keys
+-- numbered by a trigger (the next number after the highest) instead of INTEGER (Int64) keys.
+CREATE TABLE IF NOT EXISTS ToolLists (Nr INT PRIMARY KEY, Ident TEXT, Descript TEXT, MatClassNr INT, MaterialNr INT,
+    MachineNr INT, [Order] TEXT, Who TEXT, NCP TEXT, Rem TEXT, FileName TEXT, InfoLink TEXT, RevisionTag TEXT,
+    TDate TEXT, GSign TEXT, MSign TEXT, GDate DATETIME, MDate DATETIME, IsJobToolList BOOLEAN);
+CREATE TRIGGER IF NOT EXISTS ToolListsNr AFTER INSERT ON ToolLists WHEN NEW.Nr IS NULL
+BEGIN UPDATE ToolLists SET Nr = (SELECT IFNULL(MAX(Nr), 0) + 1 FROM ToolLists) WHERE rowid = NEW.rowid; END;
+CREATE TABLE IF NOT EXISTS ToolList (Nr INTEGER PRIMARY KEY, ToolListNr INT, ToolNr INT, T INT, Pos SMALLINT, S INT,
+    D INT, H INT, D2 INT, H2 INT, D3 INT, H3 INT, [Time] INT, OperatingTime INT, [Size] REAL, Revolver INT, Speed INT,
+    Feed REAL, ToolQuantity REAL, Station INT, Orientation INT, Rem TEXT, How TEXT);
+CREATE TABLE IF NOT EXISTS ToolListAddOn (Nr INTEGER PRIMARY KEY, ToolListNr INT, APartID INT, Pos SMALLINT,
+    Nbr SMALLINT, Rem TEXT, How TEXT);
+CREATE TABLE IF NOT EXISTS RCTools (ID INTEGER PRIMARY KEY, ToolsNr INT, Revision INT, ChangeToState INT);
+CREATE TABLE IF NOT EXISTS RCToolLists (ID INTEGER PRIMARY KEY, ToolListsNr INT, Revision INT, ChangeToState INT);
+CREATE TABLE IF NOT EXISTS Machines (Nr INTEGER PRIMARY KEY, ShowFS BOOLEAN, PresetFileDef TEXT);
+CREATE TABLE IF NOT EXISTS Tools (Nr INTEGER PRIMARY KEY, TNumber INT, ToolLife INT, Descript TEXT, Design TEXT,
+    Sort TEXT, [Size] REAL, NonMetric BOOLEAN, CWidth REAL, MaskNr SMALLINT, DMC REAL, Teeth INT, CLength REAL,
+    CRadius REAL, CMainArc REAL, Drawing BLOB, Weight REAL, Price REAL);
+CREATE TABLE IF NOT EXISTS ToolParts (ToolNr INT NOT NULL, Pos SMALLINT NOT NULL, PartID INT, Nbr SMALLINT, How TEXT,
+    AdjDMVal REAL, AdjZVal REAL, AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));
+CREATE TABLE IF NOT EXISTS Parts (ID INT PRIMARY KEY, UNr INT, MID TEXT, UID TEXT, Descript TEXT, Design TEXT,
+    Sort TEXT, KeyWord TEXT, OwnerNr SMALLINT, Weight REAL, OPrice REAL, AddOn BOOLEAN, Following SMALLINT,
+    Coolent BOOLEAN, UActiv BOOLEAN, How TEXT, NonMetric BOOLEAN, AdjDM BOOLEAN, DMChange BOOLEAN, NameGiving BOOLEAN,
+    MeasurePoint BOOLEAN, DMC REAL, DMMin REAL, DMMax REAL, AdjArc BOOLEAN, CArc REAL, ArcInfluence SMALLINT,
+    ZInfluence REAL, XInfluence REAL, AdjZ BOOLEAN, ZMax REAL, ZMin REAL, Adapter BOOLEAN, Clutch BOOLEAN,
+    Cutter BOOLEAN, MaskNr SMALLINT, MasksSubNr SMALLINT, InfoLink2 TEXT, InfoLink3 TEXT, PartPicID INT,
+    MatchM1 INT, MatchMMode1 SMALLINT, MatchSize1 REAL, MatchC1 INT, MatchCMode1 SMALLINT, MatchCMin1 REAL,
+    MatchCMax1 REAL, MatchC2 INT, MatchCMode2 SMALLINT, MatchCMin2 REAL, MatchCMax2 REAL, MatchC3 INT,
+    MatchCMode3 SMALLINT, MatchCMin3 REAL, MatchCMax3 REAL);
+CREATE TRIGGER IF NOT EXISTS PartsID AFTER INSERT ON Parts WHEN NEW.ID IS NULL
+BEGIN UPDATE Parts SET ID = (SELECT IFNULL(MAX(ID), 0) + 1 FROM Parts) WHERE rowid = NEW.rowid; END;
+CREATE TABLE IF NOT EXISTS SiteParts (ID INTEGER PRIMARY KEY, PartID INT, SiteNr INT, Stock SMALLINT,
+    Available SMALLINT, Price REAL, Place TEXT, PSUsed BOOLEAN);
+CREATE TABLE IF NOT EXISTS PartPics (ID INTEGER PRIMARY KEY, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, PicDetail BLOB);
+CREATE TABLE IF NOT EXISTS CutData (Nr INTEGER PRIMARY KEY, Vc REAL, ap REAL, ae REAL, DM REAL, fz REAL, P REAL,
+    L REAL, tc REAL, Teeth INT, F REAL, S INT, [Time] INT, Metric BOOLEAN, Rem TEXT, MaterialNr INT, MatClassNr INT,
+    CoolentType INT, ToolNr INT, PartId INT, TypeOfCut INT);
+CREATE TABLE IF NOT EXISTS CoolentTypes (Nr INTEGER PRIMARY KEY, CoolentType TEXT);
+CREATE TABLE IF NOT EXISTS TypeOfCut (Nr INTEGER PRIMARY KEY, TypeOfCut TEXT);
+CREATE TABLE IF NOT EXISTS Materials (Nr INTEGER PRIMARY KEY, StNr TEXT, Description TEXT, Quality TEXT);
+CREATE TABLE IF NOT EXISTS MatClasses (Nr INTEGER PRIMARY KEY, DMC TEXT, Description TEXT, Quality TEXT);
+CREATE TABLE IF NOT EXISTS Masks (Nr INT PRIMARY KEY, [Text] TEXT, Code TEXT);
+CREATE TABLE IF NOT EXISTS MasksSub (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT);
+CREATE TABLE IF NOT EXISTS PartsDefaults (Nr INT PRIMARY KEY, ValC TEXT, ValL INT, ValF FLOAT, ValB BOOLEAN,
+    MaskNr SMALLINT, MasksSubNr SMALLINT, FieldName TEXT, InheritValues BOOLEAN, Hidden BOOLEAN);
+CREATE TABLE IF NOT EXISTS PartsValidation (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT, MasksSubNr SMALLINT, VRule TEXT,
+    VMessage TEXT, InheritValues BOOLEAN);
+CREATE TABLE IF NOT EXISTS CustomData (Nr INT PRIMARY KEY, CNamespace TEXT, CName TEXT, Pos INT, ValC TEXT, ValL INT,
+    ValF FLOAT, ValB BOOLEAN, ValD DATETIME, GDate DATETIME, GUser TEXT, MDate DATETIME, MUser TEXT, PartID INT,
+    ToolNr INT, ToolListNr INT, CutDataNr INT, NCFolderNr INT);
+CREATE TABLE IF NOT EXISTS OwnerPrices (Nr INT PRIMARY KEY, PriceDate DATETIME, [Currency] TEXT, Description TEXT);
+-- Catalog tables whose rows belong to an owner: ID = OwnerNr * 65536 + Nr.
+CREATE TABLE IF NOT EXISTS Groups (ID INT PRIMARY KEY, Nr INT, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, Rem1 TEXT,
+    Rem2 TEXT, Active BOOLEAN, UpperGroup INT);
+CREATE TABLE IF NOT EXISTS AppUsers (AppUserId INTEGER PRIMARY KEY, Name TEXT, PHash TEXT);

@@ -16,6 +16,11 @@ namespace GalviDexExample
                 case "settings": return Data.Settings(args);
                 case "licences": return Data.Licences(args);
                 case "datapaths": return Data.DataPaths(args);
+                case "toollist": return EntitiesB.ToolList(args);
+                case "toolparts": return EntitiesB.ToolParts(args);
+                case "cutdata": return EntitiesB.CutData(args);
+                case "partdefaults": return EntitiesB.PartDefaults(args);
+                case "owners": return EntitiesB.Owners(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

@@ -665,8 +665,10 @@ namespace GalviDex.Platform.WTEntities
             set 
             {
                 _TypeOfCut = value;
-                // Reloads the TypeOfCut entity only when the number changes.
-                if ((TypeOfCutInstance == null) || (_TypeOfCut != TypeOfCutInstance.Nr))
+                // Reloads the TypeOfCut entity only when the number changes; 0 means none.
+                if (_TypeOfCut == 0)
+                    TypeOfCutInstance = null;
+                else if ((TypeOfCutInstance == null) || (_TypeOfCut != TypeOfCutInstance.Nr))
                 {
                     TypeOfCutInstance = new TypeOfCut(WTDP, Convert.ToInt32(value));
                     TypeOfCutInstance.FillData(false);

@@ -35,7 +35,12 @@ namespace GalviDex.Platform.WTEntities
 
         protected override DbCommand SelectCommand
         {
-            get { return WTDP.GetCommand(String.Format("SELECT * FROM {0};", TableName)); }
+            get
+            {
+                DbCommand cmd = WTDP.GetCommand(String.Format("SELECT * FROM {0} WHERE Nr=@Nr;", TableName));
+                cmd.Parameters.Add(WTDP.GetDbParameter("@Nr", Nr));
+                return cmd;
+            }
         }
 
         /// <summary>

@@ -45,12 +45,12 @@ namespace GalviDex.Platform.WTEntities {
     }
 
     /// <summary>
-    /// Filters by Nr, not ToolListNr; with no rows the scalar is null and 0 is returned.
+    /// With no rows the scalar is null and 0 is returned.
     /// </summary>
     public int GetMaxPos() {
-      return (int)(WTDataProvider.GetDefaultInstance().
+      return Convert.ToInt32(WTDataProvider.GetDefaultInstance().
         ExecuteScalar(string.Format("SELECT Max(Pos) FROM ToolListAddOn GROUP BY ToolListNr HAVING ToolListNr={0}",
-                                                 Nr)) ?? 0);
+                                                 ToolListNr)) ?? 0);
     }
   }
 }

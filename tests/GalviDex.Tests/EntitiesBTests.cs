@@ -1,0 +1,142 @@
+using System.Linq;
+using GalviDex.Base;
+using GalviDex.Platform;
+using GalviDex.Platform.WTEntities;
+using Xunit;
+
+namespace GalviDex.Tests
+{
+    [Collection("data")]
+    public class EntitiesBTests
+    {
+        private readonly WTDataProvider wtdp;
+
+        public EntitiesBTests(DataFixture f)
+        {
+            wtdp = f.Wtdp;
+            ZendaViaApplication.appUser = new AppUser { Name = "tester" };
+        }
+
+        [Fact]
+        public void AToolListIsCopiedWithItsEntriesRenumberedAndAUniqueIdent()
+        {
+            var tools = new[] { new Tool(wtdp) { Descript = "Mill" }, new Tool(wtdp) { Descript = "Drill" } };
+            foreach (var t in tools) t.DBInsert();
+            var tl = new ToolList(wtdp, 0) { Ident = "P3" };
+            tl.DBInsert();
+            new ToolListTool(wtdp) { ToolListNr = tl.NrAsInt, ToolNr = tools[1].NrAsInt, T = 7, Pos = 4 }.DBInsert();
+            new ToolListTool(wtdp) { ToolListNr = tl.NrAsInt, ToolNr = tools[0].NrAsInt, T = 3, Pos = 9 }.DBInsert();
+            foreach (var partId in new[] { 11, 12 })
+            {
+                var addOn = new ToolListAddOn(wtdp) { ToolListNr = tl.NrAsInt, APartID = partId };
+                addOn.Pos = (short)(addOn.GetMaxPos() + 1);
+                addOn.DBInsert();
+            }
+
+            var copy = new ToolList(wtdp, 0);
+            copy.CopyFrom(tl);
+            copy.PrepareThisForCopy();
+            Assert.Equal("", copy.Ident);
+            Assert.True(ToolList.IdentExists("P3"));
+            Assert.False(ToolList.IdentExists("P3", tl.NrAsInt));
+            copy.Ident = "P3-1";
+            copy.DBInsert();
+            copy.CopyToolListToolsFrom(tl.NrAsInt);
+            copy.CopyToolListAddOnsFrom(tl.NrAsInt);
+            copy.OrderPos();
+
+            Assert.Equal(copy.NrAsInt, ToolList.GetNrByIdent("P3-1"));
+            Assert.Equal("tester", copy.GSign);
+            var entries = new ToolListToolExtList(wtdp, copy.NrAsInt);
+            entries.Load();
+            Assert.Equal(new[] { "1 T3 Mill", "2 T7 Drill" }, entries.Select(e => e.Pos + " T" + e.T + " " + e.Descript));
+            var addOns = new ToolListAddOnList(wtdp, copy.NrAsInt);
+            addOns.Load();
+            Assert.Equal(new[] { "1:11", "2:12" }, addOns.Select(a => a.Pos + ":" + a.APartID));
+        }
+
+        [Fact]
+        public void CutDataSpeedAndFeedFollowTheirInputsAndConvertBetweenMetricAndInch()
+        {
+            var cd = new PartCutData(wtdp) { Vc = 200, DM = 50, Teeth = 4, fz = 0.1f, ap = 2, L = 100 };
+            cd.Calc("Vc");
+            Assert.Equal(1273, cd.S);
+            Assert.Equal(509.2, cd.F, 1);
+
+            cd.IsMetric = false;
+            Assert.Equal(50 / 25.4, cd.DM, 4);
+            Assert.Equal(656.17, cd.Vc, 1);
+            Assert.Equal(20.05, cd.F, 2);
+            Assert.Equal(1273, cd.S);
+            cd.Vc = 800;
+            cd.Calc("Vc");
+            Assert.Equal(1552, cd.S);
+
+            cd.IsMetric = true;
+            Assert.Equal(50, cd.DM, 3);
+            Assert.Equal(100, cd.L, 3);
+
+            cd.SAsSingle = 1000;
+            cd.Calc(CutData.S_DataMemberName);
+            Assert.Equal(157.08, cd.Vc, 2);
+            Assert.Equal(cd.F / 4000, cd.fz, 5);
+        }
+
+        [Fact]
+        public void APartsCutDataAreLoadedWithAndWithoutATypeOfCut()
+        {
+            var cd = new PartCutData(wtdp) { PartId = 901, Metric = true, Vc = 120 };
+            new PartCutDataList(wtdp, 901).DBAdd(cd);
+            var part = new PartData(wtdp, 901);
+            Assert.Equal(120, part.CutDataList.Single().Vc, 3);
+            Assert.True(part.CutDataList10.Single().Metric);
+            Assert.Equal("", part.CutDataList10.Single().TypeOfCutName);
+        }
+
+        [Fact]
+        public void APartFieldDefaultFallsBackFromSubmaskToMaskToPart()
+        {
+            wtdp.ExecuteNonQuery("INSERT INTO MasksSub (Nr, MaskNr) VALUES (@nr, @mask)", new[] { "@nr", "@mask" }, new object[] { 8, 7 });
+            new PartsDefaults { FieldName = "P8", ValF = 10, InheritValues = false }.DBInsert();
+            new PartsDefaults { FieldName = "P8", MaskNr = 7, ValF = 20, InheritValues = false }.DBInsert();
+            new PartsDefaults { FieldName = "P8", MasksSubNr = 8, InheritValues = true }.DBInsert();
+
+            var cache = PartsDefaultsCache.GetInstance();
+            Assert.Equal(PDTREE_LEVEL.SUBMASK, cache.GetBestMatch("P8", 7, 8).TreeLevel);
+            Assert.Equal(20, cache.GetBestValueMatch("P8", 7, 8).Value<double>());
+            Assert.Equal(10, cache.GetBestValueMatch("P8", 5).Value<double>());
+            Assert.Same(PartsDefaultsCache.DefaultPD, cache.GetBestValueMatch("none"));
+        }
+
+        [DBTable("Groups", "ID", KeyName = "ID")]
+        class CatalogGroup : FKOwner
+        {
+            public CatalogGroup(WTDataProvider wtdp) : base(wtdp) { }
+        }
+
+        [Fact]
+        public void CatalogKeysArePartitionedByOwnerAndPriceDefinitionsReadByNr()
+        {
+            wtdp.ExecuteNonQuery("INSERT INTO Owner (Nr, OName) VALUES (@nr, @name)", new[] { "@nr", "@name" }, new object[] { 41, "A" });
+            wtdp.ExecuteNonQuery("INSERT INTO Owner (Nr, OName) VALUES (@nr, @name)", new[] { "@nr", "@name" }, new object[] { 42, "B" });
+            var settings = AppUserSettings.GetInstance();
+            var ids = new short[] { 41, 41, 42 }.Select(owner =>
+            {
+                settings.MasterOwnerNr = owner;
+                var g = new CatalogGroup(wtdp);
+                g.DBInsert();
+                Assert.True(FKOwner.AreOwnerKeysConsistent(g));
+                Assert.Equal(owner, FKOwner.GetOwnerNrByID(g));
+                return g.ID;
+            }).ToList();
+            settings.MasterOwnerNr = null;
+            Assert.Equal(new[] { 41 * 65536 + 1, 41 * 65536 + 2, 42 * 65536 + 1 }, ids);
+
+            foreach (var nr in new[] { 1, 2 })
+                wtdp.ExecuteNonQuery("INSERT INTO OwnerPrices (Nr, [Currency]) VALUES (@nr, @c)", new[] { "@nr", "@c" }, new object[] { nr, "C" + nr });
+            var prices = new OwnersPricesDefinition(wtdp, 2);
+            prices.FillData();
+            Assert.Equal("C2", prices.Currency);
+        }
+    }
+}

@@ -48,20 +48,66 @@ CREATE TABLE LangEntries (AppName TEXT NOT NULL, Lang TEXT NOT NULL, Section TEX
 -- Revision-tracking settings (RevisionControlSettings): one row per value, like TempSettings.
 CREATE TABLE RCSettings (Setting TEXT NOT NULL PRIMARY KEY, ValB BOOLEAN, ValC TEXT, ValL INT);
 -- Tools, their parts and the parts of each tool (the custom-tool formulas read any of their fields)
-CREATE TABLE Tools (Nr INT NOT NULL PRIMARY KEY, [T-Number] INT, MachineNr INT, Descript TEXT, Design TEXT,
-    Sort TEXT, Coolent BOOLEAN, CoolentType INT, CenterCut BOOLEAN, Sense INT, Teeth REAL, CRadius REAL, DMC REAL,
-    NonMetric BOOLEAN, LColl REAL, X1 REAL, Z1 REAL, Dp REAL, MaskNr INT, C1 TEXT, C2 TEXT, C3 TEXT, C4 TEXT,
+CREATE TABLE Tools (Nr INTEGER PRIMARY KEY, [T-Number] INT, MachineNr INT, Descript TEXT, Design TEXT,
+    Sort TEXT, Coolent BOOLEAN, CoolentType INT, CenterCut BOOLEAN, Sense INT, Teeth INT, CRadius REAL, DMC REAL,
+    NonMetric BOOLEAN, LColl REAL, X1 REAL, Z1 REAL, Dp REAL, MaskNr SMALLINT, C1 TEXT, C2 TEXT, C3 TEXT, C4 TEXT,
     C5 TEXT, C6 TEXT, C7 TEXT, C8 TEXT, C9 TEXT, C10 TEXT, C11 TEXT, C12 TEXT, C13 TEXT, C14 TEXT, C15 TEXT,
     Width REAL, CWidth REAL, Length REAL, p REAL, RColl REAL, CLength REAL, CArc REAL, CMainArc REAL, g REAL,
-    Da REAL, La REAL, v2 REAL, OldName TEXT, Drawing TEXT, ClassNr INT, Weight REAL, Xc REAL, MSign TEXT,
-    ReplacedBy INT, MDate DATETIME, Orientation INT, [Size] TEXT, StockState INT);
-CREATE TABLE Parts (ID INT NOT NULL PRIMARY KEY, Descript TEXT, Design TEXT, DMC REAL, DMNose REAL, MID TEXT,
-    Length REAL, DMConflict REAL, DMMin REAL, DMMax REAL, MatchM1 REAL, MatchMMode1 INT, MatchSize1 REAL,
-    CFreeArc REAL, NeckDia REAL, UseLength REAL, ZNose REAL, Sort TEXT, CLength REAL, CArc REAL, CMainArc REAL,
-    CRadius REAL, Sense INT, XInfluence REAL, YInfluence REAL, ZInfluence REAL, UNr TEXT, CWidth REAL,
-    ZConflict REAL, ZMin REAL, ZMax REAL, MaskNr INT, MasksSubNr INT, ArcInfluence REAL, ArcInfluenceX REAL,
-    ArcInfluenceZ REAL, Standard BOOLEAN, NonMetric BOOLEAN, DINNorm TEXT, ISONorm TEXT, SpinArc REAL,
-    SpinDir INT, Clutch BOOLEAN, Keyword TEXT, AddOn BOOLEAN, NameGiving BOOLEAN, Cutter BOOLEAN,
-    Adapter BOOLEAN, MeasurePoint BOOLEAN, UClass INT);
-CREATE TABLE ToolParts (ToolNr INT NOT NULL, Pos INT NOT NULL, PartID INT, AdjDMVal REAL, AdjZVal REAL,
-    AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));
+    Da REAL, La REAL, v2 REAL, OldName TEXT, Drawing BLOB, ClassNr INT, Weight REAL, Xc REAL, MSign TEXT,
+    ReplacedBy INT, MDate DATETIME, Orientation INT, [Size] REAL, StockState INT, ToolLife INT, Price REAL);
+CREATE TABLE Parts (ID INT PRIMARY KEY, UNr INT, MID TEXT, UID TEXT, Descript TEXT, Design TEXT, Sort TEXT,
+    KeyWord TEXT, OwnerNr SMALLINT, Weight REAL, OPrice REAL, AddOn BOOLEAN, Following SMALLINT, Coolent BOOLEAN,
+    UActiv BOOLEAN, How TEXT, NonMetric BOOLEAN, AdjDM BOOLEAN, DMChange BOOLEAN, NameGiving BOOLEAN,
+    MeasurePoint BOOLEAN, DMC REAL, DMMin REAL, DMMax REAL, AdjArc BOOLEAN, CArc REAL, ArcInfluence SMALLINT,
+    ZInfluence REAL, XInfluence REAL, AdjZ BOOLEAN, ZMax REAL, ZMin REAL, Adapter BOOLEAN, Clutch BOOLEAN,
+    Cutter BOOLEAN, MaskNr SMALLINT, MasksSubNr SMALLINT, InfoLink2 TEXT, InfoLink3 TEXT, PartPicID INT, MatchM1 INT,
+    MatchMMode1 SMALLINT, MatchSize1 REAL, MatchC1 INT, MatchCMode1 SMALLINT, MatchCMin1 REAL, MatchCMax1 REAL,
+    MatchC2 INT, MatchCMode2 SMALLINT, MatchCMin2 REAL, MatchCMax2 REAL, MatchC3 INT, MatchCMode3 SMALLINT,
+    MatchCMin3 REAL, MatchCMax3 REAL, DMNose REAL, Length REAL, DMConflict REAL, CFreeArc REAL, NeckDia REAL,
+    UseLength REAL, ZNose REAL, CLength REAL, CMainArc REAL, CRadius REAL, Sense INT, YInfluence REAL, CWidth REAL,
+    ZConflict REAL, ArcInfluenceX REAL, ArcInfluenceZ REAL, Standard BOOLEAN, DINNorm TEXT, ISONorm TEXT,
+    SpinArc REAL, SpinDir INT, UClass INT);
+CREATE TABLE ToolParts (ToolNr INT NOT NULL, Pos SMALLINT NOT NULL, PartID INT, Nbr SMALLINT, How TEXT,
+    AdjDMVal REAL, AdjZVal REAL, AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));
+-- Platform entities B: tool lists, tools and parts, cut data, part defaults and validation rules.
+-- ToolLists.Nr and Parts.ID are autonumbers that the code reads as Int32, so they are INT keys
+-- numbered by a trigger (the next number after the highest) instead of INTEGER (Int64) keys.
+CREATE TABLE IF NOT EXISTS ToolLists (Nr INT PRIMARY KEY, Ident TEXT, Descript TEXT, MatClassNr INT, MaterialNr INT,
+    MachineNr INT, [Order] TEXT, Who TEXT, NCP TEXT, Rem TEXT, FileName TEXT, InfoLink TEXT, RevisionTag TEXT,
+    TDate TEXT, GSign TEXT, MSign TEXT, GDate DATETIME, MDate DATETIME, IsJobToolList BOOLEAN);
+CREATE TRIGGER IF NOT EXISTS ToolListsNr AFTER INSERT ON ToolLists WHEN NEW.Nr IS NULL
+BEGIN UPDATE ToolLists SET Nr = (SELECT IFNULL(MAX(Nr), 0) + 1 FROM ToolLists) WHERE rowid = NEW.rowid; END;
+CREATE TABLE IF NOT EXISTS ToolList (Nr INTEGER PRIMARY KEY, ToolListNr INT, ToolNr INT, T INT, Pos SMALLINT, S INT,
+    D INT, H INT, D2 INT, H2 INT, D3 INT, H3 INT, [Time] INT, OperatingTime INT, [Size] REAL, Revolver INT, Speed INT,
+    Feed REAL, ToolQuantity REAL, Station INT, Orientation INT, Rem TEXT, How TEXT);
+CREATE TABLE IF NOT EXISTS ToolListAddOn (Nr INTEGER PRIMARY KEY, ToolListNr INT, APartID INT, Pos SMALLINT,
+    Nbr SMALLINT, Rem TEXT, How TEXT);
+CREATE TABLE IF NOT EXISTS RCTools (ID INTEGER PRIMARY KEY, ToolsNr INT, Revision INT, ChangeToState INT);
+CREATE TABLE IF NOT EXISTS RCToolLists (ID INTEGER PRIMARY KEY, ToolListsNr INT, Revision INT, ChangeToState INT);
+CREATE TABLE IF NOT EXISTS Machines (Nr INTEGER PRIMARY KEY, ShowFS BOOLEAN, PresetFileDef TEXT);
+CREATE TRIGGER IF NOT EXISTS PartsID AFTER INSERT ON Parts WHEN NEW.ID IS NULL
+BEGIN UPDATE Parts SET ID = (SELECT IFNULL(MAX(ID), 0) + 1 FROM Parts) WHERE rowid = NEW.rowid; END;
+CREATE TABLE IF NOT EXISTS SiteParts (ID INTEGER PRIMARY KEY, PartID INT, SiteNr INT, Stock SMALLINT,
+    Available SMALLINT, Price REAL, Place TEXT, PSUsed BOOLEAN);
+CREATE TABLE IF NOT EXISTS PartPics (ID INTEGER PRIMARY KEY, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, PicDetail BLOB);
+CREATE TABLE IF NOT EXISTS CutData (Nr INTEGER PRIMARY KEY, Vc REAL, ap REAL, ae REAL, DM REAL, fz REAL, P REAL,
+    L REAL, tc REAL, Teeth INT, F REAL, S INT, [Time] INT, Metric BOOLEAN, Rem TEXT, MaterialNr INT, MatClassNr INT,
+    CoolentType INT, ToolNr INT, PartId INT, TypeOfCut INT);
+CREATE TABLE IF NOT EXISTS CoolentTypes (Nr INTEGER PRIMARY KEY, CoolentType TEXT);
+CREATE TABLE IF NOT EXISTS TypeOfCut (Nr INTEGER PRIMARY KEY, TypeOfCut TEXT);
+CREATE TABLE IF NOT EXISTS Materials (Nr INTEGER PRIMARY KEY, StNr TEXT, Description TEXT, Quality TEXT);
+CREATE TABLE IF NOT EXISTS MatClasses (Nr INTEGER PRIMARY KEY, DMC TEXT, Description TEXT, Quality TEXT);
+CREATE TABLE IF NOT EXISTS Masks (Nr INT PRIMARY KEY, [Text] TEXT, Code TEXT);
+CREATE TABLE IF NOT EXISTS MasksSub (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT);
+CREATE TABLE IF NOT EXISTS PartsDefaults (Nr INT PRIMARY KEY, ValC TEXT, ValL INT, ValF FLOAT, ValB BOOLEAN,
+    MaskNr SMALLINT, MasksSubNr SMALLINT, FieldName TEXT, InheritValues BOOLEAN, Hidden BOOLEAN);
+CREATE TABLE IF NOT EXISTS PartsValidation (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT, MasksSubNr SMALLINT, VRule TEXT,
+    VMessage TEXT, InheritValues BOOLEAN);
+CREATE TABLE IF NOT EXISTS CustomData (Nr INT PRIMARY KEY, CNamespace TEXT, CName TEXT, Pos INT, ValC TEXT, ValL INT,
+    ValF FLOAT, ValB BOOLEAN, ValD DATETIME, GDate DATETIME, GUser TEXT, MDate DATETIME, MUser TEXT, PartID INT,
+    ToolNr INT, ToolListNr INT, CutDataNr INT, NCFolderNr INT);
+CREATE TABLE IF NOT EXISTS OwnerPrices (Nr INT PRIMARY KEY, PriceDate DATETIME, [Currency] TEXT, Description TEXT);
+-- Catalog tables whose rows belong to an owner: ID = OwnerNr * 65536 + Nr.
+CREATE TABLE IF NOT EXISTS Groups (ID INT PRIMARY KEY, Nr INT, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, Rem1 TEXT,
+    Rem2 TEXT, Active BOOLEAN, UpperGroup INT);
+CREATE TABLE IF NOT EXISTS AppUsers (AppUserId INTEGER PRIMARY KEY, Name TEXT, PHash TEXT);

@@ -55,7 +55,7 @@ namespace JetStandIn
 				return command.ExecuteScalar();
 		}
 
-		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => ToSqlite().ExecuteReader(behavior);
+		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => new JetDataReader(ToSqlite().ExecuteReader(behavior));
 
 		SqliteCommand ToSqlite()
 		{

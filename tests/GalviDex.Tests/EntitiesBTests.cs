@@ -138,5 +138,23 @@ namespace GalviDex.Tests
             prices.FillData();
             Assert.Equal("C2", prices.Currency);
         }
+
+        [Fact]
+        public void AToolsPartsComeWithTheirPricesAtTheCurrentSiteOrOfTheirOwner()
+        {
+            var tool = new Tool(wtdp) { Descript = "P4" };
+            tool.DBInsert();
+            wtdp.ExecuteNonQuery("INSERT INTO Owner (Nr, OName) VALUES (43, 'CAT')");
+            wtdp.ExecuteNonQuery("INSERT INTO Parts (ID, UNr, Descript, OwnerNr, OPrice, Weight) VALUES (801, 8001, 'Arbor', 0, 0, 2), (802, 8002, 'Insert', 43, 7.5, 0.01)");
+            wtdp.ExecuteNonQuery("INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (@t, 1, 801, 1), (@t, 2, 802, 4)", new[] { "@t" }, new object[] { tool.NrAsInt });
+            wtdp.ExecuteNonQuery("INSERT INTO SiteParts (PartID, SiteNr, Price, Place, PSUsed) VALUES (801, 1, 80, 'A-02', -1), (801, 2, 99, 'B', -1)");
+            LocalSettings.GetInstance().SiteNr = 1;
+
+            var parts = new BindingToolPartList(wtdp, tool.NrAsInt);
+            parts.Load();
+            Assert.Equal(new[] { "1 Arbor 80 A-02 2", "2 Insert 30 CAT 0.04" },
+                parts.Select(tp => string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0} {1} {2} {3} {4}",
+                    tp.Pos, tp.Descript, tp.ActualPrice, tp.Owner + tp.Place, tp.Weight)));
+        }
     }
 }

@@ -19,6 +19,11 @@ namespace GalviDexExample
                 case "rcsettings": return Forms.RCSettings(args);
                 case "validate": return Forms.Validate(args);
                 case "version": return Forms.Version(args);
+                case "toollist": return EntitiesB.ToolList(args);
+                case "toolparts": return EntitiesB.ToolParts(args);
+                case "cutdata": return EntitiesB.CutData(args);
+                case "partdefaults": return EntitiesB.PartDefaults(args);
+                case "owners": return EntitiesB.Owners(args);
                 case "drawing": return EntitiesC.Drawing(args);
                 case "realpath": return EntitiesC.RealPath(args);
                 case "print": return EntitiesC.Print(args);

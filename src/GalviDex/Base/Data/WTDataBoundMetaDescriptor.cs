@@ -102,7 +102,7 @@ namespace GalviDex.Base
 
         public static string FieldNameToParamName(string fieldName)
         {
-            return "@" + fieldName;
+            return "@" + fieldName.Replace("-", "");
         }
 
         protected bool IsKey(string fieldName)

@@ -13,6 +13,9 @@ namespace GalviDexExample
             {
                 case "geo": return Shapes.Geo(args[1]);
                 case "dxf": return Shapes.Dxf(args[1]);
+                case "settings": return Data.Settings(args);
+                case "licences": return Data.Licences(args);
+                case "datapaths": return Data.DataPaths(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

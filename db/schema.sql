@@ -38,3 +38,29 @@ CREATE TABLE Owner (Nr INT NOT NULL PRIMARY KEY, Description TEXT, OName TEXT, O
 -- Storage locations, nested by UpLocationId.
 CREATE TABLE Locations (LocationId INT NOT NULL PRIMARY KEY, Name TEXT, Dimensions INT, UpLocationId INT,
     LocationTypeId INT, RealPlaces INT, Overload INT, JobMasterId INT);
+
+-- Platform entities A
+-- Sites, users with their roles, rights and allowed sites. AppUserId and UserRoleId are mapped to
+-- int properties, so they are INT keys here (an INTEGER autonumber would read back as Int64).
+CREATE TABLE IF NOT EXISTS Sites (Nr INT NOT NULL PRIMARY KEY, Name TEXT);
+CREATE TABLE IF NOT EXISTS AppUsers (AppUserId INT NOT NULL PRIMARY KEY, Name TEXT, PHash TEXT);
+CREATE TABLE IF NOT EXISTS AppUserRoles (UserRoleId INT NOT NULL PRIMARY KEY, UserRole TEXT);
+CREATE TABLE IF NOT EXISTS AppRoleUsers (UserRoleId INT NOT NULL, AppUserId INT NOT NULL, PRIMARY KEY (UserRoleId, AppUserId));
+CREATE TABLE IF NOT EXISTS AppUserRights (Nr INTEGER PRIMARY KEY, UserRoleId INT, Name TEXT);
+CREATE TABLE IF NOT EXISTS RoleSites (UserRoleId INT NOT NULL, SiteNr INT NOT NULL, PRIMARY KEY (UserRoleId, SiteNr));
+-- Logistics: accounts per site, bookings (actions) between them, the booking paths each role may
+-- use, job orders and addresses; a part's stock at each site.
+CREATE TABLE IF NOT EXISTS Accounts (Nr INTEGER PRIMARY KEY, AccountTypeNr INT, Caption TEXT, SiteNr INT);
+CREATE TABLE IF NOT EXISTS ActionTypes (Nr INT NOT NULL PRIMARY KEY, Caption TEXT, Color INT);
+CREATE TABLE IF NOT EXISTS Actions (Nr INTEGER PRIMARY KEY, TID INT, ActionTypeNr INT, AccountNrFrom INT, AccountNrTo INT,
+    PartID INT, [Value] INT, Debit INT, DateStart DATETIME, DateEnd DATETIME, UserName TEXT, State SMALLINT, [Text] TEXT,
+    AddressNr INT, CommissionNr INT, [MID] TEXT, Price REAL);
+CREATE TABLE IF NOT EXISTS RoleActionAccounts (Nr INTEGER PRIMARY KEY, ActionTypeNr INT, UserRoleId INT, AccountNrFrom INT,
+    AccountNrTo INT, Caption TEXT);
+CREATE TABLE IF NOT EXISTS Commissions (Nr INTEGER PRIMARY KEY, Caption TEXT(20), Subject TEXT, AddressNr INT, [Text] TEXT,
+    DateStart DATETIME, DateEnd DATETIME, State SMALLINT);
+CREATE TABLE IF NOT EXISTS Addresses (Nr INTEGER PRIMARY KEY, Caption TEXT);
+CREATE TABLE IF NOT EXISTS Parts (ID INTEGER PRIMARY KEY, UNr INT, UID TEXT, Descript TEXT, Design TEXT, Sort TEXT,
+    Keyword TEXT, PartPicID INT);
+CREATE TABLE IF NOT EXISTS SiteParts (ID INTEGER PRIMARY KEY, PartID INT, SiteNr INT, Stock SMALLINT, Available SMALLINT,
+    Price REAL, Place TEXT, PSUsed BOOLEAN);

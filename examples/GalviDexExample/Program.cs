@@ -16,6 +16,8 @@ namespace GalviDexExample
                 case "settings": return Data.Settings(args);
                 case "licences": return Data.Licences(args);
                 case "datapaths": return Data.DataPaths(args);
+                case "user": return EntitiesA.User(args);
+                case "book": return EntitiesA.Book(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

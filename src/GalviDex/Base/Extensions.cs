@@ -28,6 +28,18 @@ namespace GalviDex.Base
             }
             return sb.Append(s, start, s.Length - start).ToString();
         }
+
+        /// <summary>The first n characters (all of a shorter string).</summary>
+        public static string Left(this string s, int n)
+        {
+            return s.Length <= n ? s : s.Substring(0, Math.Max(0, n));
+        }
+
+        /// <summary>The last n characters (all of a shorter string).</summary>
+        public static string Right(this string s, int n)
+        {
+            return s.Length <= n ? s : s.Substring(s.Length - Math.Max(0, n));
+        }
     }
 
     public static class ListExtensions

@@ -1,3 +1,4 @@
+using System;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -17,6 +18,17 @@ namespace GalviDex.Base
                     sb.Append(b.ToString("X2"));
                 return sb.ToString();
             }
+        }
+
+        private static readonly string securityCode = Guid.NewGuid().ToString("N");
+
+        /// <summary>
+        /// Stand-in for the product's hidden maintenance code, which is not rebuilt: a value made
+        /// anew for each run, so no one can enter it.
+        /// </summary>
+        public static string GetLanriNorSecurityCode()
+        {
+            return securityCode;
         }
     }
 }

@@ -10,6 +10,16 @@ namespace GalviDex.Base
     {
         public static string DefaultMessageHeader = "LanriNor";
 
+        public static DialogResult ShowErrorMessageBox(string message, IWin32Window owner = null)
+        {
+            return MessageBox.Show(owner, message, DefaultMessageHeader, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+
+        public static DialogResult ShowInfoMessageBox(string message, IWin32Window owner = null)
+        {
+            return MessageBox.Show(owner, message, DefaultMessageHeader, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
         /// <summary>
         /// A question answered with OK or Cancel.
         /// </summary>

@@ -8,6 +8,12 @@ namespace GalviDex.Base
     /// </summary>
     public class WTLanguage
     {
+        /// <summary>Message numbers of the data classes.</summary>
+        public enum Messages
+        {
+            ID = 1
+        }
+
         private static readonly Dictionary<string, WTLanguage> instances = new Dictionary<string, WTLanguage>();
 
         public string AppId { get; private set; }
@@ -40,6 +46,11 @@ namespace GalviDex.Base
         {
             string msg;
             return MessageTexts.TryGetValue(id, out msg) ? msg : fallback;
+        }
+
+        public string GetMsg(int id)
+        {
+            return GetMsgSafe(id, string.Empty);
         }
 
         /// <summary>

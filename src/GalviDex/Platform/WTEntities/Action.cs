@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using GalviDex.Base;
 using GalviDex.WTControls;
 using GalviDex.WTControls.WTLogistics;
-using GalviDex.WTEntities;
 
 namespace GalviDex.Platform.WTEntities
 {

@@ -1,0 +1,10 @@
+namespace GalviDex.Platform
+{
+    /// <summary>
+    /// Messages of ZendaViaApplication.
+    /// </summary>
+    public enum MsgIds
+    {
+        UserNotFound
+    }
+}

@@ -1,0 +1,25 @@
+using GalviDex.Base;
+
+namespace GalviDex.Platform.WTEntities
+{
+    /// <summary>
+    /// The users of one role (table AppRoleUsers).
+    /// </summary>
+    public class AppRoleUsers
+    {
+        private readonly WTDataProvider wtdp;
+        private readonly long userRoleId;
+
+        public AppRoleUsers(WTDataProvider wtdp, long userRoleId)
+        {
+            this.wtdp = wtdp;
+            this.userRoleId = userRoleId;
+        }
+
+        /// <summary>Takes all users out of the role.</summary>
+        public void DBRemoveAll()
+        {
+            wtdp.ExecuteNonQuery("DELETE FROM AppRoleUsers WHERE UserRoleId=@UserRoleId", new[] { "@UserRoleId" }, new object[] { userRoleId });
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using GalviDex.Base;
+
+namespace GalviDex.Platform.WTEntities
+{
+    /// <summary>
+    /// The roles of one user (ParentId is the AppUserId), given by table AppRoleUsers.
+    /// </summary>
+    public class AppUserRoles : ForeignEntitiesList<AppUserRole>
+    {
+        public AppUserRoles(WTDataProvider wtdp, int appUserId) : base(wtdp, appUserId) { }
+
+        protected override string GetQuery()
+        {
+            return "SELECT AppUserRoles.* FROM AppUserRoles INNER JOIN AppRoleUsers ON AppRoleUsers.UserRoleId = AppUserRoles.UserRoleId WHERE AppRoleUsers.AppUserId=" + ParentId + ";";
+        }
+
+        /// <summary>
+        /// Takes the user out of all its roles; the roles stay for their other users.
+        /// </summary>
+        public override void DBRemoveAll()
+        {
+            WTDP.ExecuteNonQuery("DELETE FROM AppRoleUsers WHERE AppUserId=@AppUserId", new[] { "@AppUserId" }, new object[] { ParentId });
+            Clear();
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using GalviDex.Base;
+
+namespace GalviDex.Platform.WTEntities
+{
+    /// <summary>
+    /// The sites a user role may work at (table RoleSites).
+    /// </summary>
+    public class RoleSites : EntitiesList<Site>
+    {
+        public int RoleID { get; private set; }
+
+        public RoleSites(WTDataProvider wtdp, int roleId) : base(wtdp)
+        {
+            RoleID = roleId;
+        }
+
+        protected override string GetQuery()
+        {
+            return "SELECT Sites.* FROM Sites INNER JOIN RoleSites ON RoleSites.SiteNr = Sites.Nr WHERE RoleSites.UserRoleId=" + RoleID + ";";
+        }
+    }
+}

@@ -24,6 +24,8 @@ namespace GalviDexExample
                 case "cutdata": return EntitiesB.CutData(args);
                 case "partdefaults": return EntitiesB.PartDefaults(args);
                 case "owners": return EntitiesB.Owners(args);
+                case "user": return EntitiesA.User(args);
+                case "book": return EntitiesA.Book(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

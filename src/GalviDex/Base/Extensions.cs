@@ -48,6 +48,18 @@ namespace GalviDex.Base
         {
             return CultureInfo.InvariantCulture.CompareInfo.Compare(s, other, CompareOptions.IgnoreCase | CompareOptions.IgnoreNonSpace) == 0;
         }
+
+        /// <summary>The first n characters (all of a shorter string).</summary>
+        public static string Left(this string s, int n)
+        {
+            return s.Length <= n ? s : s.Substring(0, Math.Max(0, n));
+        }
+
+        /// <summary>The last n characters (all of a shorter string).</summary>
+        public static string Right(this string s, int n)
+        {
+            return s.Length <= n ? s : s.Substring(s.Length - Math.Max(0, n));
+        }
     }
 
     public static class ListExtensions

@@ -62,17 +62,4 @@ namespace GalviDex.Base
             PropertyName = propertyName;
         }
     }
-
-    /// <summary>
-    /// One place where forms learn about changes of entities.
-    /// </summary>
-    public class WTEntityChangeObserver
-    {
-        private static readonly WTEntityChangeObserver instance = new WTEntityChangeObserver();
-
-        public static WTEntityChangeObserver GetInstance()
-        {
-            return instance;
-        }
-    }
 }

@@ -3,8 +3,7 @@ using GalviDex.Base;
 namespace GalviDex.Platform.WTEntities
 {
     /// <summary>
-    /// (entB's minimal copy until the SitePartsList of "Platform entities A" lands.) The site
-    /// rows of one part.
+    /// The site rows of one part.
     /// </summary>
     public class SitePartsList : EntitiesList<SitePart>
     {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GalviDex.CalcServices.DataTransfer;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities

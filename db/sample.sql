@@ -89,3 +89,14 @@ INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostEr
 INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E10Done', 'Planned');
 INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E50Done', 'Tools ready');
 INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'F20Done', 'Tools reserved');
+
+-- Platform entities C (2): a machine whose jobs follow the quick job template, one copy of tool 1 in
+-- the store, a tool list with both tools, more status texts. Parts in use (UActiv) count for the net requirement.
+UPDATE Parts SET UActiv = CASE WHEN ID = 4 THEN 0 ELSE -1 END;
+INSERT INTO Locations (LocationId, Name, Dimensions, UpLocationId, LocationTypeId, JobMasterId) VALUES (3, 'Machine 1', 1, NULL, 3, 1);
+INSERT INTO ToolDuplos (ID, ToolNr, DuploNr, CurLoc, Station, T, ToolLife, Locked) VALUES (1, 1, 1, 1, 0, 1, 5400, 0);
+INSERT INTO ToolLists (Nr, Ident, Descript, MachineNr) VALUES (1, 'TL-7', 'Flange', 1);
+INSERT INTO ToolList (ToolListNr, ToolNr, T, Pos, S) VALUES (1, 1, 1, 1, 1);
+INSERT INTO ToolList (ToolListNr, ToolNr, T, Pos, S) VALUES (1, 2, 2, 2, 1);
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E10Pending', 'Planning');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E50Pending', 'Tools being set up');

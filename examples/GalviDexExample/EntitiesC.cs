@@ -65,5 +65,52 @@ namespace GalviDexExample
             }
             return 0;
         }
+
+        /// <summary>duplo DB TOOLNR: a new copy of the tool (next duplo number, in the tool crib), read back; a job
+        /// with it at machine location 3, and the status texts of the job's step and of the step that follows it in
+        /// the location's job template.</summary>
+        public static int Duplo(string[] args)
+        {
+            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            ZendaViaApplication.appUser = new AppUser { Name = Environment.UserName };
+            var duplo = ToolDuplo.GetNewInstance(wtdp, int.Parse(args[2]));
+            duplo.DBInsert();
+            var copy = new ToolDuplo(wtdp, duplo.ID);
+            copy.FillData();
+            Console.WriteLine("{0}, T{1}, tool life {2}, at location {3}", copy, copy.T, copy.ToolLifeString, copy.CurLoc);
+
+            var job = new Job(wtdp) { OrderNo = "A-" + copy.ID, MLocationId = 3, Qty = 1, Status = 10 };
+            job.DBInsert();
+            new JobDuplos(wtdp, 0) { JobId = job.IDAsInt, DuploId = copy.IDAsInt }.DBInsert();
+            var master = new JobMaster(wtdp, job.MLocation.JobMasterId);
+            master.FillData();
+            var step = new JobStepType(wtdp, master.NrAsInt, job.Status);
+            step.FillData();
+            int next = step.GetNextStep();
+            GalviDex.Platform.WTProcess.Base.InitializeStandardTexts();
+            Console.WriteLine("Job {0} ({1}) at {2}, template '{3}': step {4} '{5}', next step {6} '{7}'", job.ID, job.OrderNo, job.MLocation.Name, master.Name,
+                job.Status, GalviDex.Platform.WTProcess.Base.GetStatusText(master.JobType, job.Status, GalviDex.Platform.WTProcess.COMPLETION.Done),
+                next, GalviDex.Platform.WTProcess.Base.GetStatusText(master.JobType, next, GalviDex.Platform.WTProcess.COMPLETION.Pending));
+            return 0;
+        }
+
+        /// <summary>netto DB TOOLLISTNR [SITENR]: for each copy of the tools of the tool list, the parts and inserts its
+        /// tool needs, against stock and availability at the site (default 1).</summary>
+        public static int Netto(string[] args)
+        {
+            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            LocalSettings.GetInstance().SiteNr = args.Length > 3 ? int.Parse(args[3]) : 1;
+            var duplos = new NettoCalcDuploList(wtdp, ToolList.GetToolNrList(int.Parse(args[2])));
+            duplos.Load();
+            foreach (var duplo in duplos)
+            {
+                Console.WriteLine(duplo);
+                foreach (var part in duplo.RequiredParts)
+                    Console.WriteLine("  part   {0}", part);
+                foreach (var part in duplo.RequiredInserts)
+                    Console.WriteLine("  insert {0}", part);
+            }
+            return 0;
+        }
     }
 }

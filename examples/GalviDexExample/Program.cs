@@ -30,6 +30,8 @@ namespace GalviDexExample
                 case "realpath": return EntitiesC.RealPath(args);
                 case "print": return EntitiesC.Print(args);
                 case "jobsteps": return EntitiesC.JobSteps(args);
+                case "duplo": return EntitiesC.Duplo(args);
+                case "netto": return EntitiesC.Netto(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

@@ -133,5 +133,54 @@ namespace GalviDex.Tests
             Assert.Equal(0, f.Wtdp.GetScalarAsInt("SELECT COUNT(*) FROM JobSteps WHERE JobMasterId=" + master.Nr, -1));
             Assert.Equal(1, f.Wtdp.GetScalarAsInt("SELECT COUNT(*) FROM JobSteps WHERE JobMasterId=" + other.Nr, -1));
         }
+
+        [Fact]
+        public void ANewToolCopyGetsTheNextDuploNrAndItsJobTheNextStepOfTheTemplateWithStatusTexts()
+        {
+            ZendaViaApplication.appUser = new AppUser { Name = "tester" };
+            var tool = new Tool(f.Wtdp) { TNumber = 7, ToolLife = TimeSpan.FromMinutes(90) };
+            tool.DBInsert();
+            var master = new JobMaster(f.Wtdp, 0) { Name = "Quick", JobType = JTNr.easy };
+            master.DBInsert();
+            f.Wtdp.ExecuteNonQuery("INSERT INTO Locations (LocationId, Name, LocationTypeId, JobMasterId) VALUES (601, 'Crib', 1, NULL), (602, 'Machine', 3, @M)", new[] { "@M" }, new object[] { master.NrAsInt });
+            f.Wtdp.ExecuteNonQuery("INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E10Done', 'Planned'), ('PCS', 'en', 'JobStatus', 'E50Pending', 'Setting up')");
+
+            var first = ToolDuplo.GetNewInstance(f.Wtdp, tool.NrAsInt);
+            first.DBInsert();
+            var second = ToolDuplo.GetNewInstance(f.Wtdp, tool.NrAsInt);
+            var read = new ToolDuplo(f.Wtdp, first.ID);
+            read.FillData();
+            Assert.Equal("1 2 7 601 01:30:00 tester", $"{read.DuploNr} {second.DuploNr} {read.T} {read.CurLoc} {read.ToolLife} {read.GUser}");
+
+            var inserted = new Job(f.Wtdp) { MLocationId = 602, Status = 10 };
+            inserted.DBInsert();
+            var job = new Job(f.Wtdp, inserted.ID);
+            job.FillData();
+            WTLanguage.GetInstance("PCS", true);
+            Platform.WTProcess.Base.InitializeStandardTexts();
+            Assert.Equal(50, new JobStepType(f.Wtdp, job.MLocation.JobMasterId, job.Status).GetNextStep());
+            Assert.Equal("Planned", Platform.WTProcess.Base.GetStatusText(JTNr.easy, job.Status, Platform.WTProcess.COMPLETION.Done));
+            Assert.Equal("Setting up", Platform.WTProcess.Base.GetStatusText(JTNr.easy, 50, Platform.WTProcess.COMPLETION.Pending));
+            f.Wtdp.ExecuteNonQuery("DELETE FROM Locations WHERE LocationId IN (601, 602)");
+        }
+
+        [Fact]
+        public void TheCopiesOfAToolListsToolsNeedTheirPartsAgainstTheStockAtTheSite()
+        {
+            var tool = new Tool(f.Wtdp) { Descript = "P7" };
+            tool.DBInsert();
+            f.Wtdp.ExecuteNonQuery("INSERT INTO Parts (ID, UActiv, MeasurePoint, Cutter, NameGiving) VALUES (611, -1, 0, 0, -1), (612, -1, 0, -1, 0), (613, -1, -1, 0, 0)");
+            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (@T, 1, 611, 1), (@T, 2, 612, 2), (@T, 3, 612, 2), (@T, 4, 613, 1)", new[] { "@T" }, new object[] { tool.NrAsInt });
+            f.Wtdp.ExecuteNonQuery("INSERT INTO SiteParts (PartID, SiteNr, Stock, Available) VALUES (611, 1, 3, 2), (611, 2, 9, 9)");
+            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolList (ToolListNr, ToolNr) VALUES (611, @T)", new[] { "@T" }, new object[] { tool.NrAsInt });
+            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolDuplos (ToolNr, DuploNr) VALUES (@T, 1)", new[] { "@T" }, new object[] { tool.NrAsInt });
+            LocalSettings.GetInstance().SiteNr = 1;
+
+            var duplos = new NettoCalcDuploList(f.Wtdp, ToolList.GetToolNrList(611));
+            duplos.Load();
+            var duplo = Assert.Single(duplos);
+            Assert.Equal(new[] { "611: 1 of 3/2", "612: 4 of 0/0" }, duplo.RequiredParts.ConvertAll(p => $"{p.PartId}: {p.Required} of {p.Stock}/{p.Available}"));
+            Assert.Equal(612, Assert.Single(duplo.RequiredInserts).PartId);
+        }
     }
 }

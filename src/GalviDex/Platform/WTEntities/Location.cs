@@ -17,6 +17,10 @@ namespace GalviDex.Platform.WTEntities
         [DBFieldInt]
         public int LocationTypeId { get; set; }
 
+        /// <summary>The job template (JobMaster) of the jobs at this location, 0 if none.</summary>
+        [DBFieldInt]
+        public int JobMasterId { get; set; }
+
         public Location() : base(null, 0) { }
 
         public Location(WTDataProvider wtdp, long activeNr) : base(wtdp, activeNr) { }

@@ -815,8 +815,7 @@ namespace GalviDex.Platform.WTEntities
         {
             this.ToolNr = toolNr;
             this.UpdateToolAndDate();
-            // Next free number for this tool, for example existing duplos 1 to 3 give 4. The
-            // scalar helper is passed 1, apparently as the value used when no duplo exists yet.
+            // Next free number for this tool, for example existing duplos 1 to 3 give 4, none gives 1.
             this.DuploNr = ToolDuplo.GetMaxDuploNr(toolNr) + 1;
             this.T = this.tool.TNumber;
             // New duplos start in the tool crib that has the lowest location id.
@@ -836,7 +835,7 @@ namespace GalviDex.Platform.WTEntities
 
         private static int GetMaxDuploNr(int toolNr = 0)
             => WTDataProvider.WTDP.GetScalarAsInt($"SELECT MAX(ToolDuplos.DuploNr) FROM ToolDuplos WHERE ToolNr = {toolNr};",
-                1);
+                0);
 
         public void UpdateModified()
         {

@@ -19,3 +19,75 @@ INSERT INTO Parts (ID, Descript, DMC, Length, CRadius, NameGiving, Cutter, Adapt
 INSERT INTO Parts (ID, Descript, DMC, Length, NameGiving, Cutter, Adapter) VALUES (2, 'Collet chuck ER32', 40, 60, 0, 0, -1);
 INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 1, 1, NULL, 35.5);
 INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjDMVal, AdjZVal) VALUES (1, 2, 2, NULL, 0);
+-- WTCAMInterface: tools of several NX classes (class comment "/UG<class>") on machine 101, tool list 101
+-- (TL-4711) and their cutting data. Tool 106's class names no NX class; tool 107 has no cutting part.
+INSERT INTO Classes (Nr, Name, Comment) VALUES (101, 'End mills', '/UG0201');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (102, 'Twist drills', '/UG0301');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (103, 'Form mills', '/UG0251');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (104, 'OD turning tools', '/UG0101');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (105, 'Probes', '/UG0402');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (106, 'Special tools', '/XY12');
+INSERT INTO CoolentTypes (Nr, CoolentType) VALUES (1, 'Emulsion');
+INSERT INTO Machines (Nr, Name, TRelation) VALUES (101, 'DMU 50', 0);
+INSERT INTO MatchCodes (ID, Nr, Code, [Text], OwnerNr) VALUES (1, 1, 'CNMG', 'Rhombic 80 degrees', 0);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
+    VALUES (101, 1, 101, 101, 'End mill D10', 'HSS-Co', 'DIN 844', 10, 22, 72, 0, 0, 90, 4, 3, 0, -1, 1, 1, 0);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
+    VALUES (102, 2, 101, 102, 'Twist drill 1/4 inch', 'HSS', 'ANSI', 0.25, 2.5, 4.5, 0, 118, 0, 2, 3, -1, 0, NULL, 2, 0);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
+    VALUES (103, 3, 101, 103, 'Form mill D20 R3', 'HM', 'Special', 20, 15, 80, 3, 0, 90, 6, 3, 0, 0, NULL, 1, 0);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation, X1, Z1)
+    VALUES (104, 4, 101, 104, 'OD turning PCLNR 2525', 'HM', 'ISO', 0, 0, 150, 0.8, 80, 95, 1, 2, 0, -1, 1, 20, 3, 32, 150);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
+    VALUES (105, 5, 101, 105, 'Probe 3D', 'Ruby', 'Probe', 4, 30, 120, 2, 0, 0, 1, 0, 0, 0, NULL, 30, 0);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
+    VALUES (106, 6, 101, 106, 'Special end mill D6', 'HM', 'Special', 6, 12, 50, 0, 0, 90, 3, 3, 0, 0, NULL, 1, 0);
+INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
+    VALUES (107, 7, 101, 101, 'Blank without cutter', 'HSS', 'DIN', 12, 20, 60, 0, 0, 90, 4, 3, 0, 0, NULL, 1, 0);
+-- Parts, numbered from the spindle: the holder at Pos 1, the cutting part last.
+INSERT INTO Parts (ID, Descript, DMC, Length, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint) VALUES (101, 'Collet chuck ER32', 40, 60, 60, 9, -1, 0, 0, 0);
+INSERT INTO Parts (ID, Descript, DMC, DMNose, Length, CLength, UseLength, NeckDia, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint)
+    VALUES (102, 'End mill D10', 10, 10, 72, 22, 30, 9.5, 72, 1, 0, -1, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, Length, CLength, CArc, NeckDia, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint)
+    VALUES (103, 'Twist drill 1/4', 0.25, 4.5, 2.5, 118, 0.25, 4.5, 2, 0, -1, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, DMNose, Length, CLength, CRadius, NeckDia, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint)
+    VALUES (104, 'Form cutter D20 R3', 20, 20, 80, 15, 3, 16, 80, 1, 0, -1, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, Length, CLength, CArc, ZInfluence, XInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint)
+    VALUES (105, 'Holder PCLNR 2525', 25, 150, 150, 95, 150, 32, 20, -1, -1, 0, 0);
+INSERT INTO Parts (ID, Descript, DMC, CArc, CRadius, CFreeArc, NeckDia, ZNose, MatchM1, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint)
+    VALUES (106, 'Insert CNMG 120408', 12.7, 80, 0.8, 7, 4.76, 12.7, 1, 21, 0, 0, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, Length, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint) VALUES (107, 'HSK-A63 adapter', 63, 40, 40, 9, -1, 0, 0, 0);
+INSERT INTO Parts (ID, Descript, DMC, NeckDia, Length, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint) VALUES (108, 'Probe body', 40, 20, 50, 50, 30, 0, -1, 0, 0);
+INSERT INTO Parts (ID, Descript, DMC, NeckDia, Length, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint) VALUES (109, 'Stylus ball 4', 4, 3, 30, 30, 31, 0, 0, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, DMNose, Length, CLength, NeckDia, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint)
+    VALUES (110, 'Special end mill D6', 6, 6, 50, 12, 5.5, 50, 1, 0, -1, -1, 0);
+INSERT INTO Parts (ID, Descript, DMC, Length, ZInfluence, MaskNr, Adapter, NameGiving, Cutter, MeasurePoint) VALUES (111, 'Blank D12', 12, 60, 60, 1, 0, -1, 0, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (101, 1, 101, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (101, 2, 102, 40);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (102, 1, 101, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (102, 2, 103, 3);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (103, 1, 101, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (103, 2, 104, 50);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (104, 1, 105, 150);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (104, 2, 106, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal, AdjDMVal) VALUES (105, 1, 107, 40, 63);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (105, 2, 108, 50);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (105, 3, 109, 30);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (106, 1, 101, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (106, 2, 110, 30);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (107, 1, 101, 0);
+INSERT INTO ToolParts (ToolNr, Pos, PartID, AdjZVal) VALUES (107, 2, 111, 40);
+INSERT INTO ToolLists (Nr, Ident, Descript, MachineNr, MatClassNr, MaterialNr) VALUES (101, 'TL-4711', 'Housing, side 1', 101, 1, 1);
+INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (101, 101, 101, 11, 21, 31, 1);
+INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (102, 101, 102, 12, 22, 32, 2);
+INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (103, 101, 103, 13, 23, 33, 3);
+INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (104, 101, 105, 15, 25, 35, 4);
+INSERT INTO Materials (Nr, Description, Quality, StNr) VALUES (1, 'C45', 'Unalloyed steel', '1.0503');
+INSERT INTO MatGroups2 (Nr, MatGroup1Nr) VALUES (1, 1);
+INSERT INTO MatClasses (Nr, DMC, Description, Quality, MatGroup2Nr) VALUES (1, 'P1', 'Steel up to 500 N/mm2', '180 HB', 1);
+INSERT INTO MatClasses (Nr, DMC, Description, Quality, MatGroup2Nr) VALUES (2, 'M1', 'Stainless steel', '200 HB', 1);
+INSERT INTO TypeOfCut (Nr, TypeOfCut) VALUES (1, 'Roughing');
+INSERT INTO TypeOfCut (Nr, TypeOfCut) VALUES (2, 'Finishing');
+INSERT INTO CutData (Nr, ToolNr, MatClassNr, MaterialNr, Vc, fz, ap, ae, S, F, Metric, CoolentType, TypeOfCut) VALUES (101, 101, 1, 1, 120, 0.05, 5, 8, 3800, 760, -1, 1, 1);
+INSERT INTO CutData (Nr, ToolNr, MatClassNr, MaterialNr, Vc, fz, ap, ae, S, F, Metric, CoolentType, TypeOfCut) VALUES (102, 101, 2, NULL, 80, 0.03, 3, 2, 2550, 306, -1, 1, 2);
+INSERT INTO CutData (Nr, ToolNr, MatClassNr, MaterialNr, Vc, fz, ap, ae, S, F, Metric, CoolentType, TypeOfCut) VALUES (103, 102, 1, 1, 90, 0.1, 0, 0, 4500, 900, 0, 1, 1);

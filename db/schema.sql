@@ -65,3 +65,26 @@ CREATE TABLE Parts (ID INT NOT NULL PRIMARY KEY, Descript TEXT, Design TEXT, DMC
     Adapter BOOLEAN, MeasurePoint BOOLEAN, UClass INT);
 CREATE TABLE ToolParts (ToolNr INT NOT NULL, Pos INT NOT NULL, PartID INT, AdjDMVal REAL, AdjZVal REAL,
     AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));
+-- WTCAMInterface: the CAM interfaces (CAMs) and the tools each has taken over (CAMTools); the tools'
+-- classes (the class comment holds "/UG<class>", the NX class), machines, tool lists, cutting data
+-- with materials, material classes and types of cut, and the match codes of parts.
+CREATE TABLE CAMs (ID INT NOT NULL PRIMARY KEY, Name TEXT, Tag TEXT, Visible BOOLEAN);
+CREATE TABLE CAMTools (CamID INT NOT NULL, ToolNr INT NOT NULL, Transferred BOOLEAN, UserModel BOOLEAN,
+    PRIMARY KEY (CamID, ToolNr));
+CREATE TABLE Classes (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Comment TEXT);
+CREATE TABLE CoolentTypes (Nr INT NOT NULL PRIMARY KEY, CoolentType TEXT);
+CREATE TABLE Machines (Nr INT NOT NULL PRIMARY KEY, Name TEXT, TRelation BOOLEAN);
+CREATE TABLE ToolLists (Nr INT NOT NULL PRIMARY KEY, Ident TEXT, Descript TEXT, GDate DATETIME, MDate DATETIME,
+    GSign TEXT, MSign TEXT, MachineNr INT, MatClassNr INT, MaterialNr INT, [Order] TEXT, Who TEXT, NCP TEXT,
+    Rem TEXT, TDate TEXT, FileName TEXT, InfoLink TEXT, IsJobToolList BOOLEAN);
+CREATE TABLE ToolList (Nr INT NOT NULL PRIMARY KEY, ToolListNr INT, ToolNr INT, T INT, Station INT, Revolver INT,
+    Orientation INT, [Size] REAL, S INT, D INT, H INT, D2 INT, H2 INT, D3 INT, H3 INT, [Time] INT,
+    OperatingTime INT, Rem TEXT, How TEXT, ToolQuantity REAL, Pos INT);
+CREATE TABLE CutData (Nr INT NOT NULL PRIMARY KEY, ToolNr INT, MatClassNr INT, MaterialNr INT, ap REAL, ae REAL,
+    S INT, F REAL, Vc REAL, fz REAL, Rem TEXT, Metric BOOLEAN, CoolentType INT, TypeOfCut INT, DM REAL);
+CREATE TABLE Materials (Nr INT NOT NULL PRIMARY KEY, Description TEXT, Quality TEXT, StNr TEXT);
+CREATE TABLE MatClasses (Nr INT NOT NULL PRIMARY KEY, DMC TEXT, Description TEXT, Quality TEXT, MatGroup2Nr INT);
+CREATE TABLE MatGroups2 (Nr INT NOT NULL PRIMARY KEY, MatGroup1Nr INT);
+CREATE TABLE TypeOfCut (Nr INT NOT NULL PRIMARY KEY, TypeOfCut TEXT);
+CREATE TABLE MatchCodes (ID INT NOT NULL PRIMARY KEY, Nr INT, Code TEXT, [Text] TEXT, OwnerNr SMALLINT);
+ALTER TABLE Parts ADD COLUMN DMChange BOOLEAN;

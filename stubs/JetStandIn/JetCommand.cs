@@ -1,6 +1,6 @@
 // Stand-in for System.Data.OleDb.OleDbCommand / OleDbParameter / OleDbParameterCollection on the Jet engine:
 // runs the Jet SQL text (rewritten by JetSql where SQLite lacks it) on the SQLite file of the connection.
-// Parameters bind by name (@Name) or, for '?' placeholders, by position as Jet does; a Boolean is
+// Rows are read through JetDataReader. Parameters bind by name (@Name) or, for '?' placeholders, by position as Jet does; a Boolean is
 // stored as Jet stores True/False (-1/0), and reads back as a Boolean from a BOOLEAN column.
 using System;
 using System.Collections;
@@ -55,7 +55,7 @@ namespace JetStandIn
 				return command.ExecuteScalar();
 		}
 
-		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => ToSqlite().ExecuteReader(behavior);
+		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => new JetDataReader(ToSqlite().ExecuteReader(behavior));
 
 		SqliteCommand ToSqlite()
 		{

@@ -1,5 +1,5 @@
 // Stand-in for the Jet engine's SQL dialect: rewrites into SQLite only what SQLite lacks of Jet SQL.
-// SELECT TOP n -> LIMIT n; @@IDENTITY -> last_insert_rowid(); IsNull(x) -> (x IS NULL); Nz -> IFNULL;
+// SELECT TOP n -> LIMIT n; UPDATE T SET T.c = v -> SET c = v; @@IDENTITY -> last_insert_rowid(); IsNull(x) -> (x IS NULL); Nz -> IFNULL;
 // Len -> length; Mid -> substr; UCase/LCase -> upper/lower; Rnd(x) -> a random number in [0,1);
 // Now()/Date() -> the local date and time; a & b -> IFNULL(a,'') || IFNULL(b,'') (Jet's & treats Null as '').
 // Brackets, @params, ?, IIf, Trim, joins and the rest pass unchanged; text inside '...', "..." and [...] is never touched.
@@ -45,6 +45,9 @@ namespace JetStandIn
 					t.Insert(end, " LIMIT " + t[next]);
 					t[i] = t[next] = t[next + 1] = "";
 				}
+				else if (IsWord(t[i]) && next + 3 < t.Count && t[next] == "." && previous >= 0 && (Is(t[previous], "SET") || t[previous] == ",")
+					&& Is(t[Skip(t, 0, 1)], "UPDATE") && t[Skip(t, next + 2, 1)] == "=")
+					t[i] = t[next] = "";
 				else if (call && Renamed.TryGetValue(t[i], out string name))
 					t[i] = name;
 				else if (call && Is(t[i], "IsNull"))

@@ -10,11 +10,11 @@ using GalviDex.WTCAMInterface.Configuration;
 using GalviDex.WTCAMInterface.CustomTool;
 using GalviDex.TORVILIA;
 using GalviDex.ShapeLibrary;
-using GalviDex.Base.WTMath.Constants;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Data;
+using PartData = GalviDex.WTCAMInterface.CustomTool.PartData;
 
 namespace GalviDex.WTCAMInterface
 {

@@ -21,7 +21,7 @@ namespace GalviDex.WTCAMInterface
         public static bool store = false;
         public BackgroundWorker bwgs = new BackgroundWorker();
 
-        public static ShapeProgress sprog = new ShapeProgress();
+        public static ShapeProgress sprog;
         protected List<CAMTool> CAMToolTypes = new List<CAMTool>();
         protected List<toolDataContainer> WTTools;
         protected toolListDataContainer ToolList;
@@ -916,6 +916,8 @@ namespace GalviDex.WTCAMInterface
             // completion. Closing sprog twice and showing the error twice both follow from that.
             bwgs.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwgs_RunWorkerCompleted);
 
+            // The progress dialog is made only when it is shown, so a run without it needs no display.
+            if (ShapeWithoutListMachineParam) sprog = new ShapeProgress();
             bwgs.RunWorkerAsync(GenerateDXF);
 
             // ShowDialog blocks this thread until the worker's completion handler closes sprog.
@@ -947,10 +949,11 @@ namespace GalviDex.WTCAMInterface
 
         void bwgs_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            IFDataGenerator.sprog.Close();
+            if (IFDataGenerator.sprog != null) IFDataGenerator.sprog.Close();
             if (e.Error != null)
             {
-                System.Windows.Forms.MessageBox.Show("Error while creating tool assembly shapes:\n" + e.Error.Message + "\n" + e.Error.StackTrace,
+                if (WTCAMInterfaceApp.Quiet) Console.Error.WriteLine("Error while creating tool assembly shapes:\n" + e.Error);
+                else System.Windows.Forms.MessageBox.Show("Error while creating tool assembly shapes:\n" + e.Error.Message + "\n" + e.Error.StackTrace,
                     Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath),
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
 

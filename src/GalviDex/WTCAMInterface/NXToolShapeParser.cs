@@ -61,7 +61,7 @@ namespace GalviDex.WTCAMInterface
             {
                 // Takes the tool outline up to and including the shaft's last piece; arcs are left
                 // out.
-                shankCutter = Tool.GetRange(0, Tool.IndexOf(Shaft.EndGeo) + 1).Where(g => g.type != GEOGeoType.ARC).ToList();
+                shankCutter = Tool.GetRange(0, Tool.IndexOf(Shaft.EndGeo) + 1).Where(g => g.type != GEOType.circle).ToList();
                 {
                     // Shank lines taken into the cutter are removed from the shaft and relabelled
                     // as cutter, so no piece belongs to both lists.
@@ -74,7 +74,7 @@ namespace GalviDex.WTCAMInterface
             {
                 // Without the shank option, the range ends at the cutter's last piece instead of
                 // the shaft's.
-                shankCutter = Tool.GetRange(0, Tool.IndexOf(Cutter.EndGeo) + 1).Where(g => g.type != GEOGeoType.ARC).ToList();
+                shankCutter = Tool.GetRange(0, Tool.IndexOf(Cutter.EndGeo) + 1).Where(g => g.type != GEOType.circle).ToList();
 
                 shankCutter.Where(g => g.iscut == GEOIsCut.shank).ToList().ForEach(g => Shaft.Remove(g));
                 shankCutter.ForEach(g => g.iscut = GEOIsCut.cutter);

@@ -78,7 +78,8 @@ namespace GalviDex.WTCAMInterface
                 // The shape program this interface starts reads the same database.
                 Environment.SetEnvironmentVariable("LANRINOR_DB", Path.GetFullPath(parsedArgs.database));
                 NXConfiguration.Load(Path.Combine(parsedArgs.outputPath, NXConfiguration.FileName));
-                gen.SetEnvironment(wtDP, parsedArgs.outputPath, parsedArgs.userModelsPath ?? parsedArgs.outputPath, WTIO.WTApplicationRootDirectory);
+                // Full paths: the shape program runs in the user models folder.
+                gen.SetEnvironment(wtDP, Path.GetFullPath(parsedArgs.outputPath), Path.GetFullPath(parsedArgs.userModelsPath ?? parsedArgs.outputPath), WTIO.WTApplicationRootDirectory);
                 switch (ExportAs)
                 {
                     case ExportType.Tool:

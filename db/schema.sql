@@ -163,3 +163,15 @@ CREATE TABLE IF NOT EXISTS Jobs (ID INT NOT NULL PRIMARY KEY, OrderNo TEXT, MLoc
 CREATE TABLE IF NOT EXISTS JobDuplos (ID INTEGER PRIMARY KEY, JobId INT, DuploId INT, ToolListTool INT, How TEXT);
 -- The ids a report is run for (WTPrint).
 CREATE TABLE IF NOT EXISTS IDList (ID INT);
+-- WTCAMInterface: the CAM interfaces (CAMs) and the tools each has taken over (CAMTools); the tools'
+-- classes (the class comment holds "/UG<class>", the NX class), machines, tool lists, cutting data
+-- with materials, material classes and types of cut, and the match codes of parts.
+CREATE TABLE CAMs (ID INT NOT NULL PRIMARY KEY, Name TEXT, Tag TEXT, Visible BOOLEAN);
+CREATE TABLE CAMTools (CamID INT NOT NULL, ToolNr INT NOT NULL, Transferred BOOLEAN, UserModel BOOLEAN,
+    PRIMARY KEY (CamID, ToolNr));
+CREATE TABLE Classes (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Comment TEXT);
+ALTER TABLE Machines ADD COLUMN Name TEXT;
+ALTER TABLE Machines ADD COLUMN TRelation BOOLEAN;
+ALTER TABLE MatClasses ADD COLUMN MatGroup2Nr INT;
+CREATE TABLE MatGroups2 (Nr INT NOT NULL PRIMARY KEY, MatGroup1Nr INT);
+CREATE TABLE MatchCodes (ID INT NOT NULL PRIMARY KEY, Nr INT, Code TEXT, [Text] TEXT, OwnerNr SMALLINT);

@@ -10,11 +10,11 @@ using GalviDex.WTCAMInterface.Configuration;
 using GalviDex.WTCAMInterface.CustomTool;
 using GalviDex.TORVILIA;
 using GalviDex.ShapeLibrary;
-using GalviDex.Base.WTMath.Constants;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Data;
+using PartData = GalviDex.WTCAMInterface.CustomTool.PartData;
 
 namespace GalviDex.WTCAMInterface
 {
@@ -203,9 +203,9 @@ namespace GalviDex.WTCAMInterface
                         // cutting and holding parts, so mapping expressions can address those
                         // parts.
                         var interpreter = new CustomToolInterpreter(wtDP, Convert.ToInt32(tb.Nr),
-                            new CustomTool.PartData(tb.PartNG.ID, tb.PartNG.ToolPart.Pos),
-                            new CustomTool.PartData(tb.PartCut.ID, tb.PartCut.ToolPart.Pos),
-                            new CustomTool.PartData(tb.PartHold.ID, tb.PartHold.ToolPart.Pos));
+                            new PartData(tb.PartNG.ID, tb.PartNG.ToolPart.Pos),
+                            new PartData(tb.PartCut.ID, tb.PartCut.ToolPart.Pos),
+                            new PartData(tb.PartHold.ID, tb.PartHold.ToolPart.Pos));
                         tool.customDataReader.ReadAndInterpretValues(interpreter);
                     }
                     catch (InterpreterExecption e)

@@ -9,7 +9,6 @@ using GalviDex.Base.UI.Forms;
 using GalviDex.Platform.WTEntities;
 using GalviDex.Platform.Controls;
 using GalviDex.Base.UI.Search;
-using GalviDex.Platform.WTReports;
 using System.Reflection;
 
 namespace GalviDex.Platform

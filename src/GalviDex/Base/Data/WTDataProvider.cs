@@ -303,6 +303,17 @@ namespace GalviDex.Base
         {
             return ExecuteScalar("SELECT COUNT(*) FROM " + tableName);
         }
+
+        /// <summary>
+        /// The records of tableName that refer to a record by keyField = keyValue, each shown by its
+        /// displayField (empty when the table has none).
+        /// </summary>
+        public List<string> ListOfReferences(string tableName, string keyField, long keyValue, string displayField)
+        {
+            return OpenDataTable("SELECT " + displayField + " FROM " + tableName + " WHERE " + keyField + " = @KeyValue",
+                                 new[] { "@KeyValue" }, new object[] { keyValue })
+                .AsEnumerable().Select(r => Convert.ToString(r[0])).ToList();
+        }
         #endregion
 
         #region field values

@@ -55,7 +55,7 @@ namespace GalviDex.Platform.Controls
             // btnExport
             // 
             this.btnExport.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-            this.btnExport.Image = global::GalviDex.Platform.Controls.img16x16.btnExport;
+            this.btnExport.Image = global::GalviDex.Base.img16x16.btnExport;
             this.btnExport.Location = new System.Drawing.Point(48, 365);
             this.btnExport.Name = "btnExport";
             this.btnExport.Size = new System.Drawing.Size(30, 30);

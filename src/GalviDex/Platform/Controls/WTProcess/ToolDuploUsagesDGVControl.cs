@@ -61,7 +61,7 @@ namespace GalviDex.Platform.Controls.WTProcess
             GalviDex.Base.UI.Controls.WTDataGridViewCellStyle wtDataGridViewCellStyle1 = new GalviDex.Base.UI.Controls.WTDataGridViewCellStyle();
             GalviDex.Base.UI.Controls.WTDataGridViewCellStyle wtDataGridViewCellStyle2 = new GalviDex.Base.UI.Controls.WTDataGridViewCellStyle();
             this.pnlContainer = new System.Windows.Forms.Panel();
-            this.wtDgvUsage = new GalviDex.Platform.Controls.WTProcess.ToolDuploUsagesDataGridView();
+            this.wtDgvUsage = new GalviDex.Platform.Controls.ToolDuploUsagesDataGridView();
             this.colId = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.JobDuplosId = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.colOrderNo = new System.Windows.Forms.DataGridViewTextBoxColumn();

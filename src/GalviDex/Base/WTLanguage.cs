@@ -23,6 +23,12 @@ namespace GalviDex.Base
     /// </summary>
     public class WTLanguage
     {
+        /// <summary>Message numbers of the data classes.</summary>
+        public enum Messages
+        {
+            ID = 1
+        }
+
         public const string DefaultAppId = "WT";
         public const string FallbackLang = "en";
 

@@ -1,10 +1,10 @@
+using System;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities
 {
     /// <summary>
-    /// (entB's minimal copy until the SitePart of "Platform entities A" lands.) A part's data at
-    /// one site (table SiteParts).
+    /// A part's data at one site (table SiteParts): stock, available count, price and place.
     /// </summary>
     [DBTable("SiteParts", "ID", KeyName = "ID")]
     public class SitePart : WTEntity
@@ -30,6 +30,14 @@ namespace GalviDex.Platform.WTEntities
         [DBFieldString]
         public string Place { get; set; }
 
+        [DBFieldShort]
+        public Int16 Stock { get; set; }
+
+        [DBFieldShort]
+        public Int16 Available { get; set; }
+
         public SitePart() { }
+
+        public SitePart(WTDataProvider wtdp) : base(wtdp) { }
     }
 }

@@ -78,3 +78,33 @@ INSERT INTO Accounts (Nr, AccountTypeNr, Caption, SiteNr) VALUES (4, 4, 'Invento
 INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo, Caption) VALUES (4, 2, 4, 1, 'Count in');
 INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo, Caption) VALUES (0, 2, 1, 2, 'Issue to the machines');
 INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo, Caption) VALUES (8, 1, 1, 3, 'To the branch');
+-- Platform dialogs: what the search dialogs, the expert tiles and the entity form show.
+INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (4, 'Milling expert', 'MIX', -1);
+INSERT INTO RCStates (ID, Name) VALUES (1, 'Edit');
+INSERT INTO RCStates (ID, Name) VALUES (2, 'Release');
+INSERT INTO RCStates (ID, Name) VALUES (3, 'Lock');
+INSERT INTO RCStates (ID, Name) VALUES (4, 'Archive');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (1, 'Milling cutters', 'face and shell mills');
+INSERT INTO Classes (Nr, Name, Comment) VALUES (2, 'Drills', 'twist drills');
+UPDATE Machines SET Name = 'DMU 50', Rem = '5-axis', DisableTools = 0, DisableToolLists = 0 WHERE Nr = 1;
+INSERT INTO Machines (Nr, ShowFS, Name, Rem, DisableTools, DisableToolLists) VALUES (2, 0, 'NLX 2500', 'lathe', 0, 0);
+INSERT INTO Machines (Nr, ShowFS, Name, Rem, DisableTools, DisableToolLists) VALUES (3, 0, 'Old drill press', 'tools not kept', -1, -1);
+UPDATE Tools SET ClassNr = 1, MachineNr = 1, KeyWord = 'mill', Preferred = -1 WHERE Nr = 1;
+UPDATE Tools SET ClassNr = 2, MachineNr = 2, KeyWord = 'drill', Preferred = 0 WHERE Nr = 2;
+INSERT INTO Tools (Nr, [T-Number], ToolLife, Descript, Design, Sort, [Size], NonMetric, DMC, ClassNr, MachineNr, KeyWord)
+    VALUES (3, 3, 2400, 'Drill D6', 'DR6', 'Drilling', 6, 0, 6, 2, 1, 'drill');
+INSERT INTO ToolLists (Nr, Ident, Descript, MachineNr, NCP) VALUES (1, 'TL-1001', 'Housing side 1', 1, 'O1001');
+INSERT INTO ToolLists (Nr, Ident, Descript, MachineNr, NCP) VALUES (2, 'TL-1002', 'Housing side 2', 1, 'O1002');
+INSERT INTO ToolLists (Nr, Ident, Descript, MachineNr, NCP) VALUES (3, 'TL-2001', 'Shaft', 2, 'O2001');
+INSERT INTO ToolList (ToolListNr, ToolNr, T, Pos) VALUES (1, 1, 1, 1);
+INSERT INTO ToolList (ToolListNr, ToolNr, T, Pos) VALUES (1, 3, 3, 2);
+INSERT INTO ToolList (ToolListNr, ToolNr, T, Pos) VALUES (3, 2, 2, 1);
+INSERT INTO NCMachines (Nr, Name) VALUES (1, 'DMU 50');
+INSERT INTO NCMachines (Nr, Name) VALUES (2, 'NLX 2500');
+INSERT INTO NCFolderStati (Nr, Descript, Pos) VALUES (1, 'In work', 1);
+INSERT INTO NCFolderStati (Nr, Descript, Pos) VALUES (2, 'Released', 2);
+INSERT INTO AppUserRoleLinks (UserRoleId, AppUserId) VALUES (1, 1);
+INSERT INTO NCRoleMachines (UserRoleId, NCMachineNr) VALUES (1, 1);
+INSERT INTO NCRoleMachines (UserRoleId, NCMachineNr) VALUES (1, 2);
+INSERT INTO NCRoleFolderStati (UserRoleId, NCFolderStatusNr) VALUES (1, 1);
+INSERT INTO NCRoleFolderStati (UserRoleId, NCFolderStatusNr) VALUES (1, 2);

@@ -131,3 +131,27 @@ CREATE TABLE IF NOT EXISTS RoleActionAccounts (Nr INTEGER PRIMARY KEY, ActionTyp
 CREATE TABLE IF NOT EXISTS Commissions (Nr INTEGER PRIMARY KEY, Caption TEXT(20), Subject TEXT, AddressNr INT, [Text] TEXT,
     DateStart DATETIME, DateEnd DATETIME, State SMALLINT);
 CREATE TABLE IF NOT EXISTS Addresses (Nr INTEGER PRIMARY KEY, Caption TEXT);
+
+-- Platform dialogs
+-- The search dialogs' columns of tools, parts and machines; the names of the revision states; tool
+-- classes; the installation's settings (AppSettings); the NC machines and folder states a user's
+-- roles may see (AppUserRoleLinks is the role-user link the NC queries read).
+ALTER TABLE Tools ADD COLUMN KeyWord TEXT;
+ALTER TABLE Tools ADD COLUMN Preferred BOOLEAN;
+ALTER TABLE Parts ADD COLUMN Adapt TEXT;
+ALTER TABLE Parts ADD COLUMN Rem1 TEXT;
+ALTER TABLE Parts ADD COLUMN Rem2 TEXT;
+ALTER TABLE Parts ADD COLUMN Preferred BOOLEAN;
+ALTER TABLE Parts ADD COLUMN GroupID INT;
+ALTER TABLE Machines ADD COLUMN Name TEXT;
+ALTER TABLE Machines ADD COLUMN Rem TEXT;
+ALTER TABLE Machines ADD COLUMN DisableTools BOOLEAN DEFAULT 0;
+ALTER TABLE Machines ADD COLUMN DisableToolLists BOOLEAN DEFAULT 0;
+CREATE TABLE IF NOT EXISTS RCStates (ID INT NOT NULL PRIMARY KEY, Name TEXT);
+CREATE TABLE IF NOT EXISTS Classes (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Comment TEXT, ClassGroup2Nr INT);
+CREATE TABLE IF NOT EXISTS AppSettings (Setting TEXT NOT NULL PRIMARY KEY, ValB BOOLEAN, ValC TEXT, ValL INT);
+CREATE TABLE IF NOT EXISTS NCMachines (Nr INT NOT NULL PRIMARY KEY, Name TEXT);
+CREATE TABLE IF NOT EXISTS NCFolderStati (Nr INT NOT NULL PRIMARY KEY, Descript TEXT, Pos INT);
+CREATE TABLE IF NOT EXISTS NCRoleMachines (UserRoleId INT NOT NULL, NCMachineNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCMachineNr));
+CREATE TABLE IF NOT EXISTS NCRoleFolderStati (UserRoleId INT NOT NULL, NCFolderStatusNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCFolderStatusNr));
+CREATE TABLE IF NOT EXISTS AppUserRoleLinks (UserRoleId INT NOT NULL, AppUserId INT NOT NULL, PRIMARY KEY (UserRoleId, AppUserId));

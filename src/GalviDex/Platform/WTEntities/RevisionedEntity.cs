@@ -31,6 +31,31 @@ namespace GalviDex.Platform.WTEntities
         public abstract DbCommand GetCascadedCommand();
 
         /// <summary>
+        /// The state of the last revision; Unrevisioned while the entity has none.
+        /// </summary>
+        public RevisionStates GetLastRevisionState()
+        {
+            var state = WTDP.ExecuteScalar("SELECT ChangeToState FROM " + RevisionsTableName + " WHERE " + RevisionEntityFieldName + " = @Nr ORDER BY Revision DESC",
+                new[] { "@Nr" }, new object[] { Nr });
+            return state == null || state is DBNull ? RevisionStates.Unrevisioned : (RevisionStates)Convert.ToInt32(state);
+        }
+
+        /// <summary>The name of the last revision's state (table RCStates); empty while unrevisioned.</summary>
+        public string GetLastRevisionStateName()
+        {
+            var state = GetLastRevisionState();
+            if (state == RevisionStates.Unrevisioned) return "";
+            return Convert.ToString(WTDP.ExecuteScalar("SELECT Name FROM RCStates WHERE ID = @ID", new[] { "@ID" }, new object[] { (int)state })) ?? state.ToString();
+        }
+
+        /// <summary>The first letter of the last revision's state name (E, R, L, A); empty while unrevisioned.</summary>
+        public string GetLastRevisionStateAbbreviation()
+        {
+            var name = GetLastRevisionStateName();
+            return name.Length > 0 ? name.Substring(0, 1) : "";
+        }
+
+        /// <summary>
         /// The entity the foreign key points to, loaded when the key changed; null without a key.
         /// </summary>
         protected T GetForeignRelation<T>(WTDataProvider wtdp, int? key, ref T cached) where T : WTEntity

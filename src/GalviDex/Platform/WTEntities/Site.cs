@@ -47,6 +47,23 @@ namespace GalviDex.Platform.WTEntities
         }
 
         /// <summary>
+        /// The licensed sites (Nr, Name), the current one first; isOwner tells whether the current
+        /// site is one of table Sites. With withEmptyEntry, a row (0, "") comes first.
+        /// </summary>
+        public static DataTable GetAllLicensedSites(WTDataProvider wtdp, out bool isOwner, bool withEmptyEntry)
+        {
+            var sites = wtdp.OpenDataTable("SELECT Nr, Name FROM Sites");
+            var nrs = LicensedSiteNrs(wtdp).ToList();
+            var result = sites.Clone();
+            if (withEmptyEntry) result.Rows.Add(0, "");
+            foreach (var nr in nrs)
+                foreach (var row in sites.AsEnumerable().Where(r => r.Field<int>("Nr") == nr))
+                    result.ImportRow(row);
+            isOwner = sites.AsEnumerable().Any(r => r.Field<int>("Nr") == CurrentNr);
+            return result;
+        }
+
+        /// <summary>
         /// The current site and, as far as the licensed number of sites reaches, the other sites
         /// in the order of their numbers.
         /// </summary>

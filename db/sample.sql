@@ -78,6 +78,17 @@ INSERT INTO Accounts (Nr, AccountTypeNr, Caption, SiteNr) VALUES (4, 4, 'Invento
 INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo, Caption) VALUES (4, 2, 4, 1, 'Count in');
 INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo, Caption) VALUES (0, 2, 1, 2, 'Issue to the machines');
 INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo, Caption) VALUES (8, 1, 1, 3, 'To the branch');
+
+-- Platform entities C: job templates with their steps, status texts of the job steps (language PCS).
+INSERT INTO JobMaster (ID, Name, JobType, UseDefaultPrinter, Preset, DelPresetFile, AutoUnload) VALUES (1, 'Quick job', 1, -1, 0, 0, -1);
+INSERT INTO JobMaster (ID, Name, JobType, UseDefaultPrinter, Preset, DelPresetFile, AutoUnload) VALUES (2, 'Full job', 4, -1, -1, 0, -1);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (1, 10, 0, -1, 0, -1, 0);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (1, 50, 0, -1, 0, -1, 0);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (2, 10, 0, -1, 0, -1, 0);
+INSERT INTO JobSteps (JobMasterId, JobStep, AutoNext, PreHalt, PreHidden, PostErr, PostHidden) VALUES (2, 20, -1, -1, 0, -1, 0);
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E10Done', 'Planned');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'E50Done', 'Tools ready');
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('PCS', 'en', 'JobStatus', 'F20Done', 'Tools reserved');
 -- Platform dialogs: what the search dialogs, the expert tiles and the entity form show.
 INSERT INTO Owner (Nr, Description, OName, Expert) VALUES (4, 'Milling expert', 'MIX', -1);
 INSERT INTO RCStates (ID, Name) VALUES (1, 'Edit');

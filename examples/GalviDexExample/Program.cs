@@ -26,6 +26,10 @@ namespace GalviDexExample
                 case "owners": return EntitiesB.Owners(args);
                 case "user": return EntitiesA.User(args);
                 case "book": return EntitiesA.Book(args);
+                case "drawing": return EntitiesC.Drawing(args);
+                case "realpath": return EntitiesC.RealPath(args);
+                case "print": return EntitiesC.Print(args);
+                case "jobsteps": return EntitiesC.JobSteps(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

@@ -30,6 +30,9 @@ namespace GalviDexExample
                 case "realpath": return EntitiesC.RealPath(args);
                 case "print": return EntitiesC.Print(args);
                 case "jobsteps": return EntitiesC.JobSteps(args);
+                case "search": return Dialogs.Search(args);
+                case "experts": return Dialogs.Experts(args);
+                case "machine": return Dialogs.Machine(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

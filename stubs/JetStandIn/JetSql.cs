@@ -1,6 +1,6 @@
 // Stand-in for the Jet engine's SQL dialect: rewrites into SQLite only what SQLite lacks of Jet SQL.
 // SELECT TOP n -> LIMIT n; @@IDENTITY -> last_insert_rowid(); IsNull(x) -> (x IS NULL); Nz -> IFNULL;
-// Len -> length; Mid -> substr; UCase/LCase -> upper/lower; Rnd(x) -> a random number in [0,1);
+// Len -> length; Mid -> substr; Right(x, n) -> substr(x, -1 * n); UCase/LCase -> upper/lower; Rnd(x) -> a random number in [0,1);
 // Now()/Date() -> the local date and time; a & b -> IFNULL(a,'') || IFNULL(b,'') (Jet's & treats Null as '').
 // Brackets, @params, ?, IIf, Trim, joins and the rest pass unchanged; text inside '...', "..." and [...] is never touched.
 using System.Collections.Generic;
@@ -47,6 +47,17 @@ namespace JetStandIn
 				}
 				else if (call && Renamed.TryGetValue(t[i], out string name))
 					t[i] = name;
+				else if (call && Is(t[i], "Right"))
+				{
+					int close = Pair(t, next, 1);
+					for (int k = close - 1, depth = 0; k > next; k--)
+					{
+						if (t[k] == ")") depth++;
+						else if (t[k] == "(") depth--;
+						else if (t[k] == "," && depth == 0) { t[k] = ", -1 *"; break; }
+					}
+					t[i] = "substr";
+				}
 				else if (call && Is(t[i], "IsNull"))
 				{
 					t[i] = "";
@@ -60,7 +71,9 @@ namespace JetStandIn
 					t[i] = expression;
 				}
 			}
-			for (int i = 0; i < t.Count; i++)
+			// From the right, so that an & inside the operand of another (e.g. 'S' & Right('0' & x, 2))
+			// is rewritten before that operand is wrapped.
+			for (int i = t.Count - 1; i >= 0; i--)
 			{
 				if (t[i] != "&")
 					continue;

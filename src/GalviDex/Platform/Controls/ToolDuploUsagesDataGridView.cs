@@ -54,11 +54,14 @@ namespace GalviDex.Platform.Controls
         }
 
 
+        private DataTable statusTextTable;
+
         void OnDataSourceChanged(object sender, System.EventArgs eventArgs)
         {
-            // Each row's Status is overwritten with text. Running this again would parse the text,
-            // not the code.
-            if (DT?.Rows == null) return;
+            // Each row's Status is overwritten with text, so each table is rewritten only once (the
+            // event comes again for the same table).
+            if (DT?.Rows == null || ReferenceEquals(DT, statusTextTable)) return;
+            statusTextTable = DT;
             foreach (DataRow row in DT.Rows)
             {
                 int jobType = WTDataProvider.GetFieldValue<int>(row, "JobType");

@@ -105,7 +105,10 @@ namespace GalviDex.Base.UI.Controls
         protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
         {
             if (e.Column.IsDataBound && e.Column.Name == e.Column.DataPropertyName)
+            {
+                e.Column.HeaderText = e.Column.DataPropertyName;
                 e.Column.Name = "col" + e.Column.DataPropertyName;
+            }
             base.OnColumnAdded(e);
         }
     }

@@ -132,3 +132,4 @@ INSERT INTO Jobs (ID, OrderNo, MLocationId, EndDate, Qty, Status, ToolListNr) VA
 INSERT INTO JobDuplos (JobId, DuploId) VALUES (1, 1);
 INSERT INTO JobDuplos (JobId, DuploId) VALUES (2, 1);
 INSERT INTO JobDuplos (JobId, DuploId) VALUES (2, 2);
+INSERT INTO LangEntries (AppName, Lang, Section, Entry, Caption) VALUES ('WTT', 'en', 'ExpertSelectForm', 'ExpertSelectForm', 'Select an expert');

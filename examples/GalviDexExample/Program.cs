@@ -32,6 +32,9 @@ namespace GalviDexExample
                 case "jobsteps": return EntitiesC.JobSteps(args);
                 case "duplo": return EntitiesC.Duplo(args);
                 case "netto": return EntitiesC.Netto(args);
+                case "search": return Dialogs.Search(args);
+                case "experts": return Dialogs.Experts(args);
+                case "machine": return Dialogs.Machine(args);
                 default:
                     Console.Error.WriteLine("usage: GalviDexExample.exe WORD [ARGS]");
                     return 1;

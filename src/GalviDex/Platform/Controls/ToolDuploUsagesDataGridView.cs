@@ -54,19 +54,22 @@ namespace GalviDex.Platform.Controls
         }
 
 
+        private DataTable statusTextTable;
+
         void OnDataSourceChanged(object sender, System.EventArgs eventArgs)
         {
-            // Each row's Status is overwritten with text. Running this again would parse the text,
-            // not the code.
-            if (DT?.Rows == null) return;
+            // Each row's Status is overwritten with text, so each table is rewritten only once (the
+            // event comes again for the same table).
+            if (DT?.Rows == null || ReferenceEquals(DT, statusTextTable)) return;
+            statusTextTable = DT;
             foreach (DataRow row in DT.Rows)
             {
                 int jobType = WTDataProvider.GetFieldValue<int>(row, "JobType");
                 // A JobType that is not defined in JTNr is treated as 1. Characters 1 and 2 of the
                 // raw Status must be digits, for example "X05" gives 5.
-                row["Status"] = WTProcess.Base.GetStatusText((JTNr)(System.Enum.IsDefined(typeof(JTNr), jobType) ? jobType : 1), 
+                row["Status"] = GalviDex.Platform.WTProcess.Base.GetStatusText((JTNr)(System.Enum.IsDefined(typeof(JTNr), jobType) ? jobType : 1), 
                                                                         System.Convert.ToInt32(row["Status"].ToString().Substring(1, 2)), 
-                                                                        WTProcess.COMPLETION.Done);
+                                                                        GalviDex.Platform.WTProcess.COMPLETION.Done);
             }
         }
         #endregion InterfaceCollaboration

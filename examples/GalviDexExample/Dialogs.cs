@@ -214,7 +214,7 @@ namespace GalviDexExample
             Open(args[1]);
             var f = new MachineForm();
             f.LoadData(int.Parse(args[2]));
-            f.Search();
+            f.Shown += (s, e) => f.Search();
             Application.Run(f);
             return 0;
         }

@@ -98,6 +98,8 @@ namespace GalviDex.Base.UI.Controls
             DT = dt;
             DS = new DataView(dt);
             if (!string.IsNullOrEmpty(SortBy)) DS.Sort = SortBy;
+            // Mono draws no text in a cell lower than its font needs (rows sized for another font).
+            RowTemplate.Height = Math.Max(RowTemplate.Height, (RowsDefaultCellStyle.Font ?? DefaultCellStyle.Font).Height + 4);
             DataSource = DS;
             Counter = DS.Count;
         }

@@ -32,6 +32,13 @@ namespace GalviDex.Base.UI.Forms
             KeyDown += (s, e) => { if (e.KeyCode == Keys.F12 && e.Modifiers == (Keys.Control | Keys.Shift)) DebugProc(); };
         }
 
+        /// <summary>The subclass sizes the form after the header is made; the header takes the form's width.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            wtMasterDataHeader.Width = ClientSize.Width;
+        }
+
         protected virtual void DebugProc()
         {
         }

@@ -37,7 +37,8 @@ namespace GalviDex.Base.UI.Search
                 FilterClause = "";
                 return;
             }
-            // The clause is pasted into the query text (the grids run the query as a string), so
+            // The clause is pasted into the query text (the platform's WTDGVMultiQueryDataGridView
+            // runs the query as a string) or serves as a DataView RowFilter (the simple grids), so
             // text is quoted with its quotes doubled and numbers are written in invariant culture.
             var text = valueExpression as string;
             string value = text != null ? "'%" + text.Replace("'", "''") + "%'" : Convert.ToString(valueExpression, CultureInfo.InvariantCulture);

@@ -127,12 +127,14 @@ namespace GalviDex.Base.UI.Search
             else Hide();
         }
 
+        /// <summary>Makes the row step rows away current and hands it out to be shown (DataChanged) and as a move (NextOrPrevClicked).</summary>
         private void Move(int step)
         {
             if (!dgv_Entities.IsItemSelected) return;
             int index = dgv_Entities.CurrentRow.Index + step;
             if (index < 0 || index >= dgv_Entities.Rows.Count) return;
             dgv_Entities.CurrentCell = dgv_Entities.Rows[index].Cells[dgv_Entities.FirstVisibleColIndex];
+            OnDataChanged(dgv_Entities.SelectedValue);
             OnNextOrPrevClicked(dgv_Entities.SelectedValue);
         }
 

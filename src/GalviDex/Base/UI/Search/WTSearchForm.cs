@@ -21,8 +21,8 @@ namespace GalviDex.Base.UI.Search
 
     /// <summary>
     /// A search window. It hands the chosen record out by events: DataApplied when the user takes
-    /// it, DataChanged when the user wants to see its details, NextOrPrevClicked when the user
-    /// moves to the previous or next one. Closed by the user, it is hidden and kept (Hidden).
+    /// it, DataChanged when the user wants to see its details, NextOrPrevClicked (with DataChanged)
+    /// when the user moves to the previous or next one. Closed by the user, it is hidden and kept (Hidden).
     /// </summary>
     public class WTSearchForm : WTForm
     {

@@ -1,3 +1,4 @@
+// Stand-in for the licence mode that the hardware key (a Sentinel dongle) gives: no key can be had here.
 namespace GalviDex.Base
 {
     /// <summary>

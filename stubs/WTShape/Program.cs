@@ -64,7 +64,7 @@ namespace WTShape
 				for (int n = 0; n < tools.Count; n++)
 				{
 					string file = Path.Combine(folder, tools[n] + "." + ext);
-					DataTable cam = Query(conn, "SELECT Transferred, UserModel FROM CAMTools WHERE ToolNr = @Id AND CamID = " + camId, tools[n]);
+					DataTable cam = Query(conn, "SELECT Transferred, UserModel FROM CAMTools WHERE ToolNr = @Id AND CamID = @CamId", tools[n], new SqliteParameter("@CamId", camId));
 					bool transferred = cam.Rows.Count > 0 && Convert.ToInt64(cam.Rows[0][0] is DBNull ? 0 : cam.Rows[0][0]) != 0;
 					bool userModel = cam.Rows.Count > 0 && Convert.ToInt64(cam.Rows[0][1] is DBNull ? 0 : cam.Rows[0][1]) != 0;
 					if (!userModel && (ignoreTransferred || !transferred || !File.Exists(file)))
@@ -79,11 +79,12 @@ namespace WTShape
 			return 0;
 		}
 
-		static DataTable Query(SqliteConnection conn, string sql, long id)
+		static DataTable Query(SqliteConnection conn, string sql, long id, params SqliteParameter[] more)
 		{
 			using (var cmd = new SqliteCommand(sql, conn))
 			{
 				cmd.Parameters.Add(new SqliteParameter("@Id", id));
+				cmd.Parameters.AddRange(more);
 				var table = new DataTable();
 				using (var reader = cmd.ExecuteReader())
 					table.Load(reader);

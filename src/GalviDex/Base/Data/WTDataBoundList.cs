@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 
 namespace GalviDex.Base
 {
@@ -37,6 +38,14 @@ namespace GalviDex.Base
         }
 
         /// <summary>
+        /// The values of the @-parameters of GetQuery, by name; none by default.
+        /// </summary>
+        protected virtual IDictionary<string, object> GetQueryParameters()
+        {
+            return null;
+        }
+
+        /// <summary>
         /// A new, empty item on the list's provider.
         /// </summary>
         public virtual T GetItemInstance()
@@ -52,7 +61,9 @@ namespace GalviDex.Base
         public virtual void Load()
         {
             Clear();
-            using (var wtds = WTDP.OpenDataset(GetQuery()))
+            var parameters = GetQueryParameters();
+            using (var wtds = parameters == null ? WTDP.OpenDataset(GetQuery())
+                : WTDP.OpenDataset(GetQuery(), parameters.Keys.ToArray(), parameters.Values.ToArray()))
             {
                 foreach (DataRow dr in wtds.GetRows())
                 {

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities
@@ -11,7 +12,12 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            return "SELECT * FROM AppUserRights WHERE UserRoleId=" + ParentId + ";";
+            return "SELECT * FROM AppUserRights WHERE UserRoleId=@UserRoleId;";
+        }
+
+        protected override IDictionary<string, object> GetQueryParameters()
+        {
+            return new Dictionary<string, object> { { "@UserRoleId", ParentId } };
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities
@@ -11,7 +12,12 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            return "SELECT AppUserRoles.* FROM AppUserRoles INNER JOIN AppRoleUsers ON AppRoleUsers.UserRoleId = AppUserRoles.UserRoleId WHERE AppRoleUsers.AppUserId=" + ParentId + ";";
+            return "SELECT AppUserRoles.* FROM AppUserRoles INNER JOIN AppRoleUsers ON AppRoleUsers.UserRoleId = AppUserRoles.UserRoleId WHERE AppRoleUsers.AppUserId=@AppUserId;";
+        }
+
+        protected override IDictionary<string, object> GetQueryParameters()
+        {
+            return new Dictionary<string, object> { { "@AppUserId", ParentId } };
         }
 
         /// <summary>

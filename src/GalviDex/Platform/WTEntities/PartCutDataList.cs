@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities
@@ -11,7 +12,12 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            return string.Format("SELECT * FROM CutData WHERE PartId={0} ORDER BY Nr;", ParentId);
+            return "SELECT * FROM CutData WHERE PartId=@PartId ORDER BY Nr;";
+        }
+
+        protected override IDictionary<string, object> GetQueryParameters()
+        {
+            return new Dictionary<string, object> { { "@PartId", ParentId } };
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities
@@ -16,7 +17,12 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            return "SELECT Sites.* FROM Sites INNER JOIN RoleSites ON RoleSites.SiteNr = Sites.Nr WHERE RoleSites.UserRoleId=" + RoleID + ";";
+            return "SELECT Sites.* FROM Sites INNER JOIN RoleSites ON RoleSites.SiteNr = Sites.Nr WHERE RoleSites.UserRoleId=@RoleID;";
+        }
+
+        protected override IDictionary<string, object> GetQueryParameters()
+        {
+            return new Dictionary<string, object> { { "@RoleID", RoleID } };
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using GalviDex.Base;
 
 namespace GalviDex.Platform.WTEntities
@@ -19,7 +20,12 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            return string.Format("SELECT * FROM SiteParts WHERE PartID={0};", PartID);
+            return "SELECT * FROM SiteParts WHERE PartID=@PartID;";
+        }
+
+        protected override IDictionary<string, object> GetQueryParameters()
+        {
+            return new Dictionary<string, object> { { "@PartID", PartID } };
         }
     }
 }

@@ -65,8 +65,8 @@ namespace WTShape
 				{
 					string file = Path.Combine(folder, tools[n] + "." + ext);
 					DataTable cam = Query(conn, "SELECT Transferred, UserModel FROM CAMTools WHERE ToolNr = @Id AND CamID = @CamId", tools[n], new SqliteParameter("@CamId", camId));
-					bool transferred = cam.Rows.Count > 0 && Convert.ToInt64(cam.Rows[0][0] is DBNull ? 0 : cam.Rows[0][0]) != 0;
-					bool userModel = cam.Rows.Count > 0 && Convert.ToInt64(cam.Rows[0][1] is DBNull ? 0 : cam.Rows[0][1]) != 0;
+					bool transferred = Num(cam, "Transferred") != 0;
+					bool userModel = Num(cam, "UserModel") != 0;
 					if (!userModel && (ignoreTransferred || !transferred || !File.Exists(file)))
 					{
 						List<Segment> outline = Outline(conn, tools[n]);

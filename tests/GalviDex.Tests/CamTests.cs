@@ -32,12 +32,7 @@ namespace GalviDex.Tests
                 Directory.CreateDirectory(Path.Combine(dir, d));
             File.WriteAllLines(Path.Combine(dir, "NXDirectories"), new[] { "metric", "inch", "mat", "graphics" }.Select(d => Path.Combine(dir, d)).Concat(new[] { "10.0" }));
             db = Path.Combine(dir, "sample.mdb");
-            var root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "db", "schema.sql")))
-                root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar));
-            foreach (string sql in new[] { "schema.sql", "sample.sql" })
-                using (var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + db + "\" \".read '" + Path.Combine(root, "db", sql) + "'\"") { UseShellExecute = false }))
-                    p.WaitForExit();
+            DataFixture.MakeDb(db, "schema.sql", "sample.sql");
             AppUserSettings.GetInstance().MaterialField1 = "StNr";
             AppUserSettings.GetInstance().MaterialField2 = "Description";
             AppUserSettings.GetInstance().MaterialField3 = "Quality";

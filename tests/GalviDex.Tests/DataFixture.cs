@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Windows.Forms;
 using GalviDex.Base;
 using Xunit;
 
@@ -17,12 +18,30 @@ namespace GalviDex.Tests
 
         public DataFixture()
         {
+            MakeDb(DbPath, "schema.sql");
+            Wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(DbPath);
+        }
+
+        /// <summary>The repository's folder: the first one above the tests that holds db/schema.sql.</summary>
+        public static string Repo()
+        {
             var dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "db", "schema.sql")))
                 dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            using (var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + DbPath + "\" \".read '" + Path.Combine(dir, "db", "schema.sql") + "'\"") { UseShellExecute = false }))
-                p.WaitForExit();
-            Wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(DbPath);
+            return dir;
+        }
+
+        /// <summary>Makes the database file from the scripts of db/ with sqlite3, in their order.</summary>
+        public static void MakeDb(string path, params string[] scripts)
+        {
+            foreach (string sql in scripts)
+                using (var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + path + "\" \".read '" + Path.Combine(Repo(), "db", sql) + "'\"") { UseShellExecute = false }))
+                    p.WaitForExit();
+        }
+
+        public static T Find<T>(Control f, string name) where T : Control
+        {
+            return (T)f.Controls.Find(name, true)[0];
         }
 
         public void Dispose()

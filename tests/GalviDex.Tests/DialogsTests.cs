@@ -1,10 +1,10 @@
-using System.Diagnostics;
 using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using GalviDex.Base;
 using GalviDexExample;
 using Xunit;
+using static GalviDex.Tests.DataFixture;
 
 namespace GalviDex.Tests
 {
@@ -18,10 +18,6 @@ namespace GalviDex.Tests
             this.db = db;
         }
 
-        private static T Find<T>(Control f, string name) where T : Control
-        {
-            return (T)f.Controls.Find(name, true)[0];
-        }
 
         /// <summary>Runs the action, answering each message box it shows; returns their texts.</summary>
         private static System.Collections.Generic.List<string> Answering(DialogResult answer, System.Action action)
@@ -44,21 +40,10 @@ namespace GalviDex.Tests
         }
 
         /// <summary>Runs the test on a database of schema.sql and sample.sql, as the default provider.</summary>
-        private static string Repo()
-        {
-            var dir = System.AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "db", "sample.sql")))
-                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            return dir;
-        }
-
         private void OnSample(System.Action test)
         {
-            var dir = Repo();
             var path = db.DbPath + ".sample.mdb";
-            foreach (var sql in new[] { "schema.sql", "sample.sql" })
-                using (var p = Process.Start(new ProcessStartInfo("sqlite3", "\"" + path + "\" \".read '" + Path.Combine(dir, "db", sql) + "'\"") { UseShellExecute = false }))
-                    p.WaitForExit();
+            MakeDb(path, "schema.sql", "sample.sql");
             var sample = WTDataProvider.WTDP = new WTOleDbDataProvider(path);
             try { test(); }
             finally

@@ -9,6 +9,7 @@ using GalviDex.Base.UI;
 using GalviDex.Platform;
 using GalviDex.Platform.WTEntities;
 using Xunit;
+using static GalviDex.Tests.DataFixture;
 
 [assembly: AssemblyMaxUsageDate(2031, 1, 31)]
 
@@ -63,10 +64,7 @@ namespace GalviDex.Tests
         [Fact]
         public void VersionDataAndReportingCallComeFromTheRunningAssemblyAndDatabase()
         {
-            var dir = AppDomain.CurrentDomain.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(dir, "examples")))
-                dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(dir, "examples/GalviDexExample/bin/Debug/net48/GalviDexExample.exe") + "\" version /db/tools.mdb")
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GalviDexExample.exe") + "\" version /db/tools.mdb")
                 { UseShellExecute = false, RedirectStandardOutput = true };
             string output;
             using (var p = Process.Start(psi))
@@ -93,10 +91,6 @@ namespace GalviDex.Tests
             this.db = db;
         }
 
-        private static T Find<T>(Form f, string name) where T : Control
-        {
-            return (T)f.Controls.Find(name, true)[0];
-        }
 
         [Fact]
         public void ChangedTrackingSettingsAreSavedAndShownAgain()

@@ -189,7 +189,7 @@ namespace GalviDex.WTCAMInterface
         {
             return Convert.ToString((rowField == DBNull.Value) ? null : rowField);
         }
-        public bool dtSetField_bool(object rowField)
+        public static bool dtSetField_bool(object rowField)
         {
             return Convert.ToBoolean((rowField == DBNull.Value) ? null : rowField);
         }

@@ -58,8 +58,8 @@ namespace GalviDex.WTCAMInterface
             ID = IFDataGenerator.dtSetField_int(dr["ID"]);
             MaskNr = IFDataGenerator.dtSetField_int(dr["MaskNr"]);
             MasksSubNr = IFDataGenerator.dtSetField_int(dr["MasksSubNr"]);
-            Clutch = ToBool(dr["Clutch"]);
-            Standard = ToBool(dr["Standard"]);
+            Clutch = IFDataGenerator.dtSetField_bool(dr["Clutch"]);
+            Standard = IFDataGenerator.dtSetField_bool(dr["Standard"]);
             ArcInfluence = IFDataGenerator.dtSetField_double(dr["ArcInfluence"]);
             ArcInfluenceX = IFDataGenerator.dtSetField_double(dr["ArcInfluenceX"]);
             ArcInfluenceZ = IFDataGenerator.dtSetField_double(dr["ArcInfluenceZ"]);
@@ -84,9 +84,9 @@ namespace GalviDex.WTCAMInterface
             ZNose = IFDataGenerator.dtSetField_double(dr["ZNose"]);
         }
 
-        internal static bool ToBool(object rowField)
+        internal static int? ToNullableInt(object rowField)
         {
-            return Convert.ToBoolean((rowField == DBNull.Value) ? null : rowField);
+            return rowField == DBNull.Value ? (int?)null : Convert.ToInt32(rowField);
         }
     }
 
@@ -106,9 +106,9 @@ namespace GalviDex.WTCAMInterface
             Pos = IFDataGenerator.dtSetField_int(dr["Pos"]);
             PartID = IFDataGenerator.dtSetField_int(dr["PartID"]);
             MaskNr = IFDataGenerator.dtSetField_int(dr["MaskNr"]);
-            NG = Part.ToBool(dr["NG"]);
-            Cutter = Part.ToBool(dr["Cutter"]);
-            Adapter = Part.ToBool(dr["Adapter"]);
+            NG = IFDataGenerator.dtSetField_bool(dr["NG"]);
+            Cutter = IFDataGenerator.dtSetField_bool(dr["Cutter"]);
+            Adapter = IFDataGenerator.dtSetField_bool(dr["Adapter"]);
             AdjArcVal = IFDataGenerator.dtSetField_nullableDouble(dr["AdjArcVal"]);
             AdjXVal = IFDataGenerator.dtSetField_nullableDouble(dr["AdjXVal"]);
             AdjZVal = IFDataGenerator.dtSetField_nullableDouble(dr["AdjZVal"]);
@@ -149,7 +149,7 @@ namespace GalviDex.WTCAMInterface
         public cutDataContainer(DataRow dr)
         {
             Nr = IFDataGenerator.dtSetField_int(dr["Nr"]);
-            MatNr = dr["MaterialNr"] == DBNull.Value ? (int?)null : Convert.ToInt32(dr["MaterialNr"]);
+            MatNr = Part.ToNullableInt(dr["MaterialNr"]);
             MatClass = IFDataGenerator.dtSetField_int(dr["MatClassNr"]);
             ap = IFDataGenerator.dtSetField_double(dr["ap"]);
             Vc = IFDataGenerator.dtSetField_double(dr["Vc"]);
@@ -173,8 +173,8 @@ namespace GalviDex.WTCAMInterface
         {
             Nr = IFDataGenerator.dtSetField_int(dr["Nr"]);
             Ident = IFDataGenerator.dtSetField_string(dr["Ident"]);
-            MaterialNr = dr["MaterialNr"] == DBNull.Value ? (int?)null : Convert.ToInt32(dr["MaterialNr"]);
-            MatClassNr = dr["MatClassNr"] == DBNull.Value ? (int?)null : Convert.ToInt32(dr["MatClassNr"]);
+            MaterialNr = Part.ToNullableInt(dr["MaterialNr"]);
+            MatClassNr = Part.ToNullableInt(dr["MatClassNr"]);
         }
     }
 
@@ -188,8 +188,8 @@ namespace GalviDex.WTCAMInterface
 
         public ToolListData(DataRow dr)
         {
-            H = dr["H"] == DBNull.Value ? (int?)null : Convert.ToInt32(dr["H"]);
-            D = dr["D"] == DBNull.Value ? (int?)null : Convert.ToInt32(dr["D"]);
+            H = Part.ToNullableInt(dr["H"]);
+            D = Part.ToNullableInt(dr["D"]);
         }
     }
 

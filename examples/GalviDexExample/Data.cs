@@ -8,15 +8,16 @@ namespace GalviDexExample
     /// <summary>The data core's jobs: settings, licences, data paths, on the database file DB.</summary>
     static class Data
     {
-        private static WTDataProvider Open(string[] args)
+        /// <summary>Opens the database file as the default provider.</summary>
+        internal static WTDataProvider Open(string db)
         {
-            return WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            return WTDataProvider.WTDP = new WTOleDbDataProvider(db);
         }
 
         /// <summary>settings DB: session and local settings to the database and back, and the XML copy.</summary>
         public static int Settings(string[] args)
         {
-            var wtdp = Open(args);
+            var wtdp = Open(args[1]);
             var ts = TempSettings.GetInstance();
             ts.UserName = Environment.UserName;
             ts.WriteToDB(wtdp, 0);
@@ -34,7 +35,7 @@ namespace GalviDexExample
         /// <summary>licences DB: which modules are licensed, and how many sites.</summary>
         public static int Licences(string[] args)
         {
-            Open(args);
+            Open(args[1]);
             foreach (ModuleLicense.licType lt in Enum.GetValues(typeof(ModuleLicense.licType)))
                 Console.WriteLine("{0}: {1}", lt, ModuleLicense.IsRegistered(lt) ? "licensed" : "not licensed");
             Console.WriteLine("Licensed sites: {0}", ModuleLicense.NumberOfLicensedSites());
@@ -46,7 +47,7 @@ namespace GalviDexExample
         /// reports them missing.</summary>
         public static int DataPaths(string[] args)
         {
-            var wtdp = Open(args);
+            var wtdp = Open(args[1]);
             int ws = args.Length > 2 ? int.Parse(args[2]) : 1;
             try
             {

@@ -166,7 +166,7 @@ namespace GalviDexExample
     {
         private static WTDataProvider Open(string db)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(db);
+            var wtdp = Data.Open(db);
             WTApplication.Initialize(Environment.UserName, "LanriNor", "WT");
             ZendaViaApplication.appUser = new AppUser(wtdp, 1);
             ZendaViaApplication.appUser.FillData(true);

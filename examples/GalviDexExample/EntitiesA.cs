@@ -11,7 +11,7 @@ namespace GalviDexExample
     {
         private static WTDataProvider Open(string[] args)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            var wtdp = Data.Open(args[1]);
             LocalSettings.GetInstance().ReRead(wtdp, 0);
             return wtdp;
         }

@@ -11,7 +11,7 @@ namespace GalviDexExample
         private static WTDataProvider Open(string[] args)
         {
             ZendaViaApplication.appUser = new AppUser { Name = Environment.UserName };
-            return WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            return Data.Open(args[1]);
         }
 
         /// <summary>toollist DB: a tool list with two entries and an add-on, copied under a unique ident with its

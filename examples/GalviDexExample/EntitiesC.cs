@@ -31,7 +31,7 @@ namespace GalviDexExample
         /// [FileServerPath] in PATH.</summary>
         public static int RealPath(string[] args)
         {
-            WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            Data.Open(args[1]);
             DataPathHelper.InitAll(1);
             Console.WriteLine("{0} -> {1}", args[2], DataPathHelper.RealPath(args[2]));
             return 0;
@@ -41,7 +41,7 @@ namespace GalviDexExample
         /// (DB's folder/WT-Reporting/WT-Reporting.exe) for report root\REPORT.</summary>
         public static int Print(string[] args)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            var wtdp = Data.Open(args[1]);
             WTPrint.Print(wtdp, args.Skip(3).Select(int.Parse).ToList(), args[2]);
             Console.WriteLine("IDList: {0}", string.Join(", ", wtdp.OpenDataTable("SELECT ID FROM IDList").Rows.Cast<System.Data.DataRow>().Select(r => r["ID"])));
             return 0;
@@ -50,7 +50,7 @@ namespace GalviDexExample
         /// <summary>jobsteps DB: each job template with its steps and the step that follows each.</summary>
         public static int JobSteps(string[] args)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            var wtdp = Data.Open(args[1]);
             foreach (System.Data.DataRow r in wtdp.OpenDataTable("SELECT ID FROM JobMaster").Rows)
             {
                 var master = new JobMaster(wtdp, Convert.ToInt64(r["ID"]));
@@ -71,7 +71,7 @@ namespace GalviDexExample
         /// the location's job template.</summary>
         public static int Duplo(string[] args)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            var wtdp = Data.Open(args[1]);
             ZendaViaApplication.appUser = new AppUser { Name = Environment.UserName };
             var duplo = ToolDuplo.GetNewInstance(wtdp, int.Parse(args[2]));
             duplo.DBInsert();
@@ -98,7 +98,7 @@ namespace GalviDexExample
         /// tool needs, against stock and availability at the site (default 1).</summary>
         public static int Netto(string[] args)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            var wtdp = Data.Open(args[1]);
             LocalSettings.GetInstance().SiteNr = args.Length > 3 ? int.Parse(args[3]) : 1;
             var duplos = new NettoCalcDuploList(wtdp, ToolList.GetToolNrList(int.Parse(args[2])));
             duplos.Load();

@@ -21,7 +21,7 @@ namespace GalviDexExample
         /// <summary>rcsettings DB: opens the revision-tracking settings dialog; the settings are read from and saved to DB.</summary>
         public static int RCSettings(string[] args)
         {
-            var wtdp = WTDataProvider.WTDP = new WTOleDbDataProvider(args[1]);
+            var wtdp = Data.Open(args[1]);
             WTApplication.Initialize(Environment.UserName, "LanriNor", "WT");
             var rcs = RevisionControlSettings.GetInstance();
             rcs.ReRead(wtdp, 0);

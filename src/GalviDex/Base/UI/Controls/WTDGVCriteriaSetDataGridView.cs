@@ -22,9 +22,6 @@ namespace GalviDex.Base.UI.Controls
         /// <summary>While set, filtering leaves the rows as they are.</summary>
         public bool DataFilterSuspended { get; set; }
 
-        /// <summary>Raised before the rows are filtered.</summary>
-        public event EventHandler Filtering;
-
         private object savedValue;
 
         /// <summary>Filters the rows by the criteria set and keeps the current row if it stays; returns the number of rows shown.</summary>
@@ -34,8 +31,7 @@ namespace GalviDex.Base.UI.Controls
         }
 
         /// <summary>
-        /// Filters the loaded rows by the criteria set's filter; rows for which rowVisible is false
-        /// are hidden too.
+        /// Filters the loaded rows by the criteria set's filter.
         /// </summary>
         protected virtual int FilterRows(Predicate<DataGridViewRow> rowVisible)
         {
@@ -46,12 +42,6 @@ namespace GalviDex.Base.UI.Controls
                 OnFiltering();
                 DS.RowFilter = CriteriaSet == null ? "" : CriteriaSet.FilterString;
                 Counter = DS.Count;
-                if (rowVisible != null)
-                {
-                    CurrentCell = null;
-                    foreach (DataGridViewRow row in Rows)
-                        if (!(row.Visible = rowVisible(row))) Counter--;
-                }
                 RestoreDataListPosition();
             }
             return Counter;
@@ -69,7 +59,6 @@ namespace GalviDex.Base.UI.Controls
 
         protected virtual void OnFiltering()
         {
-            Filtering?.Invoke(this, EventArgs.Empty);
         }
     }
 
@@ -78,10 +67,5 @@ namespace GalviDex.Base.UI.Controls
     /// </summary>
     public class WTDGVCriteriaSetDataGridViewSimple : WTDGVCriteriaSetDataGridView
     {
-        public override void LoadData(WTDataProvider wtdp = null)
-        {
-            base.LoadData(wtdp);
-            Filter();
-        }
     }
 }

@@ -43,8 +43,8 @@ INSERT INTO SiteParts (PartID, SiteNr, Stock, Available, Price, Place, PSUsed) V
 INSERT INTO SiteParts (PartID, SiteNr, Stock, Available, Price, Place, PSUsed) VALUES (3, 1, 5, 4, 80, 'A-02', -1);
 INSERT INTO CoolentTypes (Nr, CoolentType) VALUES (1, 'Emulsion');
 INSERT INTO TypeOfCut (Nr, TypeOfCut) VALUES (1, 'Roughing');
-INSERT INTO MatClasses (Nr, DMC, Description, Quality) VALUES (1, 'P', 'Steel', 'unalloyed');
-INSERT INTO Materials (Nr, StNr, Description, Quality) VALUES (1, '1.0503', 'C45', 'normalized');
+INSERT INTO MatClasses (Nr, DMC, Description, Quality, MatGroup2Nr) VALUES (1, 'P1', 'Steel up to 500 N/mm2', '180 HB', 1);
+INSERT INTO Materials (Nr, StNr, Description, Quality) VALUES (1, '1.0503', 'C45', 'Unalloyed steel');
 INSERT INTO CutData (Nr, Vc, ap, ae, DM, fz, Teeth, Metric, Rem, MaterialNr, MatClassNr, CoolentType, PartId, TypeOfCut)
     VALUES (1, 200, 2, 40, 50, 0.1, 4, 0, 'steel roughing', 1, 1, 1, 2, 1);
 INSERT INTO Masks (Nr, [Text], Code) VALUES (1, 'Milling cutter', 'MC');
@@ -108,7 +108,6 @@ INSERT INTO Classes (Nr, Name, Comment) VALUES (103, 'Form mills', '/UG0251');
 INSERT INTO Classes (Nr, Name, Comment) VALUES (104, 'OD turning tools', '/UG0101');
 INSERT INTO Classes (Nr, Name, Comment) VALUES (105, 'Probes', '/UG0402');
 INSERT INTO Classes (Nr, Name, Comment) VALUES (106, 'Special tools', '/XY12');
-INSERT OR REPLACE INTO CoolentTypes (Nr, CoolentType) VALUES (1, 'Emulsion');
 INSERT INTO Machines (Nr, Name, TRelation) VALUES (101, 'DMU 50', 0);
 INSERT INTO MatchCodes (ID, Nr, Code, [Text], OwnerNr) VALUES (1, 1, 'CNMG', 'Rhombic 80 degrees', 0);
 INSERT INTO Tools (Nr, [T-Number], MachineNr, ClassNr, Descript, Sort, Design, DMC, CLength, Length, CRadius, CArc, CMainArc, Teeth, Sense, NonMetric, Coolent, CoolentType, MaskNr, Orientation)
@@ -163,11 +162,8 @@ INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (101, 101, 10
 INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (102, 101, 102, 12, 22, 32, 2);
 INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (103, 101, 103, 13, 23, 33, 3);
 INSERT INTO ToolList (Nr, ToolListNr, ToolNr, T, H, D, Pos) VALUES (104, 101, 105, 15, 25, 35, 4);
-INSERT OR REPLACE INTO Materials (Nr, Description, Quality, StNr) VALUES (1, 'C45', 'Unalloyed steel', '1.0503');
 INSERT INTO MatGroups2 (Nr, MatGroup1Nr) VALUES (1, 1);
-INSERT OR REPLACE INTO MatClasses (Nr, DMC, Description, Quality, MatGroup2Nr) VALUES (1, 'P1', 'Steel up to 500 N/mm2', '180 HB', 1);
 INSERT INTO MatClasses (Nr, DMC, Description, Quality, MatGroup2Nr) VALUES (2, 'M1', 'Stainless steel', '200 HB', 1);
-INSERT OR REPLACE INTO TypeOfCut (Nr, TypeOfCut) VALUES (1, 'Roughing');
 INSERT INTO TypeOfCut (Nr, TypeOfCut) VALUES (2, 'Finishing');
 INSERT INTO CutData (Nr, ToolNr, MatClassNr, MaterialNr, Vc, fz, ap, ae, S, F, Metric, CoolentType, TypeOfCut) VALUES (101, 101, 1, 1, 120, 0.05, 5, 8, 3800, 760, -1, 1, 1);
 INSERT INTO CutData (Nr, ToolNr, MatClassNr, MaterialNr, Vc, fz, ap, ae, S, F, Metric, CoolentType, TypeOfCut) VALUES (102, 101, 2, NULL, 80, 0.03, 3, 2, 2550, 306, -1, 1, 2);

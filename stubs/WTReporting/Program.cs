@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace WTReporting
@@ -17,8 +16,12 @@ namespace WTReporting
 		static int Main(string[] args)
 		{
 			var opts = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-			foreach (Match m in Regex.Matches(string.Join(" ", args), "/(\\w+):(\"[^\"]*\"|\\S*)"))
-				opts[m.Groups[1].Value] = m.Groups[2].Value.Trim('"');
+			foreach (string a in args)
+			{
+				int i = a.IndexOf(':');
+				if (a.StartsWith("/") && i > 1)
+					opts[a.Substring(1, i - 1)] = a.Substring(i + 1);
+			}
 			if (!opts.ContainsKey("dbpath") || !opts.ContainsKey("id"))
 			{
 				Console.Error.WriteLine("usage: WT-Reporting.exe /dbpath:FILE /id:TABLE [/location:REPORT] [/culture:C] [/user:U]");

@@ -19,14 +19,12 @@ namespace GalviDex.Platform
             "FROM ((CutData LEFT JOIN MatClasses ON MatClasses.Nr = CutData.MatClassNr) LEFT JOIN Materials ON Materials.Nr = CutData.MaterialNr) " +
             "LEFT JOIN TypeOfCut ON TypeOfCut.Nr = CutData.TypeOfCut WHERE CutData.ToolNr = @Nr ORDER BY CutData.Nr";
 
-        private readonly bool select;
         protected DataGridView dgv_CutData = new DataGridView();
         protected Button btn_OK = new Button();
         protected Button btn_Cancel = new Button();
 
         public CuttingDataForm(WTEntity tool, bool select)
         {
-            this.select = select;
             Name = "CuttingDataForm";
             Text = "Cutting data of tool " + tool.Nr;
             FormBorderStyle = FormBorderStyle.Sizable;
@@ -42,7 +40,7 @@ namespace GalviDex.Platform
             dgv_CutData.MultiSelect = false;
             dgv_CutData.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             dgv_CutData.DataSource = WTDP.OpenDataTable(CutDataQuery, new[] { "@Nr" }, new object[] { tool.NrAsInt });
-            dgv_CutData.CellDoubleClick += delegate { if (select) btn_OK.PerformClick(); };
+            dgv_CutData.CellDoubleClick += delegate { btn_OK.PerformClick(); };
 
             btn_OK.Name = "btn_OK";
             btn_OK.Text = "OK";
@@ -82,7 +80,7 @@ namespace GalviDex.Platform
 
         private void btn_OK_Click(object sender, System.EventArgs e)
         {
-            if (!select || SelectedCutDataNr == null)
+            if (SelectedCutDataNr == null)
                 return;
             TS.ActiveCutDataNrT = SelectedCutDataNr;
             DialogResult = DialogResult.OK;

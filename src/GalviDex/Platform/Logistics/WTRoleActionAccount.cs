@@ -18,12 +18,11 @@ namespace GalviDex.Platform.Logistics
         /// <summary>
         /// Loads the booking path with the given Nr.
         /// </summary>
-        public bool Load(int? ID)
+        public void Load(int? ID)
         {
             if (ID == null) throw new WTWrongArgumentsException(WTLanguage.GetDefaultInstance().GetMsg((int)WTLanguage.Messages.ID));
             CurrentRoleActionAccount.Nr = (int)ID;
             CurrentRoleActionAccount.FillData(false);
-            return true;
         }
     }
 }

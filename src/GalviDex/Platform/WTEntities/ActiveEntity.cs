@@ -15,7 +15,6 @@ namespace GalviDex.Platform.WTEntities
 
         public static int? KeyValue
         {
-            get { return TempSettings.GetInstance().GetSetting(SettingName, (int?)null); }
             set { TempSettings.GetInstance().SetSetting(SettingName, value); }
         }
     }

@@ -45,7 +45,7 @@ namespace GalviDex.Platform.WTEntities
         {
             var state = GetLastRevisionState();
             if (state == RevisionStates.Unrevisioned) return "";
-            return Convert.ToString(WTDP.ExecuteScalar("SELECT Name FROM RCStates WHERE ID = @ID", new[] { "@ID" }, new object[] { (int)state })) ?? state.ToString();
+            return Convert.ToString(WTDP.ExecuteScalar("SELECT Name FROM RCStates WHERE ID = @ID", new[] { "@ID" }, new object[] { (int)state }));
         }
 
         /// <summary>The first letter of the last revision's state name (E, R, L, A); empty while unrevisioned.</summary>

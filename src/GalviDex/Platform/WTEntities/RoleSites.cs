@@ -6,14 +6,14 @@ namespace GalviDex.Platform.WTEntities
     /// <summary>
     /// The sites a user role may work at (table RoleSites).
     /// </summary>
-    public class RoleSites : EntitiesList<Site>
+    public class RoleSites : ForeignEntitiesList<Site>
     {
-        public int RoleID { get; private set; }
-
-        public RoleSites(WTDataProvider wtdp, int roleId) : base(wtdp)
+        public int RoleID
         {
-            RoleID = roleId;
+            get { return ParentId; }
         }
+
+        public RoleSites(WTDataProvider wtdp, int roleId) : base(wtdp, roleId) { }
 
         protected override string GetQuery()
         {

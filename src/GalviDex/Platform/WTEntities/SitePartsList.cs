@@ -6,17 +6,14 @@ namespace GalviDex.Platform.WTEntities
     /// <summary>
     /// The site rows of one part.
     /// </summary>
-    public class SitePartsList : EntitiesList<SitePart>
+    public class SitePartsList : ForeignEntitiesList<SitePart>
     {
-        public int PartID { get; private set; }
-
-        public SitePartsList(WTDataProvider wtdp) : base(wtdp) { }
-
-        public void Load(int partId)
+        public int PartID
         {
-            PartID = partId;
-            Load();
+            get { return ParentId; }
         }
+
+        public SitePartsList(WTDataProvider wtdp) : base(wtdp, 0) { }
 
         protected override string GetQuery()
         {

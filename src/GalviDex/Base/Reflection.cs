@@ -36,8 +36,7 @@ namespace GalviDex.Base
         {
             var m = FindMember(obj, name);
             var type = m is PropertyInfo ? ((PropertyInfo)m).PropertyType : ((FieldInfo)m).FieldType;
-            if (value != null && !type.IsInstanceOfType(value))
-                value = Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type);
+            value = Cvt.ConvertTo(value, type);
             if (m is PropertyInfo)
                 ((PropertyInfo)m).SetValue(obj, value, null);
             else

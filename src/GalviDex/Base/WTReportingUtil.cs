@@ -38,12 +38,16 @@ namespace GalviDex.Base
 
             try
             {
-                string WtReportingPath = GetWTReportingAppPath(dbpath);
+                string WtReportingPath = GetWTReportingAppPath(dbpath).Replace('\\', Path.DirectorySeparatorChar);
 
                 System.Diagnostics.Process p = new System.Diagnostics.Process();
                 p.StartInfo.WorkingDirectory = Path.GetDirectoryName(WtReportingPath);
                 p.StartInfo.FileName = WtReportingPath;
                 p.StartInfo.Arguments = GetWTReportingCmdLine(dbpath, cfgBase, userId, culture);
+                // Mono splits the arguments as a Unix shell does, where a backslash escapes the next character.
+                if (Type.GetType("Mono.Runtime") != null)
+                    p.StartInfo.Arguments = p.StartInfo.Arguments.Replace("\\", "\\\\");
+                p.StartInfo.UseShellExecute = false;
                 p.StartInfo.CreateNoWindow = false;
                 p.Start();
                 p.WaitForExit();

@@ -323,7 +323,7 @@ namespace GalviDex.Base
         /// </summary>
         public static T GetFieldValue<T>(DataRow row, string column)
         {
-            return ConvertValue<T>(row[column]);
+            return row.FValue<T>(column);
         }
 
         public static object GetFieldValue(DataRow row, string column)
@@ -355,16 +355,6 @@ namespace GalviDex.Base
         private static DataRow FirstRow(DataSet ds)
         {
             return ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0 ? null : ds.Tables[0].Rows[0];
-        }
-
-        internal static T ConvertValue<T>(object o)
-        {
-            if (o == null || o == DBNull.Value)
-                return default(T);
-            if (o is T)
-                return (T)o;
-            var type = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
-            return (T)Convert.ChangeType(o, type);
         }
         #endregion
     }

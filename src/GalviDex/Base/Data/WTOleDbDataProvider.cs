@@ -10,12 +10,9 @@ namespace GalviDex.Base
     /// </summary>
     public class WTOleDbDataProvider : WTDataProvider
     {
-        public string DBPath { get; private set; }
-
         public WTOleDbDataProvider(string dbPath)
             : base(GetFactory(), "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dbPath)
         {
-            DBPath = dbPath;
         }
 
         /// <summary>

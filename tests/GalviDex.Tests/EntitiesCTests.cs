@@ -78,6 +78,7 @@ namespace GalviDex.Tests
             var reporting = Path.Combine(Path.GetDirectoryName(f.DbPath), "WT-Reporting");
             Directory.CreateDirectory(reporting);
             File.Copy(Path.Combine(WTIO.WTApplicationRootDirectory, "WT-Reporting.exe"), Path.Combine(reporting, "WT-Reporting.exe"), true);
+            File.Delete(Path.Combine(reporting, "IDList.txt"));
             var table = new DataTable();
             table.Columns.Add("Nr", typeof(int));
             foreach (var nr in new[] { 3, 5, 8 })

@@ -48,13 +48,14 @@ CREATE TABLE LangEntries (AppName TEXT NOT NULL, Lang TEXT NOT NULL, Section TEX
 -- Revision-tracking settings (RevisionControlSettings): one row per value, like TempSettings.
 CREATE TABLE RCSettings (Setting TEXT NOT NULL PRIMARY KEY, ValB BOOLEAN, ValC TEXT, ValL INT);
 -- Tools, their parts and the parts of each tool (the custom-tool formulas read any of their fields)
-CREATE TABLE Tools (Nr INTEGER PRIMARY KEY, [T-Number] INT, MachineNr INT, Descript TEXT, Design TEXT,
-    Sort TEXT, Coolent BOOLEAN, CoolentType INT, CenterCut BOOLEAN, Sense INT, Teeth INT, CRadius REAL, DMC REAL,
+CREATE TABLE Tools (Nr INTEGER PRIMARY KEY, [T-Number] INT, MachineNr INT, Descript TEXT, Design TEXT, Sort TEXT,
+    Coolent BOOLEAN, CoolentType INT, CenterCut BOOLEAN, Sense INT, Teeth INT, CRadius REAL, DMC REAL,
     NonMetric BOOLEAN, LColl REAL, X1 REAL, Z1 REAL, Dp REAL, MaskNr SMALLINT, C1 TEXT, C2 TEXT, C3 TEXT, C4 TEXT,
     C5 TEXT, C6 TEXT, C7 TEXT, C8 TEXT, C9 TEXT, C10 TEXT, C11 TEXT, C12 TEXT, C13 TEXT, C14 TEXT, C15 TEXT,
-    Width REAL, CWidth REAL, Length REAL, p REAL, RColl REAL, CLength REAL, CArc REAL, CMainArc REAL, g REAL,
-    Da REAL, La REAL, v2 REAL, OldName TEXT, Drawing BLOB, ClassNr INT, Weight REAL, Xc REAL, MSign TEXT,
-    ReplacedBy INT, MDate DATETIME, Orientation INT, [Size] REAL, StockState INT, ToolLife INT, Price REAL);
+    Width REAL, CWidth REAL, Length REAL, p REAL, RColl REAL, CLength REAL, CArc REAL, CMainArc REAL, g REAL, Da REAL,
+    La REAL, v2 REAL, OldName TEXT, Drawing BLOB, ClassNr INT, Weight REAL, Xc REAL, MSign TEXT, ReplacedBy INT,
+    MDate DATETIME, Orientation INT, [Size] REAL, StockState INT, ToolLife INT, Price REAL, KeyWord TEXT,
+    Preferred BOOLEAN);
 CREATE TABLE Parts (ID INT PRIMARY KEY, UNr INT, MID TEXT, UID TEXT, Descript TEXT, Design TEXT, Sort TEXT,
     KeyWord TEXT, OwnerNr SMALLINT, Weight REAL, OPrice REAL, AddOn BOOLEAN, Following SMALLINT, Coolent BOOLEAN,
     UActiv BOOLEAN, How TEXT, NonMetric BOOLEAN, AdjDM BOOLEAN, DMChange BOOLEAN, NameGiving BOOLEAN,
@@ -66,134 +67,120 @@ CREATE TABLE Parts (ID INT PRIMARY KEY, UNr INT, MID TEXT, UID TEXT, Descript TE
     MatchCMin3 REAL, MatchCMax3 REAL, DMNose REAL, Length REAL, DMConflict REAL, CFreeArc REAL, NeckDia REAL,
     UseLength REAL, ZNose REAL, CLength REAL, CMainArc REAL, CRadius REAL, Sense INT, YInfluence REAL, CWidth REAL,
     ZConflict REAL, ArcInfluenceX REAL, ArcInfluenceZ REAL, Standard BOOLEAN, DINNorm TEXT, ISONorm TEXT,
-    SpinArc REAL, SpinDir INT, UClass INT);
+    SpinArc REAL, SpinDir INT, UClass INT, Adapt TEXT, Rem1 TEXT, Rem2 TEXT, Preferred BOOLEAN, GroupID INT);
 CREATE TABLE ToolParts (ToolNr INT NOT NULL, Pos SMALLINT NOT NULL, PartID INT, Nbr SMALLINT, How TEXT,
     AdjDMVal REAL, AdjZVal REAL, AdjArcVal REAL, AdjXVal REAL, PRIMARY KEY (ToolNr, Pos));
 -- Platform entities B: tool lists, tools and parts, cut data, part defaults and validation rules.
 -- ToolLists.Nr and Parts.ID are autonumbers that the code reads as Int32, so they are INT keys
 -- numbered by a trigger (the next number after the highest) instead of INTEGER (Int64) keys.
-CREATE TABLE IF NOT EXISTS ToolLists (Nr INT PRIMARY KEY, Ident TEXT, Descript TEXT, MatClassNr INT, MaterialNr INT,
+CREATE TABLE ToolLists (Nr INT PRIMARY KEY, Ident TEXT, Descript TEXT, MatClassNr INT, MaterialNr INT,
     MachineNr INT, [Order] TEXT, Who TEXT, NCP TEXT, Rem TEXT, FileName TEXT, InfoLink TEXT, RevisionTag TEXT,
     TDate TEXT, GSign TEXT, MSign TEXT, GDate DATETIME, MDate DATETIME, IsJobToolList BOOLEAN);
-CREATE TRIGGER IF NOT EXISTS ToolListsNr AFTER INSERT ON ToolLists WHEN NEW.Nr IS NULL
+CREATE TRIGGER ToolListsNr AFTER INSERT ON ToolLists WHEN NEW.Nr IS NULL
 BEGIN UPDATE ToolLists SET Nr = (SELECT IFNULL(MAX(Nr), 0) + 1 FROM ToolLists) WHERE rowid = NEW.rowid; END;
-CREATE TABLE IF NOT EXISTS ToolList (Nr INTEGER PRIMARY KEY, ToolListNr INT, ToolNr INT, T INT, Pos SMALLINT, S INT,
+CREATE TABLE ToolList (Nr INTEGER PRIMARY KEY, ToolListNr INT, ToolNr INT, T INT, Pos SMALLINT, S INT,
     D INT, H INT, D2 INT, H2 INT, D3 INT, H3 INT, [Time] INT, OperatingTime INT, [Size] REAL, Revolver INT, Speed INT,
     Feed REAL, ToolQuantity REAL, Station INT, Orientation INT, Rem TEXT, How TEXT);
-CREATE TABLE IF NOT EXISTS ToolListAddOn (Nr INTEGER PRIMARY KEY, ToolListNr INT, APartID INT, Pos SMALLINT,
+CREATE TABLE ToolListAddOn (Nr INTEGER PRIMARY KEY, ToolListNr INT, APartID INT, Pos SMALLINT,
     Nbr SMALLINT, Rem TEXT, How TEXT);
-CREATE TABLE IF NOT EXISTS RCTools (ID INTEGER PRIMARY KEY, ToolsNr INT, Revision INT, ChangeToState INT);
-CREATE TABLE IF NOT EXISTS RCToolLists (ID INTEGER PRIMARY KEY, ToolListsNr INT, Revision INT, ChangeToState INT);
-CREATE TABLE IF NOT EXISTS Machines (Nr INTEGER PRIMARY KEY, ShowFS BOOLEAN, PresetFileDef TEXT);
-CREATE TRIGGER IF NOT EXISTS PartsID AFTER INSERT ON Parts WHEN NEW.ID IS NULL
+CREATE TABLE RCTools (ID INTEGER PRIMARY KEY, ToolsNr INT, Revision INT, ChangeToState INT);
+CREATE TABLE RCToolLists (ID INTEGER PRIMARY KEY, ToolListsNr INT, Revision INT, ChangeToState INT);
+CREATE TABLE Machines (Nr INTEGER PRIMARY KEY, ShowFS BOOLEAN, PresetFileDef TEXT, Name TEXT, TRelation BOOLEAN,
+    Rem TEXT, DisableTools BOOLEAN DEFAULT 0, DisableToolLists BOOLEAN DEFAULT 0);
+CREATE TRIGGER PartsID AFTER INSERT ON Parts WHEN NEW.ID IS NULL
 BEGIN UPDATE Parts SET ID = (SELECT IFNULL(MAX(ID), 0) + 1 FROM Parts) WHERE rowid = NEW.rowid; END;
-CREATE TABLE IF NOT EXISTS SiteParts (ID INTEGER PRIMARY KEY, PartID INT, SiteNr INT, Stock SMALLINT,
+CREATE TABLE SiteParts (ID INTEGER PRIMARY KEY, PartID INT, SiteNr INT, Stock SMALLINT,
     Available SMALLINT, Price REAL, Place TEXT, PSUsed BOOLEAN);
-CREATE TABLE IF NOT EXISTS PartPics (ID INTEGER PRIMARY KEY, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, PicDetail BLOB);
-CREATE TABLE IF NOT EXISTS CutData (Nr INTEGER PRIMARY KEY, Vc REAL, ap REAL, ae REAL, DM REAL, fz REAL, P REAL,
+CREATE TABLE PartPics (ID INTEGER PRIMARY KEY, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, PicDetail BLOB);
+CREATE TABLE CutData (Nr INTEGER PRIMARY KEY, Vc REAL, ap REAL, ae REAL, DM REAL, fz REAL, P REAL,
     L REAL, tc REAL, Teeth INT, F REAL, S INT, [Time] INT, Metric BOOLEAN, Rem TEXT, MaterialNr INT, MatClassNr INT,
     CoolentType INT, ToolNr INT, PartId INT, TypeOfCut INT);
-CREATE TABLE IF NOT EXISTS CoolentTypes (Nr INTEGER PRIMARY KEY, CoolentType TEXT);
-CREATE TABLE IF NOT EXISTS TypeOfCut (Nr INTEGER PRIMARY KEY, TypeOfCut TEXT);
-CREATE TABLE IF NOT EXISTS Materials (Nr INTEGER PRIMARY KEY, StNr TEXT, Description TEXT, Quality TEXT);
-CREATE TABLE IF NOT EXISTS MatClasses (Nr INTEGER PRIMARY KEY, DMC TEXT, Description TEXT, Quality TEXT);
-CREATE TABLE IF NOT EXISTS Masks (Nr INT PRIMARY KEY, [Text] TEXT, Code TEXT);
-CREATE TABLE IF NOT EXISTS MasksSub (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT);
-CREATE TABLE IF NOT EXISTS PartsDefaults (Nr INT PRIMARY KEY, ValC TEXT, ValL INT, ValF FLOAT, ValB BOOLEAN,
+CREATE TABLE CoolentTypes (Nr INTEGER PRIMARY KEY, CoolentType TEXT);
+CREATE TABLE TypeOfCut (Nr INTEGER PRIMARY KEY, TypeOfCut TEXT);
+CREATE TABLE Materials (Nr INTEGER PRIMARY KEY, StNr TEXT, Description TEXT, Quality TEXT);
+CREATE TABLE MatClasses (Nr INTEGER PRIMARY KEY, DMC TEXT, Description TEXT, Quality TEXT, MatGroup2Nr INT);
+CREATE TABLE Masks (Nr INT PRIMARY KEY, [Text] TEXT, Code TEXT);
+CREATE TABLE MasksSub (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT);
+CREATE TABLE PartsDefaults (Nr INT PRIMARY KEY, ValC TEXT, ValL INT, ValF FLOAT, ValB BOOLEAN,
     MaskNr SMALLINT, MasksSubNr SMALLINT, FieldName TEXT, InheritValues BOOLEAN, Hidden BOOLEAN);
-CREATE TABLE IF NOT EXISTS PartsValidation (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT, MasksSubNr SMALLINT, VRule TEXT,
+CREATE TABLE PartsValidation (Nr INTEGER PRIMARY KEY, MaskNr SMALLINT, MasksSubNr SMALLINT, VRule TEXT,
     VMessage TEXT, InheritValues BOOLEAN);
-CREATE TABLE IF NOT EXISTS CustomData (Nr INT PRIMARY KEY, CNamespace TEXT, CName TEXT, Pos INT, ValC TEXT, ValL INT,
+CREATE TABLE CustomData (Nr INT PRIMARY KEY, CNamespace TEXT, CName TEXT, Pos INT, ValC TEXT, ValL INT,
     ValF FLOAT, ValB BOOLEAN, ValD DATETIME, GDate DATETIME, GUser TEXT, MDate DATETIME, MUser TEXT, PartID INT,
     ToolNr INT, ToolListNr INT, CutDataNr INT, NCFolderNr INT);
-CREATE TABLE IF NOT EXISTS OwnerPrices (Nr INT PRIMARY KEY, PriceDate DATETIME, [Currency] TEXT, Description TEXT);
+CREATE TABLE OwnerPrices (Nr INT PRIMARY KEY, PriceDate DATETIME, [Currency] TEXT, Description TEXT);
 -- Catalog tables whose rows belong to an owner: ID = OwnerNr * 65536 + Nr.
-CREATE TABLE IF NOT EXISTS Groups (ID INT PRIMARY KEY, Nr INT, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, Rem1 TEXT,
+CREATE TABLE Groups (ID INT PRIMARY KEY, Nr INT, OwnerNr SMALLINT, Name1 TEXT, Name2 TEXT, Rem1 TEXT,
     Rem2 TEXT, Active BOOLEAN, UpperGroup INT);
 -- Platform entities A
 -- Sites, users with their roles, rights and allowed sites. AppUserId and UserRoleId are mapped to
 -- int properties, so they are INT keys here (an INTEGER autonumber would read back as Int64).
-CREATE TABLE IF NOT EXISTS Sites (Nr INT NOT NULL PRIMARY KEY, Name TEXT);
-CREATE TABLE IF NOT EXISTS AppUsers (AppUserId INT NOT NULL PRIMARY KEY, Name TEXT, PHash TEXT);
-CREATE TABLE IF NOT EXISTS AppUserRoles (UserRoleId INT NOT NULL PRIMARY KEY, UserRole TEXT);
-CREATE TABLE IF NOT EXISTS AppRoleUsers (UserRoleId INT NOT NULL, AppUserId INT NOT NULL, PRIMARY KEY (UserRoleId, AppUserId));
-CREATE TABLE IF NOT EXISTS AppUserRights (Nr INTEGER PRIMARY KEY, UserRoleId INT, Name TEXT);
-CREATE TABLE IF NOT EXISTS RoleSites (UserRoleId INT NOT NULL, SiteNr INT NOT NULL, PRIMARY KEY (UserRoleId, SiteNr));
+CREATE TABLE Sites (Nr INT NOT NULL PRIMARY KEY, Name TEXT);
+CREATE TABLE AppUsers (AppUserId INT NOT NULL PRIMARY KEY, Name TEXT, PHash TEXT);
+CREATE TABLE AppUserRoles (UserRoleId INT NOT NULL PRIMARY KEY, UserRole TEXT);
+CREATE TABLE AppRoleUsers (UserRoleId INT NOT NULL, AppUserId INT NOT NULL, PRIMARY KEY (UserRoleId, AppUserId));
+CREATE TABLE AppUserRights (Nr INTEGER PRIMARY KEY, UserRoleId INT, Name TEXT);
+CREATE TABLE RoleSites (UserRoleId INT NOT NULL, SiteNr INT NOT NULL, PRIMARY KEY (UserRoleId, SiteNr));
 -- Logistics: accounts per site, bookings (actions) between them, the booking paths each role may
 -- use, job orders and addresses; a part's stock at each site.
-CREATE TABLE IF NOT EXISTS Accounts (Nr INTEGER PRIMARY KEY, AccountTypeNr INT, Caption TEXT, SiteNr INT);
-CREATE TABLE IF NOT EXISTS ActionTypes (Nr INT NOT NULL PRIMARY KEY, Caption TEXT, Color INT);
-CREATE TABLE IF NOT EXISTS Actions (Nr INTEGER PRIMARY KEY, TID INT, ActionTypeNr INT, AccountNrFrom INT, AccountNrTo INT,
+CREATE TABLE Accounts (Nr INTEGER PRIMARY KEY, AccountTypeNr INT, Caption TEXT, SiteNr INT);
+CREATE TABLE ActionTypes (Nr INT NOT NULL PRIMARY KEY, Caption TEXT, Color INT);
+CREATE TABLE Actions (Nr INTEGER PRIMARY KEY, TID INT, ActionTypeNr INT, AccountNrFrom INT, AccountNrTo INT,
     PartID INT, [Value] INT, Debit INT, DateStart DATETIME, DateEnd DATETIME, UserName TEXT, State SMALLINT, [Text] TEXT,
     AddressNr INT, CommissionNr INT, [MID] TEXT, Price REAL);
-CREATE TABLE IF NOT EXISTS RoleActionAccounts (Nr INTEGER PRIMARY KEY, ActionTypeNr INT, UserRoleId INT, AccountNrFrom INT,
+CREATE TABLE RoleActionAccounts (Nr INTEGER PRIMARY KEY, ActionTypeNr INT, UserRoleId INT, AccountNrFrom INT,
     AccountNrTo INT, Caption TEXT);
-CREATE TABLE IF NOT EXISTS Commissions (Nr INTEGER PRIMARY KEY, Caption TEXT(20), Subject TEXT, AddressNr INT, [Text] TEXT,
+CREATE TABLE Commissions (Nr INTEGER PRIMARY KEY, Caption TEXT(20), Subject TEXT, AddressNr INT, [Text] TEXT,
     DateStart DATETIME, DateEnd DATETIME, State SMALLINT);
-CREATE TABLE IF NOT EXISTS Addresses (Nr INTEGER PRIMARY KEY, Caption TEXT);
+CREATE TABLE Addresses (Nr INTEGER PRIMARY KEY, Caption TEXT);
 
 -- Platform entities C
 -- Tool copies (duplos) and the places of a location; times are in seconds.
-CREATE TABLE IF NOT EXISTS ToolDuplos (ID INTEGER PRIMARY KEY, ToolNr INT, DuploNr INT, PrevLoc INT, PrevPlace INT,
+CREATE TABLE ToolDuplos (ID INTEGER PRIMARY KEY, ToolNr INT, DuploNr INT, PrevLoc INT, PrevPlace INT,
     CurLoc INT, CurPlace INT, DefPlace INT, Station INT, T INT, ToolLife INT, D1 INT, D1val FLOAT, H1 INT,
     H1val FLOAT, D2 INT, D2val FLOAT, H2 INT, H2val FLOAT, D3 INT, D3val FLOAT, H3 INT, H3val FLOAT,
     Measured DATETIME, LastUsed DATETIME, Locked BOOLEAN, GDate DATETIME, GUser TEXT, MDate DATETIME, MUser TEXT,
     OriginId INT, OriginState SMALLINT, How TEXT);
-CREATE TABLE IF NOT EXISTS LocationPlaces (ID INTEGER PRIMARY KEY, LocationId INT, Dim1 INT, Dim2 INT, Dim3 INT,
+CREATE TABLE LocationPlaces (ID INTEGER PRIMARY KEY, LocationId INT, Dim1 INT, Dim2 INT, Dim3 INT,
     Name TEXT, DefTool INT, DefDuploNr INT);
 -- Folders of NC programs and what an NC object type does for a verb.
-CREATE TABLE IF NOT EXISTS NCFolders (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Descript1 TEXT, Descript2 TEXT,
+CREATE TABLE NCFolders (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Descript1 TEXT, Descript2 TEXT,
     Descript3 TEXT, DrawingIdx TEXT, WorkSeq TEXT, NCMachineNr INT, NCFolderStatusNr INT);
-CREATE TABLE IF NOT EXISTS NCObjectTypeVerbs (Nr INT NOT NULL PRIMARY KEY, NCObjectTypeNr INT, NCObjectVerbNr INT,
+CREATE TABLE NCObjectTypeVerbs (Nr INT NOT NULL PRIMARY KEY, NCObjectTypeNr INT, NCObjectVerbNr INT,
     Parameter TEXT);
 -- Job templates (JobType: 1 easy, 2 brutto, 3 netto, 4 full) and their steps; jobs with the date and user
 -- of each main status; the duplos a job uses.
-CREATE TABLE IF NOT EXISTS JobMaster (ID INTEGER PRIMARY KEY, Name TEXT, JobType INT, ToolListReport TEXT,
+CREATE TABLE JobMaster (ID INTEGER PRIMARY KEY, Name TEXT, JobType INT, ToolListReport TEXT,
     ToolListPrinter TEXT, UseDefaultPrinter BOOLEAN, Preset BOOLEAN, DelPresetFile BOOLEAN, UnloadReport TEXT,
     AutoUnload BOOLEAN);
-CREATE TABLE IF NOT EXISTS JobSteps (ID INTEGER PRIMARY KEY, JobMasterId INT, JobStep INT, AutoNext BOOLEAN,
+CREATE TABLE JobSteps (ID INTEGER PRIMARY KEY, JobMasterId INT, JobStep INT, AutoNext BOOLEAN,
     PreCmd TEXT, PreParam TEXT, PreHalt BOOLEAN, PreHidden BOOLEAN, PostCmd TEXT, PostParam TEXT, PostErr BOOLEAN,
     PostHidden BOOLEAN);
-CREATE TABLE IF NOT EXISTS Jobs (ID INT NOT NULL PRIMARY KEY, OrderNo TEXT, MLocationId INT, PrepDate DATETIME,
+CREATE TABLE Jobs (ID INT NOT NULL PRIMARY KEY, OrderNo TEXT, MLocationId INT, PrepDate DATETIME,
     EndDate DATETIME, Rem TEXT, MDate DATETIME, MUser TEXT, Qty INT, GDate DATETIME, GUser TEXT, Status INT,
     ToolListNr INT, PSToolListNr INT, NCFolderNr INT, Effort FLOAT,
     S00Date DATETIME, S00User TEXT, S10Date DATETIME, S10User TEXT, S20Date DATETIME, S20User TEXT,
     S30Date DATETIME, S30User TEXT, S40Date DATETIME, S40User TEXT, S50Date DATETIME, S50User TEXT,
     S60Date DATETIME, S60User TEXT, S70Date DATETIME, S70User TEXT, S80Date DATETIME, S80User TEXT);
-CREATE TABLE IF NOT EXISTS JobDuplos (ID INTEGER PRIMARY KEY, JobId INT, DuploId INT, ToolListTool INT, How TEXT);
+CREATE TABLE JobDuplos (ID INTEGER PRIMARY KEY, JobId INT, DuploId INT, ToolListTool INT, How TEXT);
 -- The ids a report is run for (WTPrint).
-CREATE TABLE IF NOT EXISTS IDList (ID INT);
+CREATE TABLE IDList (ID INT);
 -- WTCAMInterface: the CAM interfaces (CAMs) and the tools each has taken over (CAMTools); the tools'
--- classes (the class comment holds "/UG<class>", the NX class), machines, tool lists, cutting data
--- with materials, material classes and types of cut, and the match codes of parts.
+-- classes (the class comment holds "/UG<class>", the NX class), material groups and the match codes
+-- of parts.
 CREATE TABLE CAMs (ID INT NOT NULL PRIMARY KEY, Name TEXT, Tag TEXT, Visible BOOLEAN);
 CREATE TABLE CAMTools (CamID INT NOT NULL, ToolNr INT NOT NULL, Transferred BOOLEAN, UserModel BOOLEAN,
     PRIMARY KEY (CamID, ToolNr));
-CREATE TABLE Classes (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Comment TEXT);
-ALTER TABLE Machines ADD COLUMN Name TEXT;
-ALTER TABLE Machines ADD COLUMN TRelation BOOLEAN;
-ALTER TABLE MatClasses ADD COLUMN MatGroup2Nr INT;
+CREATE TABLE Classes (Nr INT NOT NULL PRIMARY KEY, Name TEXT, Comment TEXT, ClassGroup2Nr INT);
 CREATE TABLE MatGroups2 (Nr INT NOT NULL PRIMARY KEY, MatGroup1Nr INT);
 CREATE TABLE MatchCodes (ID INT NOT NULL PRIMARY KEY, Nr INT, Code TEXT, [Text] TEXT, OwnerNr SMALLINT);
 -- Platform dialogs
--- The search dialogs' columns of tools, parts and machines; the names of the revision states; tool
--- classes; the installation's settings (AppSettings); the NC machines and folder states a user's
--- roles may see (AppUserRoleLinks is the role-user link the NC queries read).
-ALTER TABLE Tools ADD COLUMN KeyWord TEXT;
-ALTER TABLE Tools ADD COLUMN Preferred BOOLEAN;
-ALTER TABLE Parts ADD COLUMN Adapt TEXT;
-ALTER TABLE Parts ADD COLUMN Rem1 TEXT;
-ALTER TABLE Parts ADD COLUMN Rem2 TEXT;
-ALTER TABLE Parts ADD COLUMN Preferred BOOLEAN;
-ALTER TABLE Parts ADD COLUMN GroupID INT;
-ALTER TABLE Machines ADD COLUMN Rem TEXT;
-ALTER TABLE Machines ADD COLUMN DisableTools BOOLEAN DEFAULT 0;
-ALTER TABLE Machines ADD COLUMN DisableToolLists BOOLEAN DEFAULT 0;
-CREATE TABLE IF NOT EXISTS RCStates (ID INT NOT NULL PRIMARY KEY, Name TEXT);
-ALTER TABLE Classes ADD COLUMN ClassGroup2Nr INT;
-CREATE TABLE IF NOT EXISTS AppSettings (Setting TEXT NOT NULL PRIMARY KEY, ValB BOOLEAN, ValC TEXT, ValL INT);
-CREATE TABLE IF NOT EXISTS NCMachines (Nr INT NOT NULL PRIMARY KEY, Name TEXT);
-CREATE TABLE IF NOT EXISTS NCFolderStati (Nr INT NOT NULL PRIMARY KEY, Descript TEXT, Pos INT);
-CREATE TABLE IF NOT EXISTS NCRoleMachines (UserRoleId INT NOT NULL, NCMachineNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCMachineNr));
-CREATE TABLE IF NOT EXISTS NCRoleFolderStati (UserRoleId INT NOT NULL, NCFolderStatusNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCFolderStatusNr));
-CREATE TABLE IF NOT EXISTS AppUserRoleLinks (UserRoleId INT NOT NULL, AppUserId INT NOT NULL, PRIMARY KEY (UserRoleId, AppUserId));
+-- The names of the revision states; the installation's settings (AppSettings); the NC machines and
+-- folder states a user's roles may see (AppUserRoleLinks is the role-user link the NC queries read).
+CREATE TABLE RCStates (ID INT NOT NULL PRIMARY KEY, Name TEXT);
+CREATE TABLE AppSettings (Setting TEXT NOT NULL PRIMARY KEY, ValB BOOLEAN, ValC TEXT, ValL INT);
+CREATE TABLE NCMachines (Nr INT NOT NULL PRIMARY KEY, Name TEXT);
+CREATE TABLE NCFolderStati (Nr INT NOT NULL PRIMARY KEY, Descript TEXT, Pos INT);
+CREATE TABLE NCRoleMachines (UserRoleId INT NOT NULL, NCMachineNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCMachineNr));
+CREATE TABLE NCRoleFolderStati (UserRoleId INT NOT NULL, NCFolderStatusNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCFolderStatusNr));
+CREATE TABLE AppUserRoleLinks (UserRoleId INT NOT NULL, AppUserId INT NOT NULL, PRIMARY KEY (UserRoleId, AppUserId));

@@ -14,7 +14,8 @@ namespace GalviDexExample
             return WTDataProvider.WTDP = new WTOleDbDataProvider(db);
         }
 
-        /// <summary>settings DB: session and local settings to the database and back, and the XML copy.</summary>
+        /// <summary>settings DB: session and local settings to the database and back, and the XML copy; user 1's
+        /// settings to the database and back, and user 2's as they are then.</summary>
         public static int Settings(string[] args)
         {
             var wtdp = Open(args[1]);
@@ -29,6 +30,13 @@ namespace GalviDexExample
             ls.WriteToXml();
             Console.WriteLine("TempSettings.UserName={0}; LocalSettings.PreviousUser={1} SiteNr={2} UseAutoLogon={3}; XML copy in {4}",
                 ts.UserName, ls.PreviousUser, ls.SiteNr, ls.UseAutoLogon, WTIO.WTApplicationDataDirectory);
+            Console.WriteLine("ProcessTempSettings.UserName={0}", ProcessTempSettings.GetInstance().UserName);
+            var us = AppUserSettings.GetInstance();
+            us.ReRead(wtdp, 1);
+            us.WriteToDB(wtdp, 1);
+            Console.WriteLine("AppUserSettings of user 1: MaterialField1={0} MaterialField2={1} MasterOwnerNr={2}", us.MaterialField1, us.MaterialField2, us.MasterOwnerNr);
+            us.ReRead(wtdp, 2);
+            Console.WriteLine("AppUserSettings of user 2: MaterialField1={0} MaterialField2={1} MasterOwnerNr={2}", us.MaterialField1, us.MaterialField2, us.MasterOwnerNr);
             return 0;
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for System.Data.OleDb.OleDbCommand / OleDbParameter / OleDbParameterCollection on the Jet engine:
 // runs the Jet SQL text (rewritten by JetSql where SQLite lacks it) on the SQLite file of the connection.
-// Rows are read through JetDataReader. Parameters bind by name (@Name) or, for '?' placeholders, by position as Jet does; a Boolean is
+// Rows, and the scalar of ExecuteScalar, are read through JetDataReader. Parameters bind by name (@Name) or, for '?' placeholders, by position as Jet does; a Boolean is
 // stored as Jet stores True/False (-1/0), and reads back as a Boolean from a BOOLEAN column.
 using System;
 using System.Collections;
@@ -51,11 +51,28 @@ namespace JetStandIn
 
 		public override object ExecuteScalar()
 		{
-			using (SqliteCommand command = ToSqlite())
-				return command.ExecuteScalar();
+			using (DbDataReader reader = ExecuteDbDataReader(CommandBehavior.Default))
+				return reader.Read() ? reader.GetValue(0) : null;
 		}
 
-		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) => new JetDataReader(ToSqlite().ExecuteReader(behavior));
+		protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
+		{
+			SqliteCommand command = ToSqlite();
+			return new JetDataReader(command.ExecuteReader(behavior), i => ColumnType(JetSql.AggregatedColumn(command.CommandText, i)));
+		}
+
+		/// <summary>The type of the one column that sql selects (null for no sql), read from its declaration.</summary>
+		Type ColumnType(string sql)
+		{
+			if (sql == null)
+				return null;
+			using (SqliteCommand command = ToSqlite())
+			{
+				command.CommandText = sql;
+				using (DbDataReader reader = command.ExecuteReader(CommandBehavior.SchemaOnly))
+					return reader.GetFieldType(0);
+			}
+		}
 
 		SqliteCommand ToSqlite()
 		{

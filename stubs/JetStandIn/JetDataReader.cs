@@ -1,8 +1,10 @@
 // Stand-in for System.Data.OleDb.OleDbDataReader on the Jet engine: reads the SQLite rows as Jet gives them.
 // Jet names a selected column after the column itself, where SQLite may add ":n" (a column of a nested join);
-// Jet's whole numbers are at most 32 bits (Long), so a computed whole number (Count, a literal) is an Int32.
+// Jet's whole numbers are at most 32 bits (Long), so a computed whole number (Count, a literal) is an Int32;
+// Max or Min of a column has the column's type (an Integer column's Max is an Int16).
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Data.Common;
 using System.Text.RegularExpressions;
 
@@ -11,14 +13,29 @@ namespace JetStandIn
 	public sealed class JetDataReader : DbDataReader
 	{
 		readonly DbDataReader inner;
+		readonly Func<int, Type> aggregatedType;
+		readonly Dictionary<int, Type> computedTypes = new Dictionary<int, Type>();
 
-		public JetDataReader(DbDataReader inner) => this.inner = inner;
+		/// <param name="aggregatedType">The type of the column that column i aggregates by Max or Min, else null.</param>
+		public JetDataReader(DbDataReader inner, Func<int, Type> aggregatedType)
+		{
+			this.inner = inner;
+			this.aggregatedType = aggregatedType;
+		}
 
-		bool IsComputedLong(int i) => inner.GetFieldType(i) == typeof(long) && string.IsNullOrEmpty(inner.GetDataTypeName(i));
+		/// <summary>Jet's type of a computed whole number in column i; null where SQLite's type stands.</summary>
+		Type ComputedType(int i)
+		{
+			if (inner.GetFieldType(i) != typeof(long) || !string.IsNullOrEmpty(inner.GetDataTypeName(i)))
+				return null;
+			if (!computedTypes.TryGetValue(i, out Type type))
+				computedTypes[i] = type = aggregatedType(i) ?? typeof(int);
+			return type;
+		}
 
 		public override string GetName(int i) => Regex.Replace(inner.GetName(i), @":\d+$", "");
-		public override Type GetFieldType(int i) => IsComputedLong(i) ? typeof(int) : inner.GetFieldType(i);
-		public override object GetValue(int i) => IsComputedLong(i) && inner.GetValue(i) is long l ? (object)checked((int)l) : inner.GetValue(i);
+		public override Type GetFieldType(int i) => ComputedType(i) ?? inner.GetFieldType(i);
+		public override object GetValue(int i) => ComputedType(i) != null && inner.GetValue(i) is long l ? Convert.ChangeType(l, ComputedType(i)) : inner.GetValue(i);
 		public override int GetValues(object[] values)
 		{
 			int n = Math.Min(values.Length, FieldCount);

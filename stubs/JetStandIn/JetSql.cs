@@ -105,6 +105,31 @@ namespace JetStandIn
 			return string.Concat(t);
 		}
 
+		/// <summary>For a select list whose item i is Max(x) or Min(x): "SELECT x" with the rest of the query from
+		/// FROM on, whose one column has x's declared type; else null.</summary>
+		public static string AggregatedColumn(string sql, int i)
+		{
+			List<string> t = Tokens.Matches(sql).Cast<Match>().Select(m => m.Value).ToList();
+			var items = new List<int> { t.FindIndex(s => Is(s, "SELECT")) };
+			int from = -1;
+			for (int k = items[0] + 1, depth = 0; items[0] >= 0 && k < t.Count && from < 0; k++)
+			{
+				if (t[k] == "(") depth++;
+				else if (t[k] == ")") depth--;
+				else if (depth == 0 && t[k] == ",") items.Add(k);
+				else if (depth == 0 && Is(t[k], "FROM")) from = k;
+			}
+			if (from < 0 || i >= items.Count)
+				return null;
+			int name = Skip(t, items[i] + 1, 1), open = Skip(t, name + 1, 1);
+			if (!(Is(t[name], "Max") || Is(t[name], "Min")) || t[open] != "(")
+				return null;
+			int close = Pair(t, open, 1), after = Skip(t, close + 1, 1);
+			if (after != (i + 1 < items.Count ? items[i + 1] : from) && !Is(t[after], "AS"))
+				return null;
+			return "SELECT " + string.Concat(t.Skip(open + 1).Take(close - open - 1)) + " " + string.Concat(t.Skip(from));
+		}
+
 		static bool Is(string token, string word) => string.Equals(token, word, System.StringComparison.OrdinalIgnoreCase);
 
 		static bool IsWord(string token) => token.Length > 0 && (char.IsLetter(token[0]) || token[0] == '_');

@@ -1,11 +1,11 @@
 // Stand-in for the vendor's shape program (the shape module the NX interface starts as WTShape.exe).
-// WTShape (/T toolNr | /L toolListNr | /M machineNr) (/DXF | /GEO) /P folder [/SHOWPROGRESS] [/ITF] [/CAMID id]
-// draws each tool of the tool, tool list or machine into <folder>/<Nr>.dxf (or .geo) from the tool's stored
+// WTShape (/T toolNr | /L toolListNr | /M machineNr) /DXF /P folder [/SHOWPROGRESS] [/ITF] [/CAMID id]
+// draws each tool of the tool, tool list or machine into <folder>/<Nr>.dxf from the tool's stored
 // dimensions in the LanriNor database (the SQLite file that stands in for the Jet .mdb, named by the
 // environment variable LANRINOR_DB, which the interface sets): a half outline along -X from the tip at the
 // origin, the cutter (DMC, CLength, tip angle CArc or corner radius CRadius) on layer CUT, the shank up to the
-// tool's length on SHANK and the holder (its adapter part's DMC and Length) on NOCUT. Tools with no diameter
-// (turning tools) are not drawn. A tool of the CAMID whose shape was transferred (table CAMTools) is drawn only
+// tool's length on SHANK and the holder (its adapter part's DMC and Length) on NOCUT; a size that is not stored
+// is not drawn. Tools with no diameter (turning tools) or no length are not drawn. A tool of the CAMID whose shape was transferred (table CAMTools) is drawn only
 // with /ITF or when its file is missing; a user model is never drawn.
 using System;
 using System.Collections.Generic;
@@ -29,7 +29,7 @@ namespace WTShape
 
 		static int Main(string[] args)
 		{
-			string select = null, folder = ".", ext = "dxf";
+			string select = null, folder = ".";
 			long id = 0;
 			int camId = 0;
 			bool ignoreTransferred = false;
@@ -40,8 +40,7 @@ namespace WTShape
 					case "/T": select = "SELECT Nr FROM Tools WHERE Nr = @Id"; id = long.Parse(args[++i]); break;
 					case "/L": select = "SELECT ToolNr FROM ToolList WHERE ToolListNr = @Id ORDER BY Pos"; id = long.Parse(args[++i]); break;
 					case "/M": select = "SELECT Nr FROM Tools WHERE MachineNr = @Id ORDER BY Nr"; id = long.Parse(args[++i]); break;
-					case "/DXF": ext = "dxf"; break;
-					case "/GEO": ext = "geo"; break;
+					case "/DXF": break;
 					case "/P": folder = args[++i]; break;
 					case "/ITF": ignoreTransferred = true; break;
 					case "/CAMID": camId = int.Parse(args[++i]); break;
@@ -52,7 +51,7 @@ namespace WTShape
 			string db = Environment.GetEnvironmentVariable("LANRINOR_DB");
 			if (select == null || string.IsNullOrEmpty(db))
 			{
-				Console.Error.WriteLine("Usage: WTShape (/T n | /L n | /M n) (/DXF | /GEO) /P folder [/SHOWPROGRESS] [/ITF] [/CAMID id], database in LANRINOR_DB");
+				Console.Error.WriteLine("Usage: WTShape (/T n | /L n | /M n) /DXF /P folder [/SHOWPROGRESS] [/ITF] [/CAMID id], database in LANRINOR_DB");
 				return 1;
 			}
 			using (var conn = new SqliteConnection("Data Source=" + db))
@@ -63,7 +62,7 @@ namespace WTShape
 					tools.Add(Convert.ToInt64(r[0]));
 				for (int n = 0; n < tools.Count; n++)
 				{
-					string file = Path.Combine(folder, tools[n] + "." + ext);
+					string file = Path.Combine(folder, tools[n] + ".dxf");
 					DataTable cam = Query(conn, "SELECT Transferred, UserModel FROM CAMTools WHERE ToolNr = @Id AND CamID = @CamId", tools[n], new SqliteParameter("@CamId", camId));
 					bool transferred = Num(cam, "Transferred") != 0;
 					bool userModel = Num(cam, "UserModel") != 0;
@@ -71,7 +70,7 @@ namespace WTShape
 					{
 						List<Segment> outline = Outline(conn, tools[n]);
 						if (outline != null)
-							File.WriteAllText(file, ext == "dxf" ? Dxf(outline) : Geo(outline));
+							File.WriteAllText(file, Dxf(outline));
 					}
 					Console.WriteLine("{0}%", (n + 1) * 100 / tools.Count);
 				}
@@ -97,7 +96,7 @@ namespace WTShape
 			return t.Rows.Count == 0 || t.Rows[0][column] is DBNull ? 0 : Convert.ToDouble(t.Rows[0][column]);
 		}
 
-		/// <summary>The tool's half outline; null when the tool has no diameter.</summary>
+		/// <summary>The tool's half outline; null when the tool has no diameter or no length.</summary>
 		static List<Segment> Outline(SqliteConnection conn, long toolNr)
 		{
 			DataTable tool = Query(conn, "SELECT DMC, CLength, Length, CRadius, CArc FROM Tools WHERE Nr = @Id", toolNr);
@@ -105,13 +104,11 @@ namespace WTShape
 				"WHERE ToolParts.ToolNr = @Id AND Parts.Adapter <> 0 ORDER BY ToolParts.Pos", toolNr);
 			double r = Num(tool, "DMC") / 2, length = Num(tool, "Length"), cutLength = Num(tool, "CLength");
 			double corner = Math.Min(Num(tool, "CRadius"), r), tipAngle = Num(tool, "CArc");
-			if (r <= 0)
+			if (length <= 0) length = cutLength;
+			if (r <= 0 || length <= 0)
 				return null;
-			if (length <= 0) length = 4 * r;
 			if (cutLength <= 0 || cutLength > length) cutLength = length;
 			double holderR = Num(holder, "DMC") / 2, holderLength = Num(holder, "Length");
-			if (holderR <= r) holderR = 2 * r;
-			if (holderLength <= 0) holderLength = 40;
 
 			var s = new List<Segment>();
 			double tipLength = 0;
@@ -131,8 +128,11 @@ namespace WTShape
 			s.Add(Line("CUT", -tipLength, r, -cutLength, r));
 			if (length > cutLength)
 				s.Add(Line("SHANK", -cutLength, r, -length, r));
-			s.Add(Line("NOCUT", -length, r, -length, holderR));
-			s.Add(Line("NOCUT", -length, holderR, -length - holderLength, holderR));
+			if (holderR > 0 && holderLength > 0)
+			{
+				s.Add(Line("NOCUT", -length, r, -length, holderR));
+				s.Add(Line("NOCUT", -length, holderR, -length - holderLength, holderR));
+			}
 			return s;
 		}
 
@@ -167,20 +167,6 @@ namespace WTShape
 				}
 			}
 			g(0, "ENDSEC"); g(0, "EOF");
-			return b.ToString();
-		}
-
-		static string Geo(List<Segment> outline)
-		{
-			var b = new StringBuilder();
-			foreach (Segment e in outline)
-			{
-				int iscut = e.Layer == "CUT" ? 1 : e.Layer == "SHANK" ? 2 : 3;
-				b.AppendFormat("TYPE={0}\nISCUT={1}\nP1X={2}\nP1Y={3}\nP2X={4}\nP2Y={5}\n", e.IsArc ? 2 : 1, iscut, F(e.X1), F(e.Y1), F(e.X2), F(e.Y2));
-				if (e.IsArc)
-					b.AppendFormat("MIDX={0}\nMIDY={1}\nRAD={2}\nSA={3}\nEA={4}\n", F(e.Cx), F(e.Cy), F(e.R), F(e.Start * Math.PI / 180), F(e.End * Math.PI / 180));
-				b.Append("ENDEntity\n");
-			}
 			return b.ToString();
 		}
 	}

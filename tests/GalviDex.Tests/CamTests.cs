@@ -36,6 +36,9 @@ namespace GalviDex.Tests
             AppUserSettings.GetInstance().MaterialField1 = "StNr";
             AppUserSettings.GetInstance().MaterialField2 = "Description";
             AppUserSettings.GetInstance().MaterialField3 = "Quality";
+            // Mono writes registry changes to disk seconds later; the program started by the tests reads them there.
+            using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Datos\LanriNor\Settings\AppUser"))
+                key.Flush();
         }
 
         /// <summary>Starts WTCAMInterface.exe as NX's journal does.</summary>

@@ -140,8 +140,8 @@ namespace GalviDex.Tests
             Assert.Equal(machines + 1, System.Convert.ToInt32(scalar("SELECT COUNT(*) FROM Machines")));
             f.LoadData(1);
             var shown = Answering(DialogResult.OK, () => click("btnDelete"));
-            Assert.Equal(scalar("SELECT COUNT(*) FROM Tools WHERE MachineNr = 1"), (long)shown[1].Split('\n').Length - 1);
-            Assert.Equal(1L, scalar("SELECT COUNT(*) FROM Machines WHERE Nr = 1"));
+            Assert.Equal(scalar("SELECT COUNT(*) FROM Tools WHERE MachineNr = 1"), shown[1].Split('\n').Length - 1);
+            Assert.Equal(1, scalar("SELECT COUNT(*) FROM Machines WHERE Nr = 1"));
             var search = f.Search();
             var grid = Find<DataGridView>(search, "dgv_Entities");
             grid.CurrentCell = grid.Rows[1].Cells[0];

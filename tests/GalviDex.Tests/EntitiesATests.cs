@@ -25,13 +25,13 @@ namespace GalviDex.Tests
         {
             wtdp = f.Wtdp;
             LocalSettings.GetInstance().SiteNr = 1;
-            foreach (var t in new[] { "Sites", "AppUsers", "AppUserRoles", "AppRoleUsers", "AppUserRights", "RoleSites", "Accounts", "Actions", "RoleActionAccounts", "Parts", "SiteParts" })
+            foreach (var t in new[] { "Sites", "AppUsers", "AppUserRoles", "AppUserRoleLinks", "AppUserRights", "RoleSites", "Accounts", "Actions", "RoleActionAccounts", "Parts", "SiteParts" })
                 wtdp.ExecuteNonQuery("DELETE FROM " + t);
             foreach (var sql in new[] {
                 "INSERT INTO Sites VALUES (1, 'Main'), (2, 'Branch')",
                 "INSERT INTO AppUsers (AppUserId, Name) VALUES (1, 'anna'), (2, 'Ben'), (3, 'carl')",
                 "INSERT INTO AppUserRoles VALUES (1, 'admins'), (2, 'store'), (3, 'office')",
-                "INSERT INTO AppRoleUsers VALUES (1, 1), (2, 2), (3, 2)",
+                "INSERT INTO AppUserRoleLinks VALUES (1, 1), (2, 2), (3, 2)",
                 "INSERT INTO AppUserRights (UserRoleId, Name) VALUES (1, 'Administration'), (2, 'Logistics'), (3, 'Reports')",
                 "INSERT INTO RoleSites VALUES (2, 1)",
                 "INSERT INTO Accounts VALUES (1, 0, 'Stock', 1), (2, 1, 'Hall', 1), (3, 0, 'Stock 2', 2), (4, 4, 'Inventory', 1)",
@@ -76,7 +76,7 @@ namespace GalviDex.Tests
             var ben = User("Ben");
             ben.PHash = ben.CreatePasswordHash("secret");
             ben.DBUpdate();
-            ben = User("Ben");
+            ben = User("ben");
             Assert.True(ben.IsPasswordValid("secret"));
             Assert.False(ben.IsPasswordValid("Secret"));
             Assert.False(ben.IsPasswordValid(""));

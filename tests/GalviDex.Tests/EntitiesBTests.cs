@@ -33,6 +33,7 @@ namespace GalviDex.Tests
                 addOn.DBInsert();
             }
 
+            Assert.Equal(9, tl.GetMaxPos());
             var copy = new ToolList(wtdp, 0);
             copy.CopyFrom(tl);
             copy.PrepareThisForCopy();

@@ -91,7 +91,20 @@ namespace GalviDex.Tests
                 dgv.CurrentCell = null;
                 dgv.Rows[1].Visible = false;
 
-                WTPrint.Print(f.Wtdp, WTPrint.FillIdList(f.Wtdp, dgv, WTPrint.VisibleDGVRows, false), "Tools\\ToolList");
+                // The database named as the README's command names it: a file in the current folder.
+                string cwd = Environment.CurrentDirectory;
+                Environment.CurrentDirectory = Path.GetDirectoryName(f.DbPath);
+                try
+                {
+                    WTDataProvider.WTDP = new WTOleDbDataProvider(Path.GetFileName(f.DbPath));
+                    WTPrint.Print(f.Wtdp, WTPrint.FillIdList(f.Wtdp, dgv, WTPrint.VisibleDGVRows, false), "Tools\\ToolList");
+                }
+                finally
+                {
+                    WTDataProvider.WTDP.Dispose();
+                    WTDataProvider.WTDP = f.Wtdp;
+                    Environment.CurrentDirectory = cwd;
+                }
             }
 
             Assert.Equal(new[] { "location: root\\Tools\\ToolList", "3", "8" }, File.ReadAllLines(Path.Combine(reporting, "IDList.txt")));

@@ -27,6 +27,9 @@ namespace GalviDex.Tests
             ls.UseAutoLogon = true;
             ts.WriteToDB(wtdp, 0);
             ls.WriteToDB(wtdp, 0);
+            // The process settings read and write the session settings they inherit.
+            Assert.Equal("tester", ProcessTempSettings.GetInstance().UserName);
+            ProcessTempSettings.GetInstance().WriteToDB(wtdp, 0);
             ts.UserName = "other";
             ls.PreviousUser = "other";
 
@@ -68,6 +71,15 @@ namespace GalviDex.Tests
             Assert.Null(ts.ActiveJobMasterId);
             Assert.Equal("", ls.WorkstationName);
             Assert.False(ts.CNCIsReady);
+
+            // A user's unset setting is removed for that user alone.
+            var us = AppUserSettings.GetInstance();
+            us.MaterialField2 = "Quality";
+            us.WriteToDB(wtdp, 2);
+            us.MaterialField2 = null;
+            us.WriteToDB(wtdp, 1);
+            us.ReRead(wtdp, 2);
+            Assert.Equal("Quality", us.MaterialField2);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace GalviDex.Base
     {
         public void LaunchWTApp(string cfgBase, string userId, string culture)
         {
-            WTReportingUtil.LaunchWTReportingApp(WTDataProvider.GetDefaultInstance().WTConnection.DataSource, cfgBase, userId, culture);
+            WTReportingUtil.LaunchWTReportingApp(System.IO.Path.GetFullPath(WTDataProvider.GetDefaultInstance().WTConnection.DataSource), cfgBase, userId, culture);
         }
     }
 }

@@ -114,9 +114,8 @@ namespace GalviDex.Base
         }
         protected object CastSettingValue(string settingName, object settingValue)
         {
-            // Only public instance properties declared on the concrete type are found here, unlike
-            // in the constructor.
-            var prop = GetType().GetProperty(settingName, BindingFlags.IgnoreCase | BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty);
+            // Public instance properties, inherited ones too, as in the constructor.
+            var prop = GetType().GetProperty(settingName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty);
             var propertyType = prop.PropertyType;
             try
             {
@@ -237,7 +236,7 @@ namespace GalviDex.Base
                 }
                 if (xObj == null)
                 {
-                    wtdp.ExecuteNonQuery(GetDeleteQuery(settingName));
+                    wtdp.ExecuteNonQuery(GetDeleteQuery(settingName) + optionalUserDepFilter);
                 }
                 else
                 {

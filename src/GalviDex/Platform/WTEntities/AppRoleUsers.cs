@@ -3,7 +3,7 @@ using GalviDex.Base;
 namespace GalviDex.Platform.WTEntities
 {
     /// <summary>
-    /// The users of one role (table AppRoleUsers).
+    /// The users of one role (table AppUserRoleLinks).
     /// </summary>
     public class AppRoleUsers
     {
@@ -19,7 +19,7 @@ namespace GalviDex.Platform.WTEntities
         /// <summary>Takes all users out of the role.</summary>
         public void DBRemoveAll()
         {
-            wtdp.ExecuteNonQuery("DELETE FROM AppRoleUsers WHERE UserRoleId=@UserRoleId", new[] { "@UserRoleId" }, new object[] { userRoleId });
+            wtdp.ExecuteNonQuery("DELETE FROM AppUserRoleLinks WHERE UserRoleId=@UserRoleId", new[] { "@UserRoleId" }, new object[] { userRoleId });
         }
     }
 }

@@ -4,7 +4,7 @@ using GalviDex.Base;
 namespace GalviDex.Platform.WTEntities
 {
     /// <summary>
-    /// The roles of one user (ParentId is the AppUserId), given by table AppRoleUsers.
+    /// The roles of one user (ParentId is the AppUserId), given by table AppUserRoleLinks.
     /// </summary>
     public class AppUserRoles : ForeignEntitiesList<AppUserRole>
     {
@@ -12,7 +12,7 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            return "SELECT AppUserRoles.* FROM AppUserRoles INNER JOIN AppRoleUsers ON AppRoleUsers.UserRoleId = AppUserRoles.UserRoleId WHERE AppRoleUsers.AppUserId=@AppUserId;";
+            return "SELECT AppUserRoles.* FROM AppUserRoles INNER JOIN AppUserRoleLinks ON AppUserRoleLinks.UserRoleId = AppUserRoles.UserRoleId WHERE AppUserRoleLinks.AppUserId=@AppUserId;";
         }
 
         protected override IDictionary<string, object> GetQueryParameters()
@@ -25,7 +25,7 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         public override void DBRemoveAll()
         {
-            WTDP.ExecuteNonQuery("DELETE FROM AppRoleUsers WHERE AppUserId=@AppUserId", new[] { "@AppUserId" }, new object[] { ParentId });
+            WTDP.ExecuteNonQuery("DELETE FROM AppUserRoleLinks WHERE AppUserId=@AppUserId", new[] { "@AppUserId" }, new object[] { ParentId });
             Clear();
         }
     }

@@ -53,6 +53,9 @@ INSERT INTO PartsDefaults (Nr, ValF, MaskNr, MasksSubNr, FieldName, InheritValue
 INSERT INTO PartsDefaults (Nr, ValF, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (2, 20, 1, NULL, 'DMC', 0, 0);
 INSERT INTO PartsDefaults (Nr, ValF, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (3, NULL, 1, 1, 'DMC', -1, 0);
 INSERT INTO PartsDefaults (Nr, ValC, MaskNr, MasksSubNr, FieldName, InheritValues, Hidden) VALUES (4, NULL, NULL, NULL, 'InfoLink2', -1, -1);
+INSERT INTO PartsValidation (Nr, MaskNr, MasksSubNr, VRule, VMessage) VALUES (1, NULL, NULL, '[UNr] >= 1000', 'A part number has four digits at least.');
+INSERT INTO PartsValidation (Nr, MaskNr, MasksSubNr, VRule, VMessage) VALUES (2, 1, NULL, '[UNr] < 2000', 'Milling cutter parts are numbered below 2000.');
+INSERT INTO PartsValidation (Nr, MaskNr, MasksSubNr, VRule, VMessage) VALUES (3, 1, 1, '[UNr] >= 1100', 'Shell mill bodies are numbered from 1100.');
 
 -- Platform entities A: two sites (this workstation at site 1), users anna (admins, password
 -- "secret") and ben (storekeepers at site 1, no password), accounts and booking paths.

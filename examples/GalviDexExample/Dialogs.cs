@@ -204,7 +204,7 @@ namespace GalviDexExample
         public static int Experts(string[] args)
         {
             Open(args[1]);
-            Application.Run(ExpertSelectForm.GetInstance(args.Length > 2 ? args[2] : "Tool"));
+            RunUntilHidden(ExpertSelectForm.GetInstance(args.Length > 2 ? args[2] : "Tool"));
             return 0;
         }
 
@@ -215,8 +215,15 @@ namespace GalviDexExample
             var f = new MachineForm();
             f.LoadData(int.Parse(args[2]));
             f.Shown += (s, e) => f.Search();
-            Application.Run(f);
+            RunUntilHidden(f);
             return 0;
+        }
+
+        /// <summary>Runs the form until it is closed or hidden: the platform's forms hide themselves to be used again.</summary>
+        private static void RunUntilHidden(Form f)
+        {
+            f.VisibleChanged += (s, e) => { if (!f.Visible) Application.ExitThread(); };
+            Application.Run(f);
         }
     }
 }

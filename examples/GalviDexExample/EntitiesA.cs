@@ -40,6 +40,11 @@ namespace GalviDexExample
         {
             var wtdp = Open(args);
             ZendaViaApplication.appUser = AppUser.GetUserByName(wtdp, args[2]);
+            if (ZendaViaApplication.appUser == null)
+            {
+                Console.WriteLine("{0}: no such user", args[2]);
+                return 1;
+            }
             int from = int.Parse(args[3]), to = int.Parse(args[4]), partId = int.Parse(args[5]), quantity = int.Parse(args[6]);
             var paths = new WTRoleActionAccounts();
             paths.ConditionAdd("RoleActionAccounts.AccountNrFrom=" + from);

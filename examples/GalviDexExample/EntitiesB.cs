@@ -1,11 +1,15 @@
 using System;
+using System.Data;
+using System.Globalization;
+using System.Text.RegularExpressions;
 using GalviDex.Base;
 using GalviDex.Platform;
+using GalviDex.Platform.Validation;
 using GalviDex.Platform.WTEntities;
 
 namespace GalviDexExample
 {
-    /// <summary>Tool lists, tool parts, cut data, part defaults and owners, on the database file DB.</summary>
+    /// <summary>Tool lists, tool parts, cut data, part defaults and rules, owners, on the database file DB.</summary>
     static class EntitiesB
     {
         private static WTDataProvider Open(string[] args)
@@ -112,6 +116,38 @@ namespace GalviDexExample
             }
             Console.WriteLine("InfoLink2 hidden: {0}", cache.GetBestHiddenMatch("InfoLink2", 1, 1).Hidden);
             return 0;
+        }
+
+        /// <summary>The evaluator the hosting program hands in, at its shortest: each [Field] of a rule gets the part's
+        /// value, and DataTable.Compute works the expression out.</summary>
+        class RuleEvaluator : IEvaluatorFabric
+        {
+            public object Evaluate(string expression, IEvaluatableEntity entity)
+            {
+                string filled = Regex.Replace(expression, @"\[(\w+)\]", m =>
+                {
+                    string value = entity.GetPropertyValueForEvaluation(m.Groups[1].Value);
+                    return value == null ? "NULL" : double.TryParse(value, out double d) ? d.ToString(CultureInfo.InvariantCulture) : "'" + value.Replace("'", "''") + "'";
+                });
+                return new DataTable().Compute(filled, null);
+            }
+        }
+
+        /// <summary>rules DB PARTID FIELD: the part rules that apply to the field of the part, and each one's result.</summary>
+        public static int Rules(string[] args)
+        {
+            var wtdp = Open(args);
+            ZendaViaApplication.WTEvaluatorFabric = new RuleEvaluator();
+            var part = new Part_allData(wtdp, int.Parse(args[2]));
+            part.FillData();
+            int refused = 0;
+            foreach (var rule in new PartValidatorsCache(ZendaViaApplication.WTEvaluatorFabric).GetValidators(args[3], part))
+            {
+                var result = rule.Validate(part) as Exception;
+                Console.WriteLine("{0,-7} {1,-20} {2}", rule.Scope, rule.partsValidation.VRule, result == null ? "valid" : "refused: " + result.Message);
+                refused += result == null ? 0 : 1;
+            }
+            return refused == 0 ? 0 : 2;
         }
 
         /// <summary>owners DB: owners, price definitions, and owner-partitioned keys of new catalog rows.</summary>

@@ -48,10 +48,11 @@ namespace GalviDexExample
             var provider = new BGColorErrorProvider(box);
             var result = new ValidatorContainer { new NotEmptyValidator() }.Validate(box.Text);
             provider.SetResult(result);
-            Console.WriteLine("'{0}': {1}, background {2}", box.Text, provider.HasError ? ((Exception)result).Message : "valid", box.BackColor.Name);
+            bool hasError = provider.HasError;
+            Console.WriteLine("'{0}': {1}, background {2}", box.Text, hasError ? ((Exception)result).Message : "valid", box.BackColor.Name);
             provider.Reset();
             Console.WriteLine("reset: background {0}", box.BackColor.Name);
-            return provider.HasError ? 1 : 0;
+            return hasError ? 1 : 0;
         }
 
         /// <summary>version [DB]: version data of this program, and the reporting program's call for DB.</summary>

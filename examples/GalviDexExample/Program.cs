@@ -23,6 +23,7 @@ namespace GalviDexExample
                 case "toolparts": return EntitiesB.ToolParts(args);
                 case "cutdata": return EntitiesB.CutData(args);
                 case "partdefaults": return EntitiesB.PartDefaults(args);
+                case "rules": return EntitiesB.Rules(args);
                 case "owners": return EntitiesB.Owners(args);
                 case "user": return EntitiesA.User(args);
                 case "book": return EntitiesA.Book(args);

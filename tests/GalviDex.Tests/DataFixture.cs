@@ -39,6 +39,19 @@ namespace GalviDex.Tests
                     p.WaitForExit();
         }
 
+        /// <summary>Runs the example program with the arguments; gives its exit code and its output.</summary>
+        public static int Example(out string output, params string[] args)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GalviDexExample.exe") + "\" \"" + string.Join("\" \"", args) + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = Process.Start(psi))
+            {
+                output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return p.ExitCode;
+            }
+        }
+
         public static T Find<T>(Control f, string name) where T : Control
         {
             return (T)f.Controls.Find(name, true)[0];

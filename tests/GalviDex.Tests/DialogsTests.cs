@@ -70,7 +70,9 @@ namespace GalviDex.Tests
             f.Classes.Criterion.Set(f.Classes.SelectedValue);
             Find<Button>(f, "btnRequeryLbo").PerformClick();
             Assert.Equal(0, grid.Rows.Count);
-            f.Classes.Criterion.Set(null);
+            // Delete clears the criterion combo box.
+            typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(f.Classes, new object[] { new KeyEventArgs(Keys.Delete) });
+            Assert.Equal(-1, f.Classes.SelectedIndex);
             Find<TextBox>(f, "txtFilter").Text = "";
             Assert.Equal(all, grid.Rows.Count);
             grid.CurrentCell = grid.Rows[2].Cells[0];
@@ -137,6 +139,7 @@ namespace GalviDex.Tests
             click("btnNew");
             Assert.Equal(machines + 2, System.Convert.ToInt32(scalar("SELECT COUNT(*) FROM Machines")));
             click("btnDelete");
+            Assert.Equal("", f.Nr.Text);
             Assert.Equal(machines + 1, System.Convert.ToInt32(scalar("SELECT COUNT(*) FROM Machines")));
             f.LoadData(1);
             var shown = Answering(DialogResult.OK, () => click("btnDelete"));

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using GalviDex.Base;
 using GalviDex.Platform;
@@ -10,10 +11,12 @@ namespace GalviDex.Tests
     public class EntitiesBTests
     {
         private readonly WTDataProvider wtdp;
+        private readonly string dbPath;
 
         public EntitiesBTests(DataFixture f)
         {
             wtdp = f.Wtdp;
+            dbPath = f.DbPath;
             ZendaViaApplication.appUser = new AppUser { Name = "tester" };
         }
 
@@ -113,6 +116,19 @@ namespace GalviDex.Tests
         class CatalogGroup : FKOwner
         {
             public CatalogGroup(WTDataProvider wtdp) : base(wtdp) { }
+        }
+
+        [Fact]
+        public void PartRulesApplyToAPartByTheirScopeAndRefuseWithTheirMessage()
+        {
+            string path = dbPath + ".rules.mdb";
+            DataFixture.MakeDb(path, "schema.sql", "sample.sql");
+            Assert.Equal(2, DataFixture.Example(out string output, "rules", path, "1", "UNr"));
+            Assert.Equal(new[] { "Generic [UNr] >= 1000 valid", "Loose [UNr] < 2000 valid", "Direct [UNr] >= 1100 refused: Shell mill bodies are numbered from 1100." },
+                output.Trim().Split('\n').Select(l => System.Text.RegularExpressions.Regex.Replace(l, " +", " ")));
+            Assert.Equal(0, DataFixture.Example(out output, "rules", path, "3", "UNr"));
+            Assert.Equal("Generic [UNr] >= 1000 valid", System.Text.RegularExpressions.Regex.Replace(output.Trim(), " +", " "));
+            File.Delete(path);
         }
 
         [Fact]

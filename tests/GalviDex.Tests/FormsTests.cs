@@ -64,14 +64,7 @@ namespace GalviDex.Tests
         [Fact]
         public void VersionDataAndReportingCallComeFromTheRunningAssemblyAndDatabase()
         {
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "GalviDexExample.exe") + "\" version /db/tools.mdb")
-                { UseShellExecute = false, RedirectStandardOutput = true };
-            string output;
-            using (var p = Process.Start(psi))
-            {
-                output = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-            }
+            Example(out string output, "version", "/db/tools.mdb");
             Assert.Contains("Version 1.0.0.0 (1.0.0.0)", output);
             Assert.Contains("GalviDexExample - GalviDex library example, GalviDexExample", output);
             Assert.Contains("/db/WT-Reporting\\WT-Reporting.exe /dbpath:\"/db/tools.mdb\" /cfg:tools /culture:en-US /user:1", output);

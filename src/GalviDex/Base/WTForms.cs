@@ -229,10 +229,18 @@ namespace GalviDex.Base
             }
         }
 
+        /// <summary>
+        /// Removes the bindings and clears the controls: each bound property gets its empty value
+        /// ("" for text).
+        /// </summary>
         public static void UnBindControls(BindingFormat[] bindingFormats)
         {
             foreach (var bf in bindingFormats)
+            {
                 bf.Ctrl.DataBindings.Clear();
+                var prop = bf.Ctrl.GetType().GetProperty(bf.PropertyName);
+                prop.SetValue(bf.Ctrl, prop.PropertyType == typeof(string) ? "" : prop.PropertyType.IsValueType ? Activator.CreateInstance(prop.PropertyType) : null);
+            }
         }
 
         #endregion

@@ -41,8 +41,8 @@ namespace GalviDex.WTCAMInterface
     /// OutputPath holds the journal's NXDirectories file and the interface's NXConfiguration.xml;
     /// the tool shapes are drawn into UserModelsPath (OutputPath by default). /Q runs without
     /// dialogs, /SCD lets the user choose the cutting data, /ITF redraws shapes already
-    /// transferred, /TID altCode exports the tools under their alternative code. Exit codes:
-    /// 0 done, 1 cancelled, 2 shape error, 3 any other error.
+    /// transferred, /TID altCode sets the tool's ID to its alternative code. Exit codes: 0 done
+    /// (a cancelled dialog too), 1 shape progress cancelled, 2 shape error, 3 any other error.
     /// </summary>
     public static class WTCAMInterfaceApp
     {

@@ -33,8 +33,16 @@ namespace GalviDex.Base.UI.Search
         public void LoadAndClear(WTDataProvider wtdp)
         {
             LoadData(wtdp);
-            SelectedIndex = -1;
+            ClearSelection();
             ApplyCriterion();
+        }
+
+        /// <summary>Selects nothing. Under Mono a data-bound combo box goes back to its first item after the
+        /// first -1; the second holds.</summary>
+        private void ClearSelection()
+        {
+            SelectedIndex = -1;
+            SelectedIndex = -1;
         }
 
         private void ApplyCriterion()
@@ -53,7 +61,7 @@ namespace GalviDex.Base.UI.Search
             base.OnKeyDown(e);
             if (e.KeyCode == Keys.Delete || e.KeyCode == Keys.Back)
             {
-                SelectedIndex = -1;
+                ClearSelection();
                 Changed();
             }
         }

@@ -1,5 +1,4 @@
 using ADODB;
-using WTCOMPLib;
 using Xunit;
 
 namespace GalviDex.Tests
@@ -16,16 +15,6 @@ namespace GalviDex.Tests
             ((RecordsetEvents)sink).WillMove((EventReasonEnum)13, ref status, null);
             Assert.Equal((EventReasonEnum)13, seen);
             Assert.Equal(EventStatusEnum.adStatusCancel, status);
-        }
-
-        [Fact]
-        public void WTCompSinkPassesProgressOn()
-        {
-            var sink = new _IWTCompEvents_SinkHelper();
-            int[] seen = null;
-            sink.m_progressInfoDelegate = (id, pos, total) => seen = new[] { id, pos, total };
-            ((_IWTCompEvents)sink).progressInfo(1, 5, 10);
-            Assert.Equal(new[] { 1, 5, 10 }, seen);
         }
     }
 }

@@ -135,7 +135,7 @@ namespace GalviDex.Tests
             Assert.Equal("lathe.cfg", scalar("SELECT PresetFileDef FROM Machines WHERE Nr = 2"));
             var machines = System.Convert.ToInt32(scalar("SELECT COUNT(*) FROM Machines"));
             click("btnCopy");
-            Assert.Equal("lathe.cfg", scalar("SELECT PresetFileDef FROM Machines WHERE Nr = " + f.Nr.Text));
+            Assert.Equal("lathe.cfg", WTDataProvider.WTDP.ExecuteScalar("SELECT PresetFileDef FROM Machines WHERE Nr = @Nr", new[] { "@Nr" }, new object[] { int.Parse(f.Nr.Text) }));
             click("btnNew");
             Assert.Equal(machines + 2, System.Convert.ToInt32(scalar("SELECT COUNT(*) FROM Machines")));
             click("btnDelete");

@@ -113,7 +113,7 @@ namespace GalviDex.Tests
             part.Load(1);
             Assert.Equal(10, part.CurrentPart.Stock);
             Assert.Equal(7, part.CurrentPart.Available);
-            Assert.Equal((int)WTActionStates.Done, wtdp.GetScalarAsInt("SELECT State FROM Actions WHERE Nr=" + countIn.Nr, -1));
+            Assert.Equal((short)WTActionStates.Done, wtdp.ExecuteScalar("SELECT State FROM Actions WHERE Nr=@Nr", new[] { "@Nr" }, new object[] { countIn.Nr }));
         }
 
         [Fact]
@@ -138,7 +138,7 @@ namespace GalviDex.Tests
         {
             User("Ben");
             for (int i = 0; i < 99; i++)
-                wtdp.ExecuteNonQuery("INSERT INTO Actions (TID, State) VALUES (" + i + ", 1)");
+                wtdp.ExecuteNonQuery("INSERT INTO Actions (TID, State) VALUES (@TID, 1)", new[] { "@TID" }, new object[] { i });
             Assert.NotNull(ActionBase.GetNewInstance(1, 2, null));
             wtdp.ExecuteNonQuery("INSERT INTO Actions (TID, State) VALUES (99, 1)");
             // The refusal shows a message box; a timer closes it.

@@ -69,7 +69,7 @@ namespace GalviDex.Tests
             Assert.NotNull(DataPaths.GetDataPathByName(f.Wtdp, "Temp", 1));
             Assert.True(File.Exists(Path.Combine(server, "Conf", DrawingXMLConfig.ConfigFileName)));
             Directory.Delete(server, true);
-            f.Wtdp.ExecuteNonQuery("DELETE FROM DataPaths WHERE Nr > " + lastNr);
+            f.Wtdp.ExecuteNonQuery("DELETE FROM DataPaths WHERE Nr > @Nr", new[] { "@Nr" }, new object[] { lastNr });
         }
 
         [Fact]
@@ -144,8 +144,9 @@ namespace GalviDex.Tests
             loaded.FillData();
             Assert.Equal(new[] { 10, 20 }, loaded.JobSteps.ConvertAll(s => s.JobStep));
             loaded.DBDelete();
-            Assert.Equal(0, f.Wtdp.GetScalarAsInt("SELECT COUNT(*) FROM JobSteps WHERE JobMasterId=" + master.Nr, -1));
-            Assert.Equal(1, f.Wtdp.GetScalarAsInt("SELECT COUNT(*) FROM JobSteps WHERE JobMasterId=" + other.Nr, -1));
+            System.Func<object, object> steps = nr => f.Wtdp.ExecuteScalar("SELECT COUNT(*) FROM JobSteps WHERE JobMasterId=@Nr", new[] { "@Nr" }, new[] { nr });
+            Assert.Equal(0, steps(master.Nr));
+            Assert.Equal(1, steps(other.Nr));
         }
 
         [Fact]

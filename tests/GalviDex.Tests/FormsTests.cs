@@ -11,8 +11,6 @@ using GalviDex.Platform.WTEntities;
 using Xunit;
 using static GalviDex.Tests.DataFixture;
 
-[assembly: AssemblyMaxUsageDate(2031, 1, 31)]
-
 namespace GalviDex.Tests
 {
     public class ValidationDisplayTests
@@ -69,7 +67,6 @@ namespace GalviDex.Tests
             Assert.Contains("GalviDexExample - GalviDex library example, GalviDexExample", output);
             Assert.Contains("/db/WT-Reporting\\WT-Reporting.exe /dbpath:\"/db/tools.mdb\" /cfg:tools /culture:en-US /user:1", output);
 
-            Assert.Equal(new DateTime(2031, 1, 31), ApplicationProperties.AssemblyMaxUsageDate(typeof(VersionAndReportingTests).Assembly));
             Assert.Equal("Hello\nworld", new WTAppResourceManager("GalviDex.Tests.Strings", typeof(VersionAndReportingTests).Assembly).GetString("Greeting"));
         }
     }

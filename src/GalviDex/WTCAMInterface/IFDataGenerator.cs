@@ -21,7 +21,7 @@ namespace GalviDex.WTCAMInterface
         public static bool store = false;
         public BackgroundWorker bwgs = new BackgroundWorker();
 
-        public static ShapeProgress sprog;
+        public static ShapeProgress sprog = new ShapeProgress();
         protected List<CAMTool> CAMToolTypes = new List<CAMTool>();
         protected List<toolDataContainer> WTTools;
         protected toolListDataContainer ToolList;
@@ -916,8 +916,6 @@ namespace GalviDex.WTCAMInterface
             // completion. Closing sprog twice and showing the error twice both follow from that.
             bwgs.RunWorkerCompleted += new RunWorkerCompletedEventHandler(bwgs_RunWorkerCompleted);
 
-            // The progress dialog is made only when it is shown, so a run without it needs no display.
-            if (ShapeWithoutListMachineParam) sprog = new ShapeProgress();
             bwgs.RunWorkerAsync(GenerateDXF);
 
             // ShowDialog blocks this thread until the worker's completion handler closes sprog.
@@ -949,11 +947,10 @@ namespace GalviDex.WTCAMInterface
 
         void bwgs_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (IFDataGenerator.sprog != null) IFDataGenerator.sprog.Close();
+            IFDataGenerator.sprog.Close();
             if (e.Error != null)
             {
-                if (WTCAMInterfaceApp.Quiet) Console.Error.WriteLine("Error while creating tool assembly shapes:\n" + e.Error);
-                else System.Windows.Forms.MessageBox.Show("Error while creating tool assembly shapes:\n" + e.Error.Message + "\n" + e.Error.StackTrace,
+                System.Windows.Forms.MessageBox.Show("Error while creating tool assembly shapes:\n" + e.Error.Message + "\n" + e.Error.StackTrace,
                     Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath),
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
 

@@ -184,3 +184,6 @@ CREATE TABLE NCMachines (Nr INT NOT NULL PRIMARY KEY, Name TEXT COLLATE NOCASE);
 CREATE TABLE NCFolderStati (Nr INT NOT NULL PRIMARY KEY, Descript TEXT COLLATE NOCASE, Pos INT);
 CREATE TABLE NCRoleMachines (UserRoleId INT NOT NULL, NCMachineNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCMachineNr));
 CREATE TABLE NCRoleFolderStati (UserRoleId INT NOT NULL, NCFolderStatusNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCFolderStatusNr));
+-- The kinds of NC objects (InternalServerType 2: a tool list) and those a user's roles may see.
+CREATE TABLE NCObjectTypes (Nr INT NOT NULL PRIMARY KEY, Caption TEXT COLLATE NOCASE, InternalServerType SMALLINT);
+CREATE TABLE NCRoleObjectTypes (UserRoleId INT NOT NULL, NCObjectTypeNr INT NOT NULL, PRIMARY KEY (UserRoleId, NCObjectTypeNr));

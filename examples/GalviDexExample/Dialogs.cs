@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GalviDex.Base;
@@ -130,6 +131,33 @@ namespace GalviDexExample
         }
     }
 
+    /// <summary>The search dialog over one of the platform's grids, with the filter text over the given columns.</summary>
+    public class GridSearch<TGrid> : WTGenericSearchForm where TGrid : WTDGVCriteriaSetDataGridView, new()
+    {
+        protected override WTDataBoundDataGridViewBase CreateDataGridView()
+        {
+            return new TGrid();
+        }
+
+        public GridSearch(string valueMember, DGVQueryBaseCriteriaSet criteriaSet, params string[] filterFields)
+        {
+            dgv_Entities.ValueMember = valueMember;
+            ((TGrid)dgv_Entities).CriteriaSet = criteriaSet;
+            AddCriterion(new Criterion("Text", filterFields), txtFilter);
+        }
+    }
+
+    /// <summary>Location places, each with the tool copy kept there: filter text over place and location names.</summary>
+    public class PlaceSearch : GridSearch<FindLocationPlaceDataGridView>
+    {
+        private const string PlacesQuery = "SELECT LocationPlaces.ID, Locations.Name AS Location, LocationPlaces.Name AS Place, ToolDuplos.ToolNr AS CurTool,"
+            + " ToolDuplos.DuploNr AS Nr, Tools.Descript AS ToolDescript, Tools.[Size] AS ToolSize FROM ((LocationPlaces INNER JOIN Locations"
+            + " ON Locations.LocationId = LocationPlaces.LocationId) LEFT JOIN ToolDuplos ON ToolDuplos.CurPlace = LocationPlaces.ID)"
+            + " LEFT JOIN Tools ON Tools.Nr = ToolDuplos.ToolNr{0} ORDER BY Locations.Name, LocationPlaces.Name;";
+
+        public PlaceSearch() : base("ID", new DGVQueryCriteriaSet(false) { QueryTemplate = PlacesQuery }, "LocationPlaces.Name", "Locations.Name") { }
+    }
+
     /// <summary>The machine record's own form: its preset file and whether it shows feeds and speeds.</summary>
     public class MachineForm : WTEntityForm
     {
@@ -167,6 +195,7 @@ namespace GalviDexExample
         private static WTDataProvider Open(string db)
         {
             var wtdp = Data.Open(db);
+            LocalSettings.GetInstance().ReRead(wtdp, 0);
             WTApplication.Initialize(Environment.UserName, "LanriNor", "WT");
             ZendaViaApplication.appUser = new AppUser(wtdp, 1);
             ZendaViaApplication.appUser.FillData(true);
@@ -175,7 +204,8 @@ namespace GalviDexExample
             return wtdp;
         }
 
-        /// <summary>search tools|parts|matchparts|toollists|machines|ncfolders|duplos DB [FILTER]: the search dialog; prints the chosen key.</summary>
+        /// <summary>search tools|parts|matchparts|toollists|machines|ncfolders|duplos|classes|groups|matchcodes|partpics|places DB [FILTER]:
+        /// the search dialog; prints the chosen key.</summary>
         public static int Search(string[] args)
         {
             Open(args[2]);
@@ -192,11 +222,39 @@ namespace GalviDexExample
                 case "machines": f = new MachineSearch(); break;
                 case "ncfolders": f = new NCFolderSearch(); break;
                 case "duplos": f = new ToolDuploSearch(); break;
+                case "classes": f = new GridSearch<WTClassesDataGridView>("Nr", null, "Name", "Comment"); break;
+                case "groups": f = new GridSearch<WTGroupsDataGridView>("ID", null, "Name1", "Name2", "OName"); break;
+                case "matchcodes": f = new GridSearch<WTMatchCodesDataGridView>("ID", null, "Code", "[Text]", "OName"); break;
+                case "partpics": f = new GridSearch<WTPartPicsDataGridView>("ID", null, "Name1", "Name2", "OName"); break;
+                case "places": f = new PlaceSearch(); break;
                 default: Console.Error.WriteLine("unknown search: " + args[1]); return 1;
             }
             if (args.Length > 3) f.InitializeFilter(args[3]);
             if (f.ShowDialog() != DialogResult.OK) return 1;
             Console.WriteLine("chosen: {0}", f.SelectedValue);
+            return 0;
+        }
+
+        /// <summary>combos DB: each criterion combo box of the search dialogs, loaded as a dialog loads it, with its items.</summary>
+        public static int Combos(string[] args)
+        {
+            var wtdp = Open(args[1]);
+            var combos = new ComboBox[] { new StatesComboBox(), new NCMachinesComboBox(), new NCObjectTypesComboBox(), new CatalogsComboBox(), new AccountsComboBox(),
+                new SitesComboBox(), new MatClassesComboBox(), new MachinesComboBox(), new ToolsMachinesComboBox() };
+            // A combo box lists the rows of its data source through the binding context of its form.
+            using (var form = new Form())
+            {
+                form.Controls.AddRange(combos);
+                foreach (var combo in combos)
+                {
+                    if (combo is CriterionComboBox)
+                        ((CriterionComboBox)combo).LoadAndClear(wtdp);
+                    else
+                        ((MatClassesComboBox)combo).InitializeDataSource(wtdp);
+                    foreach (var item in combo.Items)
+                        Console.WriteLine("{0}: {1} {2}", combo.GetType().Name, TypeDescriptor.GetProperties(item)[combo.ValueMember].GetValue(item), combo.GetItemText(item));
+                }
+            }
             return 0;
         }
 

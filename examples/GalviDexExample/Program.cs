@@ -34,6 +34,7 @@ namespace GalviDexExample
                 case "duplo": return EntitiesC.Duplo(args);
                 case "netto": return EntitiesC.Netto(args);
                 case "search": return Dialogs.Search(args);
+                case "combos": return Dialogs.Combos(args);
                 case "experts": return Dialogs.Experts(args);
                 case "machine": return Dialogs.Machine(args);
                 default:

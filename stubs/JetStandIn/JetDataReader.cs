@@ -1,7 +1,7 @@
 // Stand-in for System.Data.OleDb.OleDbDataReader on the Jet engine: reads the SQLite rows as Jet gives them.
 // Jet names a selected column after the column itself, where SQLite may add ":n" (a column of a nested join);
-// Jet's whole numbers are at most 32 bits (Long), so a computed whole number (Count, a literal) is an Int32;
-// Max or Min of a column has the column's type (an Integer column's Max is an Int16).
+// Jet's whole numbers are at most 32 bits (Long), so a whole number that SQLite gives as 64 bits (an INTEGER key,
+// Count, a literal) is an Int32; Max or Min of a column has the column's type (an Integer column's Max is an Int16).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -14,7 +14,7 @@ namespace JetStandIn
 	{
 		readonly DbDataReader inner;
 		readonly Func<int, Type> aggregatedType;
-		readonly Dictionary<int, Type> computedTypes = new Dictionary<int, Type>();
+		readonly Dictionary<int, Type> wholeNumberTypes = new Dictionary<int, Type>();
 
 		/// <param name="aggregatedType">The type of the column that column i aggregates by Max or Min, else null.</param>
 		public JetDataReader(DbDataReader inner, Func<int, Type> aggregatedType)
@@ -23,19 +23,19 @@ namespace JetStandIn
 			this.aggregatedType = aggregatedType;
 		}
 
-		/// <summary>Jet's type of a computed whole number in column i; null where SQLite's type stands.</summary>
-		Type ComputedType(int i)
+		/// <summary>Jet's type of a 64-bit whole number in column i; null where SQLite's type stands.</summary>
+		Type WholeNumberType(int i)
 		{
-			if (inner.GetFieldType(i) != typeof(long) || !string.IsNullOrEmpty(inner.GetDataTypeName(i)))
+			if (inner.GetFieldType(i) != typeof(long))
 				return null;
-			if (!computedTypes.TryGetValue(i, out Type type))
-				computedTypes[i] = type = aggregatedType(i) ?? typeof(int);
+			if (!wholeNumberTypes.TryGetValue(i, out Type type))
+				wholeNumberTypes[i] = type = aggregatedType(i) ?? typeof(int);
 			return type;
 		}
 
 		public override string GetName(int i) => Regex.Replace(inner.GetName(i), @":\d+$", "");
-		public override Type GetFieldType(int i) => ComputedType(i) ?? inner.GetFieldType(i);
-		public override object GetValue(int i) => ComputedType(i) != null && inner.GetValue(i) is long l ? Convert.ChangeType(l, ComputedType(i)) : inner.GetValue(i);
+		public override Type GetFieldType(int i) => WholeNumberType(i) ?? inner.GetFieldType(i);
+		public override object GetValue(int i) => WholeNumberType(i) != null && inner.GetValue(i) is long l ? Convert.ChangeType(l, WholeNumberType(i)) : inner.GetValue(i);
 		public override int GetValues(object[] values)
 		{
 			int n = Math.Min(values.Length, FieldCount);

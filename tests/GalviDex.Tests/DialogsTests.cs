@@ -83,6 +83,42 @@ namespace GalviDex.Tests
     
 
         [Fact]
+        public void PlaceSearchListsThePlacesWithTheirCopiesNarrowsAndHandsBackThePlace() => OnSample(() =>
+        {
+            var f = new PlaceSearch();
+            object applied = null;
+            f.DataApplied += (s, e) => applied = e.ValueAsInt;
+            f.Show();
+            var grid = Find<DataGridView>(f, "dgv_Entities");
+            Assert.Equal(new[] { "P-01 ", "P-02 ", "A-01 1/2", "A-02 1/3" }, grid.Rows.Cast<DataGridViewRow>().Select(r =>
+                r.Cells["colPlace"].Value + " " + (r.Cells["colCurTool"].Value is System.DBNull ? "" : r.Cells["colCurTool"].Value + "/" + r.Cells["colNr"].Value)));
+            Find<TextBox>(f, "txtFilter").Text = "shelf";
+            Assert.Equal(2, grid.Rows.Count);
+            grid.CurrentCell = grid.Rows[1].Cells[0];
+            Find<Button>(f, "btnOK").PerformClick();
+            Assert.Equal(2, applied);
+            f.Dispose();
+        });
+
+        [Fact]
+        public void CriterionComboBoxesListTheRowsTheUserMayChoose()
+        {
+            string path = db.DbPath + ".combos.mdb";
+            MakeDb(path, "schema.sql", "sample.sql");
+            Assert.Equal(0, Example(out string output, "combos", path));
+            File.Delete(path);
+            var items = output.Trim().Split('\n');
+            // Only licensed sites (one without a licence code), machines that keep tools, the NC types of the user's roles.
+            Assert.Equal(new[] { "SitesComboBox: 1 Main plant" }, items.Where(i => i.StartsWith("Sites")));
+            Assert.DoesNotContain("ToolsMachinesComboBox: 3 Old drill press", items);
+            Assert.Contains("MachinesComboBox: 3 Old drill press", items);
+            Assert.Equal(new[] { "NCObjectTypesComboBox: 1 NC program", "NCObjectTypesComboBox: 2 Tool list" }, items.Where(i => i.StartsWith("NCObjectTypes")));
+            Assert.Equal(new[] { "MatClassesComboBox: 0 ", "MatClassesComboBox: 2 M1 | Stainless steel | 200 HB", "MatClassesComboBox: 1 P1 | Steel up to 500 N/mm2 | 180 HB" },
+                items.Where(i => i.StartsWith("MatClasses")));
+            Assert.Equal(9, items.Select(i => i.Split(':')[0]).Distinct().Count());
+        }
+
+        [Fact]
         public void ToolCopySearchShowsPlaceAndTheJobsThatUseTheCopy() => OnSample(() =>
         {
             var f = new ToolDuploSearch();

@@ -69,17 +69,9 @@ namespace GalviDexExample
     }
 
     /// <summary>Machines: filter text over name and remark.</summary>
-    public class MachineSearch : WTGenericSearchForm
+    public class MachineSearch : GridSearch<WTMachinesDataGridView>
     {
-        protected override WTDataBoundDataGridViewBase CreateDataGridView()
-        {
-            return new WTMachinesDataGridView { ValueMember = "Nr" };
-        }
-
-        public MachineSearch()
-        {
-            AddCriterion(new Criterion("Text", "Name", "Rem"), txtFilter);
-        }
+        public MachineSearch() : base("Nr", null, "Name", "Rem") { }
     }
 
     /// <summary>NC folders the user's roles may see: filter text over name and descriptions; a folder state combo box.</summary>

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Xml.Linq;
 using GalviDex.Base;
 using Xunit;
 
@@ -80,6 +81,22 @@ namespace GalviDex.Tests
             us.WriteToDB(wtdp, 1);
             us.ReRead(wtdp, 2);
             Assert.Equal("Quality", us.MaterialField2);
+        }
+
+        [Fact]
+        public void AnUnsetSiteIsDroppedFromTheXmlCopyAndTheSettingsAfterItAreWritten()
+        {
+            var ls = LocalSettings.GetInstance();
+            var xml = Path.Combine(WTIO.WTApplicationDataDirectory, "WTLSet.xml");
+            Directory.CreateDirectory(WTIO.WTApplicationDataDirectory);
+            File.WriteAllText(xml, "<LocalSettings><SiteNr>1</SiteNr><PreviousUser>old</PreviousUser></LocalSettings>");
+            ls.SiteNr = null;
+            ls.PreviousUser = "anna";
+            ls.WriteToXml();
+            var root = XDocument.Load(xml).Root;
+            File.Delete(xml);
+            Assert.Null(root.Element("SiteNr"));
+            Assert.Equal("anna", root.Element("PreviousUser").Value);
         }
     }
 }

@@ -445,8 +445,9 @@ namespace GalviDex.Base
             var RWSettingList = GetSettingNames(true);
 
             // R/W values are overwritten from the current properties; a null value removes the
-            // element instead of writing an empty one.
-            foreach (var xmlElem in SettingsXml.Descendants("LocalSettings").Descendants().Where(xmlElem => xmlElem != null))
+            // element instead of writing an empty one. The elements are listed first, so a removal
+            // does not end the walk.
+            foreach (var xmlElem in SettingsXml.Descendants("LocalSettings").Descendants().Where(xmlElem => xmlElem != null).ToList())
             {
                 if (RWSettingList.Contains(xmlElem.Name.LocalName))
                 {

@@ -20,12 +20,12 @@ namespace GalviDex.Base
 		/// </summary>
 		public override string GetString(string name)
 		{
-		    return base.GetString(name).Replace("\\n", "\n");
+		    return base.GetString(name)?.Replace("\\n", "\n");
 		}
 
 		public override string GetString(string name, CultureInfo ci)
 		{
-            return base.GetString(name, ci).Replace("\\n", "\n");
+            return base.GetString(name, ci)?.Replace("\\n", "\n");
 		}
 	}
 }

@@ -302,9 +302,9 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 					// reset; this is what PrepareThisForCopy uses before a copy.
 					if (ClearAll || (!dbf.Copyable && clearNotCopyableFieldsOnly))
 					{
-						// DBFieldDateTime takes DateTime.Now when its attribute is built, so the
-						// default is not the time of clearing.
-						prop.SetValue(this, dbf.DefaultValue, null);
+						// DBFieldDateTime's default DateTime.Now is taken when its attribute is
+						// built, so a DateTime default is replaced by the time of clearing.
+						prop.SetValue(this, dbf.DefaultValue is DateTime ? DateTime.Now : dbf.DefaultValue, null);
 					}
 				}
 				catch (Exception e)
@@ -508,11 +508,11 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 		/// <example>
 		///		SELECT 1 FROM table WHERE ID = 123
 		/// </example>
-		private Boolean CheckIfExists()
+		protected virtual Boolean CheckIfExists()
 		{
-			// The key value is written into the SQL text unquoted, so this form suits numeric keys
-			// only. No row gives null, mapped to DBNull, giving false.
-			return (WTDP.ExecuteScalar(string.Format("SELECT 1 FROM {1} WHERE {0}={2}", KeyName, TableName, GetKeyValue()), null, null) ?? DBNull.Value) != DBNull.Value;
+			// The key value is passed as a parameter, so text keys compare as they stand. No row
+			// gives null, mapped to DBNull, giving false.
+			return (WTDP.ExecuteScalar(string.Format("SELECT 1 FROM {1} WHERE {0}=@KeyValue", KeyName, TableName), new[] { "@KeyValue" }, new object[] { GetKeyValue() }) ?? DBNull.Value) != DBNull.Value;
 		}
 
 		/// <summary>
@@ -670,11 +670,11 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 			AssignValuesToDeleteParameters();
 
 			// Dependent rows marked DeleteChild are removed first, so foreign keys do not block
-			// the parent delete. Their key is put into SQL text unquoted.
+			// the parent delete. Their key is passed as a parameter.
 			DBMeta.ChildRelations.Where(cr => cr.DeleteChild)
 				.ToList().ForEach(cr =>
 				{
-					WTDP.ExecuteNonQuery($"DELETE FROM {cr.TableName} WHERE {cr.ForeignKeyName} = {GetKeyValue()}");
+					WTDP.ExecuteNonQuery($"DELETE FROM {cr.TableName} WHERE {cr.ForeignKeyName} = @KeyValue", new[] { "@KeyValue" }, new object[] { GetKeyValue() });
 				});
 
 			// Parameters were assigned before child deletion, and GetKeyValue does not change in
@@ -979,9 +979,17 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 
 		public override object GetKeyValue()
 		{
-			// A compound key has no single value; callers building SQL from GetKeyValue, such as
-			// CheckIfExists and child deletion, get null.
+			// A compound key has no single value; child deletion, which compares GetKeyValue to a
+			// single foreign key, gets null and so matches no row.
 			return null;
+		}
+
+		protected override bool CheckIfExists()
+		{
+			// Every part of the compound key is bound to the select, as when loading.
+			AssignValuesToSelectParameters();
+			using (WTDataSet wtds = WTDP.OpenDataset(SelectCommand))
+				return !wtds.IsEmpty();
 		}
 
 		protected override void AssignValuesToSelectParameters()
@@ -1321,11 +1329,10 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 	public class DBFieldTimeSpan : DBField
 	{
 		/// <summary>
-		/// The default is the integer 0, not a TimeSpan, so ClearContent sets an int into the
-		/// property.
+		/// The default is a zero TimeSpan, which ClearContent sets into the property.
 		/// </summary>
-		public DBFieldTimeSpan() : base() { DefaultValue = 0; }
-		public DBFieldTimeSpan(string fieldName) : base(fieldName) { DefaultValue = 0; }
+		public DBFieldTimeSpan() : base() { DefaultValue = TimeSpan.Zero; }
+		public DBFieldTimeSpan(string fieldName) : base(fieldName) { DefaultValue = TimeSpan.Zero; }
 
 		public override object FromDBValue(object value)
 		{

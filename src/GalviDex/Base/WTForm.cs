@@ -24,7 +24,7 @@ namespace GalviDex.Base
         public readonly ToolTip toolTipWT;                               // database language support by control "tooltips" provided by OBRETIX
         protected FormsGroup ChildForms;                                 // subforms will be collected here to enable closing them with many forms simultaneously
         protected bool IsCancelled;                                      // identifies whether the form has been cancelled
-        private readonly IContainer _components = null;
+        private readonly IContainer _components = new Container();
         protected BindingFormat[] BindingFormats;                        // Binding Format for TextBoxes in DB Binding - prevents exceptions while user writes invalid data to TextBox
 
         protected static readonly WTEntityChangeObserver WTEntityChangeObserver = WTEntityChangeObserver.GetInstance();
@@ -48,7 +48,7 @@ namespace GalviDex.Base
             StartPosition = FormStartPosition.CenterParent;
             BindingFormats = new BindingFormat[] { };
             // "Attach"-Konstruktor für die toolTipWT-Variable
-            toolTipWT = new ToolTip();
+            toolTipWT = new ToolTip(_components);
 
             ChildForms = new FormsGroup();
 

@@ -51,6 +51,7 @@ namespace GalviDex.Base
                 p.StartInfo.CreateNoWindow = false;
                 p.Start();
                 p.WaitForExit();
+                p.Dispose();
             }
             catch (Exception ex)
             {

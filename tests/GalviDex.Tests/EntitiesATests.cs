@@ -134,6 +134,34 @@ namespace GalviDex.Tests
         }
 
         [Fact]
+        public void ATransferIsSiteToSiteOnlyBetweenAccountsOfTwoSites()
+        {
+            Func<int, int, bool> siteToSite = (from, to) =>
+            {
+                wtdp.ExecuteNonQuery("INSERT INTO Actions (ActionTypeNr, AccountNrFrom, AccountNrTo, State) VALUES (@T, @From, @To, 0)",
+                    new[] { "@T", "@From", "@To" }, new object[] { (int)WTActionTypes.Transfer, from, to });
+                return new ActionBase(wtdp, Convert.ToInt64(wtdp.ExecuteScalar("SELECT MAX(Nr) FROM Actions"))).IsSiteToSite();
+            };
+            Assert.True(siteToSite(1, 3));
+            Assert.False(siteToSite(1, 2));
+            Assert.False(siteToSite(1, 1));
+            Assert.False(siteToSite(1, 99));
+        }
+
+        [Fact]
+        public void ACommissionsAddressFollowsItsAddressNr()
+        {
+            wtdp.ExecuteNonQuery("DELETE FROM Addresses");
+            wtdp.ExecuteNonQuery("INSERT INTO Addresses (Nr, Caption) VALUES (@A, @CA), (@B, @CB)", new[] { "@A", "@CA", "@B", "@CB" }, new object[] { 1, "Works", 2, "Supplier" });
+            var commission = new Commission { AddressNr = 1 };
+            Assert.Equal("Works", commission.Address.Caption);
+            commission.AddressNr = 2;
+            Assert.Equal("Supplier", commission.Address.Caption);
+            commission.AddressNr = null;
+            Assert.Null(commission.Address);
+        }
+
+        [Fact]
         public void WithoutTheProfessionalLicenceNoActionIsMadePastOneHundred()
         {
             User("Ben");

@@ -69,6 +69,7 @@ namespace GalviDex.Tests
 
             cd.IsMetric = false;
             Assert.Equal(50 / 25.4, cd.DM, 4);
+            Assert.Equal(100 / 25.4, cd.L, 4);
             Assert.Equal(656.17, cd.Vc, 1);
             Assert.Equal(20.05, cd.F, 2);
             Assert.Equal(1273, cd.S);
@@ -84,6 +85,12 @@ namespace GalviDex.Tests
             cd.Calc(CutData.S_DataMemberName);
             Assert.Equal(157.08, cd.Vc, 2);
             Assert.Equal(cd.F / 4000, cd.fz, 5);
+
+            wtdp.ExecuteNonQuery("INSERT INTO Materials (Nr) VALUES (@nr)", new[] { "@nr" }, new object[] { 951 });
+            cd.MaterialNr = 951;
+            Assert.Equal("", cd.MatNorm1);
+            cd.MatNorm1 = "1.0503";
+            Assert.Equal("1.0503", cd.Material.GetFieldOrPropertyValueByName(cd.MatNorm1Name));
         }
 
         [Fact]
@@ -104,12 +111,23 @@ namespace GalviDex.Tests
             new PartsDefaults { FieldName = "P8", ValF = 10, InheritValues = false }.DBInsert();
             new PartsDefaults { FieldName = "P8", MaskNr = 7, ValF = 20, InheritValues = false }.DBInsert();
             new PartsDefaults { FieldName = "P8", MasksSubNr = 8, InheritValues = true }.DBInsert();
+            new PartsDefaults { FieldName = "P9", MaskNr = 7, Hidden = true, InheritValues = true }.DBInsert();
+            new PartsDefaults { FieldName = "P9", MasksSubNr = 8, InheritValues = true }.DBInsert();
 
             var cache = PartsDefaultsCache.GetInstance();
             Assert.Equal(PDTREE_LEVEL.SUBMASK, cache.GetBestMatch("P8", 7, 8).TreeLevel);
             Assert.Equal(20, cache.GetBestValueMatch("P8", 7, 8).Value<double>());
             Assert.Equal(10, cache.GetBestValueMatch("P8", 5).Value<double>());
             Assert.Same(PartsDefaultsCache.DefaultPD, cache.GetBestValueMatch("none"));
+            Assert.True(cache.GetBestHiddenMatch("P9", 7, 8).Hidden);
+            Assert.False(cache.GetBestHiddenMatch("P8", 7, 8).Hidden);
+
+            cache.Add(new PartsDefaults { FieldName = "P8", MaskNr = 5, ValF = 30, InheritValues = false });
+            var tree = new PartsDefaultsTree();
+            tree.LoadData();
+            var nodes = new System.Collections.Generic.List<string>();
+            tree.Traverse(pd => nodes.Add(pd.TreeLevel + " " + pd.FieldName + pd.MaskNr + (pd.IsVirtual ? "?" : "")));
+            Assert.Equal(new[] { "ROOT ?", "PART P8", "MASK P85", "MASK P87", "SUBMASK P87", "PART P9?", "MASK P97", "SUBMASK P97" }, nodes);
         }
 
         [DBTable("Groups", "ID", KeyName = "ID")]
@@ -147,7 +165,7 @@ namespace GalviDex.Tests
                 return g.ID;
             }).ToList();
             settings.MasterOwnerNr = null;
-            Assert.Equal(new[] { 41 * 65536 + 1, 41 * 65536 + 2, 42 * 65536 + 1 }, ids);
+            Assert.Equal(new[] { 41 * 65536 - 32768, 41 * 65536 - 32767, 42 * 65536 - 32768 }, ids);
 
             foreach (var nr in new[] { 1, 2 })
                 wtdp.ExecuteNonQuery("INSERT INTO OwnerPrices (Nr, [Currency]) VALUES (@nr, @c)", new[] { "@nr", "@c" }, new object[] { nr, "C" + nr });

@@ -143,6 +143,9 @@ namespace GalviDex.Tests
             var loaded = new JobMaster(f.Wtdp, master.Nr);
             loaded.FillData();
             Assert.Equal(new[] { 10, 20 }, loaded.JobSteps.ConvertAll(s => s.JobStep));
+            var all = new WTDataBoundList<JobMaster>(f.Wtdp);
+            all.Load();
+            Assert.Equal(new[] { 10, 20 }, all.Find(m => m.Nr == master.Nr).JobSteps.ConvertAll(s => s.JobStep));
             loaded.DBDelete();
             System.Func<object, object> steps = nr => f.Wtdp.ExecuteScalar("SELECT COUNT(*) FROM JobSteps WHERE JobMasterId=@Nr", new[] { "@Nr" }, new[] { nr });
             Assert.Equal(0, steps(master.Nr));
@@ -188,7 +191,9 @@ namespace GalviDex.Tests
             f.Wtdp.ExecuteNonQuery("INSERT INTO ToolParts (ToolNr, Pos, PartID, Nbr) VALUES (@T, 1, 611, 1), (@T, 2, 612, 2), (@T, 3, 612, 2), (@T, 4, 613, 1)", new[] { "@T" }, new object[] { tool.NrAsInt });
             f.Wtdp.ExecuteNonQuery("INSERT INTO SiteParts (PartID, SiteNr, Stock, Available) VALUES (611, 1, 3, 2), (611, 2, 9, 9)");
             f.Wtdp.ExecuteNonQuery("INSERT INTO ToolList (ToolListNr, ToolNr) VALUES (611, @T)", new[] { "@T" }, new object[] { tool.NrAsInt });
-            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolDuplos (ToolNr, DuploNr) VALUES (@T, 1)", new[] { "@T" }, new object[] { tool.NrAsInt });
+            var other = new Tool(f.Wtdp) { Descript = "P7 other" };
+            other.DBInsert();
+            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolDuplos (ToolNr, DuploNr) VALUES (@T, 1), (@O, 1)", new[] { "@T", "@O" }, new object[] { tool.NrAsInt, other.NrAsInt });
             LocalSettings.GetInstance().SiteNr = 1;
 
             var duplos = new NettoCalcDuploList(f.Wtdp, ToolList.GetToolNrList(611));
@@ -196,6 +201,28 @@ namespace GalviDex.Tests
             var duplo = Assert.Single(duplos);
             Assert.Equal(new[] { "611: 1 of 3/2", "612: 4 of 0/0" }, duplo.RequiredParts.ConvertAll(p => $"{p.PartId}: {p.Required} of {p.Stock}/{p.Available}"));
             Assert.Equal(612, Assert.Single(duplo.RequiredInserts).PartId);
+            var ofTheTool = new NettoCalcDuploList(f.Wtdp, tool.NrAsInt);
+            ofTheTool.Load();
+            Assert.Equal(tool.NrAsInt, Assert.Single(ofTheTool).ToolNr);
+        }
+
+        [Fact]
+        public void ACopyOfAToolCopyLeavesTheOriginalsToolListEntries()
+        {
+            ZendaViaApplication.appUser = new AppUser { Name = "tester" };
+            var tool = new Tool(f.Wtdp) { TNumber = 8 };
+            tool.DBInsert();
+            var original = ToolDuplo.GetNewInstance(f.Wtdp, tool.NrAsInt);
+            original.DBInsert();
+            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolLists (Nr, IsJobToolList) VALUES (621, -1)");
+            f.Wtdp.ExecuteNonQuery("INSERT INTO ToolList (ToolListNr, ToolNr, S) VALUES (621, @T, 1)", new[] { "@T" }, new object[] { tool.NrAsInt });
+
+            var copy = new ToolDuplo(f.Wtdp, original.ID);
+            copy.FillData();
+            copy.PrepareThisForCopy();
+            copy.DBUpdateOrInsert();
+            Assert.Equal(2, copy.DuploNr);
+            Assert.Equal(1, f.Wtdp.ExecuteScalar("SELECT S FROM ToolList WHERE ToolListNr = 621"));
         }
     }
 }

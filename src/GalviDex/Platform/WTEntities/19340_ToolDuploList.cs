@@ -19,8 +19,7 @@ namespace GalviDex.Platform.WTEntities
         {
         }
         /// <summary>
-        /// This tool number is stored but GetQuery never reads it, so the list still loads all
-        /// duplos.
+        /// Loads only the duplos of this tool.
         /// </summary>
         public NettoCalcDuploList(WTDataProvider wtdp, int toolNr)
             : base(wtdp)
@@ -39,12 +38,18 @@ namespace GalviDex.Platform.WTEntities
 
         protected override string GetQuery()
         {
-            // An empty or missing tool filter loads all duplos. The WHERE text has no trailing
-            // space before the ORDER BY that follows.
-            string sqlWhere = toolFilter != null && toolFilter.Any() ? "WHERE ToolDuplos.ToolNr IN (" + string.Join(",", toolFilter.Select(n => n.ToString()).ToArray()) + ")" : "";
+            // An empty or missing tool filter, with no tool number, loads all duplos. The filter's
+            // WHERE text has no trailing space before the ORDER BY that follows.
+            string sqlWhere = toolFilter != null && toolFilter.Any() ? "WHERE ToolDuplos.ToolNr IN (" + string.Join(",", toolFilter.Select(n => n.ToString()).ToArray()) + ")"
+                : toolNr.HasValue ? "WHERE ToolDuplos.ToolNr=@ToolNr " : "";
             return $"SELECT {this.ItemKeyName}, {this.ItemDBMeta.GetFieldsAsString("", false, true)} FROM {this.ItemTableName} "
                     + sqlWhere
                     + $"ORDER BY {this.ItemKeyName};";
+        }
+
+        protected override IDictionary<string, object> GetQueryParameters()
+        {
+            return toolNr.HasValue ? new Dictionary<string, object> { { "@ToolNr", toolNr.Value } } : null;
         }
     }
 }

@@ -265,10 +265,9 @@ namespace GalviDex.Platform.WTEntities
             // Joins each action to the accounts at both of its ends, so the site of each end can
             // be compared.
             System.Data.DataTable dt = WTDP.OpenDataTable(@"SELECT SiteNr FROM Actions, Accounts WHERE Actions.Nr=@actionNr AND (Accounts.Nr=Actions.AccountNrFrom  OR Accounts.Nr=Actions.AccountNrTo)", new string[] { "@actionNr" }, new object[] { Nr });
-            // Assumes the query returns exactly two rows, one per account. If both ends name the
-            // same account, the OR matches only one account row, so Rows[1] throws. If either
-            // account is missing, Rows[1] throws as well.
-            return dt.Rows[0].Field<int>("SiteNr") != dt.Rows[1].Field<int>("SiteNr");
+            // One row per account. If both ends name the same account, the OR matches only one
+            // account row, as it does when an account is missing; then it is no site-to-site action.
+            return dt.Rows.Count > 1 && dt.Rows[0].Field<int>("SiteNr") != dt.Rows[1].Field<int>("SiteNr");
         }
         #endregion "Logic"
 

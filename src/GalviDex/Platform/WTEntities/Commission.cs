@@ -124,6 +124,7 @@ namespace GalviDex.Platform.WTEntities
                 if (_AddressNr != value)
                 {
                     _AddressNr = value;
+                    _Address = null;
                     this.OnPropertyChanged("AddressNr");
                 }
             }

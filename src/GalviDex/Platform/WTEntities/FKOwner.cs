@@ -158,8 +158,9 @@ namespace GalviDex.Platform.WTEntities
                                                                                   owned.TableName, owned.OwnerNr)))
                     {
                         // The first Nr for an owner is -32768, the lowest Int16 value, so
-                        // numbering uses the full Int16 range upward.
-                        if (data.IsEmpty())
+                        // numbering uses the full Int16 range upward. With no row of the owner,
+                        // MAX gives one row holding Null.
+                        if (data.IsEmpty() || data.GetFieldValue("maxNr") == DBNull.Value)
                             owned.NrAsInt = -32768;
                         else
                         {

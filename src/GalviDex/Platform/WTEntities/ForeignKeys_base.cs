@@ -244,12 +244,12 @@ namespace GalviDex.Platform.WTEntities
             {
                 // Reads the material field named by the user setting, or StNr when no setting is
                 // given.
-                return Material?.GetFieldOrPropertyValueByName(MatNorm1Name).ToString() ?? "";
+                return Material?.GetFieldOrPropertyValueByName(MatNorm1Name)?.ToString() ?? "";
             }
             set
             {
                 if (Material != null)
-                    Reflection.GetFieldOrPropertyValueByName(value, MatNorm1Name);
+                    Material.SetFieldOrPropertyValueByName(MatNorm1Name, value);
             }
         }
 
@@ -581,8 +581,8 @@ namespace GalviDex.Platform.WTEntities
         }
 
         /// <summary>
-        /// Runs after Metric has already changed, so IsMetric gives the target units. Lengths use
-        /// 25.4 per inch, and Vc and L use 3.28084 per foot.
+        /// Runs after Metric has already changed, so IsMetric gives the target units. Lengths,
+        /// L among them, use 25.4 per inch, and Vc uses 3.28084 per foot.
         /// </summary>
         private void CalcInchMetricValues()
         {
@@ -599,7 +599,7 @@ namespace GalviDex.Platform.WTEntities
                     // Vc is divided when converting to metric, which is the opposite direction to
                     // the lengths.
                     Vc /= 3.28084F;
-                    L *= 3.28084F;
+                    L *= 25.4F;
                 }
                 else
                 {
@@ -610,7 +610,7 @@ namespace GalviDex.Platform.WTEntities
                     fz /= 25.4F;
                     
                     Vc *= 3.28084F;
-                    L /= 3.28084F;
+                    L /= 25.4F;
                     
                 }
             }

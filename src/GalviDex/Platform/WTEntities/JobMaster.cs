@@ -106,13 +106,12 @@ namespace GalviDex.Platform.WTEntities
         private bool _AutoUnload;
         #endregion
         /// <summary>
-        /// Only the constructor with a data provider creates this; after the parameterless
-        /// constructor it is null, and FillDataFromSource, DBDelete and ToString would throw.
+        /// Made by every constructor; the parameterless one uses the default data provider.
         /// </summary>
         public SimplestJobStepsList JobSteps; // embedded List of the job steps
         #region konstruktoren
         public JobMaster()
-            : base(null, 0)
+            : this(null, 0)
         {
         }
 

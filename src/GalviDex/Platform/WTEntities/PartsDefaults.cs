@@ -260,7 +260,7 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         private static readonly Lazy<PartsDefaultsCache> instance = new Lazy<PartsDefaultsCache> ( ( ) => new PartsDefaultsCache ( ).LoadData ( ) );
         private readonly Func<PartsDefaults, bool> defaultMatchFunc = pd => true;
-        private readonly Func<PartsDefaults, bool> hiddenMatchFunc = pd => pd.Hidden || !pd.HasValue;
+        private readonly Func<PartsDefaults, bool> hiddenMatchFunc = pd => pd.Hidden || pd.HasValue;
         private readonly Func<PartsDefaults, bool> valueMatchFunc = pd => pd.HasValue;
 
         #endregion Private Fields
@@ -297,6 +297,7 @@ namespace GalviDex.Platform.WTEntities
         public void Add ( PartsDefaults pd )
         {
             sourcePartsDefaultsList.Add ( pd );
+            sourcePartsDefaultsList.DefaultSort ( );
             LoadData ( );
         }
 
@@ -355,6 +356,9 @@ namespace GalviDex.Platform.WTEntities
     /// </summary>
     public class PartsDefaultsTree : WTTree<PartsDefaults>
     {
+        /// <summary>The tree's own node holds the virtual root entry, parent of each field's part entry.</summary>
+        public PartsDefaultsTree ( ) : base ( new PartsDefaults { TreeLevel = PDTREE_LEVEL.ROOT } ) { }
+
         #region Public Methods
 
         /// <summary>About module <see href="https://stackoverflow.com/questions/1486367/an-elegant-way-to-turn-a-list-into-a-tree" />.</summary>

@@ -27,13 +27,15 @@ namespace GalviDex.Platform.WTEntities
         protected MasksSub FMasksSub {
             get
             {
-                // Reloads only when the submask number changed; clearing the number keeps the
-                // previously loaded submask.
+                // Reloads only when the submask number changed; clearing the number clears the
+                // submask.
                 if ( _masksSub?.Nr != MasksSubNr ) {
                     if ( MasksSubNr != null ) {
                         _masksSub = new MasksSub ( WTDP, MasksSubNr.Value );
                         _masksSub.FillData ( );
                     }
+                    else
+                        _masksSub = null;
                 }
                 return _masksSub;
             }

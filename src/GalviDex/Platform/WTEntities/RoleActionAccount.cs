@@ -23,8 +23,8 @@ namespace GalviDex.Platform.WTEntities
         #endregion
         #region optims
         /// <summary>
-        /// Public cache for FromAccount; it is built once from AccountNrFrom and is not rebuilt if
-        /// AccountNrFrom changes later.
+        /// Public cache for FromAccount; it is built from AccountNrFrom and rebuilt when
+        /// AccountNrFrom changes.
         /// </summary>
         public Account _FromAccount;
         #endregion
@@ -143,9 +143,9 @@ namespace GalviDex.Platform.WTEntities
         {
             get
             {
-                // The account object is created lazily, once per instance, with Nr taken from
-                // AccountNrFrom.
-                if (_FromAccount == null)
+                // The account object is created lazily, and again when AccountNrFrom changed, with
+                // Nr taken from AccountNrFrom.
+                if (_FromAccount == null || _FromAccount.Nr != AccountNrFrom)
                 {
                     _FromAccount = new Account(this.WTDP);
                     _FromAccount.Nr = AccountNrFrom;

@@ -780,11 +780,13 @@ namespace GalviDex.Platform.WTEntities
 
         /// <summary>
         /// After the base copy preparation, the copy gets a fresh duplo number, tool life, creation
-        /// stamps and tool crib location for the same tool.
+        /// stamps and tool crib location for the same tool. The original's number is forgotten, so
+        /// saving the copy leaves the original's tool list entries alone.
         /// </summary>
         public override void PrepareThisForCopy()
         {
             base.PrepareThisForCopy();
+            this.prevDuploNr = null;
             this.UpdateNewInstance(this.ToolNr);
         }
 

@@ -154,5 +154,30 @@ namespace GalviDex.Tests
                 timer.Dispose();
             }
         }
+
+        [Fact]
+        public void PastOneHundredActionsAReturnIsRefusedAndTheIssueStaysOpen()
+        {
+            User("Ben");
+            wtdp.ExecuteNonQuery("INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo) VALUES (@Type, @Role, @From, @To)",
+                new[] { "@Type", "@Role", "@From", "@To" }, new object[] { (int)WTActionTypes.Return, 2, 2, 1 });
+            var part = new WTPart();
+            part.Load(1);
+            var issue = WTActions.TransStart(Path(1, 2), part.CurrentPart, 3, "out");
+            for (int i = 0; i < 99; i++)
+                wtdp.ExecuteNonQuery("INSERT INTO Actions (TID, State) VALUES (@TID, @State)", new[] { "@TID", "@State" }, new object[] { 100 + i, 1 });
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) => { foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Close(); };
+            timer.Start();
+            try
+            {
+                Assert.Null(WTActions.TransEnd(Path(2, 1), issue, part.CurrentPart, 3, "back"));
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            Assert.Equal(3, Balance(2));
+        }
     }
 }

@@ -40,6 +40,27 @@ namespace GalviDex.Tests
             Assert.True(again.GetOptions("export", "Drawing").Count == 1);
             Directory.Delete(dir, true);
         }
+
+        [Fact]
+        public void AccentedLettersAndEveryOptionOfTheListAreWritten()
+        {
+            var dir = Path.Combine(Path.GetTempPath(), "galvidex-p11-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.Copy(Path.Combine(WTIO.WTApplicationRootDirectory, DrawingXMLConfig.DefaultConfigFileName), Path.Combine(dir, DrawingXMLConfig.ConfigFileName));
+            var config = new DrawingXMLConfig(dir);
+            config.Load(DrawingXMLConfig.ConfigFileName);
+            var options = config.GetOptions("import", "Drawing");
+            options.GetOptionByName("SHANK").Name = "Schaft Fräser";
+            config.Save(options);
+
+            var again = new DrawingXMLConfig(dir);
+            again.Load(DrawingXMLConfig.ConfigFileName);
+            Assert.Equal("CONTOURSHANK", again.GetOptions("import", "Drawing").GetOptionByName("Schaft Fräser")?.Value);
+            Directory.Delete(dir, true);
+
+            var list = new DrawingXMLConfigOptions("Drawing") { new DrawingXMLCuttingMeasurementOption { OptionType = "option", Name = "clength_measurement", CuttingMeasurement = true } };
+            Assert.Equal(@"<option clength_measurement=""true""/>", list.ToXmlString());
+        }
     }
 
     [Collection("data")]

@@ -137,9 +137,10 @@ namespace GalviDex.Platform
                     // The whole content of the view is replaced with the options as serialized.
                     node.InnerXml = drawingOptionsList.ToXmlString();
                 }
-                // The file is written back as ASCII with four-space indentation.
-                using (XmlTextWriter writer = new XmlTextWriter(Path.Combine(WTPath, ConfigFileName), Encoding.ASCII)
-                         {Formatting = Formatting.Indented, Indentation = 4})
+                // The file is written back as ASCII with four-space indentation; characters outside
+                // ASCII are written as character references.
+                using (XmlWriter writer = XmlWriter.Create(Path.Combine(WTPath, ConfigFileName),
+                         new XmlWriterSettings {Encoding = Encoding.ASCII, Indent = true, IndentChars = "    "}))
                 {
                     xmlDoc.Save(writer);
                     writer.Close();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security;
 using System.Text;
 using System.Xml.XPath;
 
@@ -70,9 +71,8 @@ namespace GalviDex.Platform {
       StringBuilder res = new StringBuilder();
 
       foreach (DrawingXMLConfigOption option in this) {
-        // Subclass instances are skipped here because the two blocks below write the optimize and
-        // layer ones; a DrawingXMLCuttingMeasurementOption is written by none of the three passes.
-        if (option.GetType().IsSubclassOf(typeof(DrawingXMLConfigOption)))
+        // Optimize and layer options are skipped here because the two blocks below write them.
+        if (option is DrawingXMLConfigOptimizeOption || option is DrawingXMLConfigLayerOption)
           continue;
         else
           res.Append(option.XmlNodeString);
@@ -149,13 +149,12 @@ namespace GalviDex.Platform {
 
 
     /// <summary>
-    /// Name and Value are not escaped, so a quote or angle bracket in them ends up as it is in the
-    /// XML.
+    /// Value is escaped, so an ampersand, quote or angle bracket in it stays part of the value.
     /// </summary>
     public virtual string XmlNodeString {
       get {
         return String.Format(@"<{0} {1}=""{2}""/>",
-                             OptionType, Name, Value);
+                             OptionType, Name, SecurityElement.Escape(Value));
       }
     }
 
@@ -195,7 +194,7 @@ namespace GalviDex.Platform {
     public override string XmlNodeString {
       get {
         return String.Format(@"<{0} name=""{1}"" target_layer=""{2}""/>",
-                             OptionType, Name, Value);
+                             OptionType, SecurityElement.Escape(Name), SecurityElement.Escape(Value));
       }
     }
   }
@@ -242,7 +241,7 @@ namespace GalviDex.Platform {
         // it's supposed, that this object is part in a bigger context
         // (there is generated a whole 'Optimize'-node inside DrawingXMLConfig)!
         return String.Format(@" {0}=""{1}""",
-                             Name, Value);
+                             Name, SecurityElement.Escape(Value));
       }
     }
 

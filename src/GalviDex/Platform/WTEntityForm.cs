@@ -73,10 +73,11 @@ namespace GalviDex.Platform
             CurrentEntityChanged += new EventHandler<WTDataBoundEventArgs>(WTEntityForm_CurrentEntityChanged);
             // isNCForm is virtual and read from the base constructor, so an override must not
             // depend on fields that the subclass constructor sets.
+            // The handler is kept so that Dispose takes it off the static event again.
             if (!isNCForm)
-                WTLicense.WTLicenseChanged += new WTLicense.WTLicenseChangedEventHandler((Lic) => { this.SafeInvoke(d => d.LicenseChanged(Lic)); });
+                WTLicense.WTLicenseChanged += wtLicenseChanged = new WTLicense.WTLicenseChangedEventHandler((Lic) => { this.SafeInvoke(d => d.LicenseChanged(Lic)); });
             else
-                WTLicense.NCLicenseChanged += new WTLicense.NCLicenseChangedEventHandler((Lic) => { this.SafeInvoke(d => d.LicenseChanged(Lic)); });
+                WTLicense.NCLicenseChanged += ncLicenseChanged = new WTLicense.NCLicenseChangedEventHandler((Lic) => { this.SafeInvoke(d => d.LicenseChanged(Lic)); });
             wtMasterDataFooter.PrevButtonClick += new EventHandler( wtMasterDataFooter_PrevButtonClick );
             wtMasterDataFooter.NextButtonClick += new EventHandler( wtMasterDataFooter_NextButtonClick );
             wtMasterDataFooter.SWinButtonClick += new EventHandler( wtMasterDataFooter_SWinButtonClick );
@@ -84,6 +85,16 @@ namespace GalviDex.Platform
             Text = "WTEntityForm";
 
             InEntityPreviewMode = false;
+        }
+
+        private WTLicense.WTLicenseChangedEventHandler wtLicenseChanged;
+        private WTLicense.NCLicenseChangedEventHandler ncLicenseChanged;
+
+        protected override void Dispose(bool disposing)
+        {
+            WTLicense.WTLicenseChanged -= wtLicenseChanged;
+            WTLicense.NCLicenseChanged -= ncLicenseChanged;
+            base.Dispose(disposing);
         }
 
         private void LicenseChanged(WTKeyLicense newLicenseStatus)
@@ -179,13 +190,13 @@ namespace GalviDex.Platform
                   )
                 {
                     // Example: with 35 references, "..." goes in at index 20 and "Total:" at index
-                    // 21, with a count of 36 because "..." is already inserted; GetRange then
-                    // keeps 22 rows.
+                    // 21, with a count of 35 (the "..." row already inserted is not counted);
+                    // GetRange then keeps 22 rows.
                     if (list.Count > maxListCountWithBoxToScroll)
                     {
                         list.Insert(maxListCountWithBoxToScroll, "...");
                         list.Insert(maxListCountWithBoxToScroll+1, 
-                            ZendaViaLang.GetMsgSafe(33, "Total:") + list.Count);
+                            ZendaViaLang.GetMsgSafe(33, "Total:") + (list.Count - 1));
                         list = list.GetRange(0, maxListCount);
                     }
                     WTForms.ShowInfoMessageBox(displayedValueFieldName + ":\n" + string.Join("\n", list.ToArray()), null);
@@ -738,11 +749,10 @@ namespace GalviDex.Platform
 
         protected void CloseAllSearchForms(bool clearList = true)
         {
-            // An index loop is used because closing a form can raise Hidden, which removes that
-            // form from searchForms during the loop and can make it skip the next entry.
-            for (int i = 0; i < searchForms.Count; i++)
+            // A copy of the list is walked because closing a form can raise Hidden, which removes
+            // that form from searchForms during the loop.
+            foreach (Form f in searchForms.ToList())
             {
-                Form f = searchForms[i];
                 if (f != null && !f.Disposing && !f.IsDisposed)
                 {
                     f.Close();

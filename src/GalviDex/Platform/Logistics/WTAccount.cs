@@ -290,6 +290,7 @@ namespace GalviDex.Platform.Logistics
                     // The follow-up action keeps the address and commission number of the original
                     // action and carries no Debit of its own.
                     action = ActionBase.GetNewInstance(RAA.AccountNrFrom, RAA.AccountNrTo, Action.AddressNr, Action, WTActionStates.Active, null, RAA.ActionType, Text, Value, 0);
+                    if (action == null) return null;
                     action.CommissionNr = Action.CommissionNr;
                     action.DBInsert();
                     break;

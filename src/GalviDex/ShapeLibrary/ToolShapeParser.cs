@@ -271,20 +271,26 @@ namespace GalviDex.ShapeLibrary
             Holder = new List<GEOEntity>();
             Shaft = new ShankGeoList();
             Tool = new List<GEOEntity>();
-            while (strReader.Peek() >= 0)
+            try
             {
-                String elem = strReader.ReadLine();
-                if (elem.Equals("ENDEntity"))
+                while (strReader.Peek() >= 0)
                 {
-                    parseElement(element);
-                    element = new List<string>();
-                }
-                else
-                {
-                    element.Add(elem);
+                    String elem = strReader.ReadLine();
+                    if (elem.Equals("ENDEntity"))
+                    {
+                        parseElement(element);
+                        element = new List<string>();
+                    }
+                    else
+                    {
+                        element.Add(elem);
+                    }
                 }
             }
-            strReader.Close();
+            finally
+            {
+                strReader.Close();
+            }
         }
         /// <summary>
         /// The caller's list is kept by reference as Tool, not copied. Segments with a cut type of
@@ -459,7 +465,8 @@ namespace GalviDex.ShapeLibrary
                     {
                         cuttingPoints = ShapeGroups[i] as CutGeoList;
                         // A cutter at key 1 has no shank before it. The shank then starts with a
-                        // line rising from the axis to the cutter's end.
+                        // line rising from the axis to the cutter's end, and goes on with the
+                        // shank after the cutter.
                         if (!ShapeGroups.ContainsKey(i - 1))
                         {
                             tempShank = new ShankGeoList();
@@ -468,6 +475,7 @@ namespace GalviDex.ShapeLibrary
                             l3.endPoint = ShapeGroups[i].EndGeo.endPoint;
                             tempShank.Add(l3);
                             shankGeos.AddRange(tempShank);
+                            lastShankGeo = ShapeGroups[i + 1] as ShankGeoList;
                         }
                         else
                         {
@@ -578,7 +586,7 @@ namespace GalviDex.ShapeLibrary
                 GEOEntity startLine = GEOEntity.NewShankLine();
                 startLine.startPoint = new Point(Shaft.StartGeo.p1x, 0);
                 startLine.endPoint = Shaft.StartGeo.startPoint;
-                Shaft.Add(startLine);
+                Shaft.Insert(0, startLine);
             }
         }
         /// <summary>
@@ -632,15 +640,15 @@ namespace GalviDex.ShapeLibrary
             {
                 // Integer and enum fields must appear in the block, or a KeyNotFoundException is
                 // thrown. Other fields are optional. Keys are matched against the field name in
-                // upper case.
+                // upper case, whatever the culture, as GEOWriter writes them.
                 if (fieldInfo.FieldType.Name.Equals("Int32") || fieldInfo.FieldType.IsEnum)
                 {
-                    fieldInfo.SetValue(ge, Convert.ToInt32(curElement[fieldInfo.Name.ToUpper()]));
+                    fieldInfo.SetValue(ge, Convert.ToInt32(curElement[fieldInfo.Name.ToUpperInvariant()]));
                 }
                 else
                 {
-                    if (curElement.ContainsKey(fieldInfo.Name.ToUpper()))
-                        fieldInfo.SetValue(ge, curElement[fieldInfo.Name.ToUpper()]);
+                    if (curElement.ContainsKey(fieldInfo.Name.ToUpperInvariant()))
+                        fieldInfo.SetValue(ge, curElement[fieldInfo.Name.ToUpperInvariant()]);
                 }
             }
             // ISCUT 1 means cutter, 2 shank and 3 holder. Zero-length segments are left out of the
@@ -746,8 +754,8 @@ namespace GalviDex.ShapeLibrary
             }
             removeLines.ForEach(r => Geos.Remove(r));
             removeLines.Clear();
-            // lastLine still holds the last segment from the first pass, so the first segment here
-            // is compared against it.
+            // The first segment has no segment before it.
+            lastLine = null;
             foreach (GEOEntity line in Geos)
             {
                 if (lastLine != null)
@@ -920,8 +928,8 @@ namespace GalviDex.ShapeLibrary
                         {
                             //Linien kombinieren
                             line.p1y = last.p1y;
-                            if (Cutter.Contains(line)) { removelastAndCurrent_CuttingLines.Add(line); }
-                            else { removelastAndCurrent_ShankLines.Add(line); }
+                            if (Cutter.Contains(last)) { removelastAndCurrent_CuttingLines.Add(last); }
+                            else { removelastAndCurrent_ShankLines.Add(last); }
                         }
                     }
                 }

@@ -91,11 +91,12 @@ namespace GalviDex.TORVILIA
        
 
         /// <summary>
-        /// Direction does not matter: A-&gt;B equals B-&gt;A when layer and type also match.
+        /// Direction does not matter: A-&gt;B equals B-&gt;A when layer and type also match. An
+        /// entity without end points, a point, equals only itself.
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj is DXFGeomertyEntitiy)
+            if (obj is DXFGeomertyEntitiy && StartPoint != null && (obj as DXFGeomertyEntitiy).StartPoint != null)
             {
                 DXFGeomertyEntitiy gomtry = obj as DXFGeomertyEntitiy;
                 if ((StartPoint.Equals(gomtry.StartPoint) && EndPoint.Equals(gomtry.EndPoint) ||(StartPoint.Equals(gomtry.EndPoint) && EndPoint.Equals(gomtry.StartPoint))) && gomtry.layer == this.layer && gomtry.type == this.type)
@@ -111,7 +112,7 @@ namespace GalviDex.TORVILIA
         /// </summary>
         public override int GetHashCode()
         {
-            return StartPoint.GetHashCode() + EndPoint.GetHashCode();
+            return StartPoint == null ? base.GetHashCode() : StartPoint.GetHashCode() + EndPoint.GetHashCode();
         }
     }
     class DxfPoint : DXFGeomertyEntitiy
@@ -178,7 +179,7 @@ namespace GalviDex.TORVILIA
         }
         public override string ToString()
         {
-            return string.Format("{0} {1} {2} {3}",this.StartPoint,this.EndPoint,this.layer.name,this.type);
+            return string.Format("{0} {1} {2} {3}",this.StartPoint,this.EndPoint,this.layer?.name,this.type);
         }
 
     }
@@ -203,14 +204,14 @@ namespace GalviDex.TORVILIA
         }
 
         /// <summary>
-        /// Angles are in degrees. For example, radius 10 from 0 to 90 gives 2*10*pi*90/360 =
-        /// 15.708.
+        /// Angles are in degrees, counter-clockwise from StartAngle to EndAngle. For example,
+        /// radius 10 from 0 to 90 gives 2*10*pi*90/360 = 15.708, and from 350 to 10 a span of 20.
         /// </summary>
         public double length
         {
             get
             {
-                return 2.0 * Math.Abs(this.Radius) * 3.1415926535897931 * Math.Abs(this.EndAngle - this.StartAngle) / 360.0;
+                return 2.0 * Math.Abs(this.Radius) * 3.1415926535897931 * (this.EndAngle - this.StartAngle + (this.EndAngle < this.StartAngle ? 360 : 0)) / 360.0;
             }
         }
 
@@ -254,9 +255,10 @@ namespace GalviDex.TORVILIA
                 {
                     this.StartAngle = GeomCalculations.Atand(this.StartPoint.Y - this.CenterPoint.Y, this.StartPoint.X - this.CenterPoint.X);
                     this.EndAngle = GeomCalculations.Atand(this.EndPoint.Y - this.CenterPoint.Y, this.EndPoint.X - this.CenterPoint.X);
-                    // Keeps StartAngle <= EndAngle, which the length formula relies on when the
-                    // span does not cross zero.
-                    if (this.EndAngle < this.StartAngle)
+                    // A normal pointing down mirrors the arc, which then runs clockwise from
+                    // StartPoint to EndPoint; its counter-clockwise span runs from the end point's
+                    // angle to the start point's.
+                    if (this.Normal.Z < 0)
                     {
                         double lvalue = this.EndAngle;
                         this.EndAngle = this.StartAngle;
@@ -266,8 +268,9 @@ namespace GalviDex.TORVILIA
             }
         }
         /// <summary>
-        /// Unlike DxfLine, this swaps point references, not coordinates. Afterwards the angles are
-        /// put back in ascending order.
+        /// Unlike DxfLine, this swaps point references, not coordinates. The counter-clockwise span
+        /// stays; an end angle below the start angle is then raised by a full turn, so the angles
+        /// ascend.
         /// </summary>
         public override void Reverse()
         {
@@ -276,14 +279,12 @@ namespace GalviDex.TORVILIA
             this.EndPoint = lstartPoint;
             if (EndAngle < StartAngle)
             {
-                double lvalue = StartAngle;
-                this.StartAngle = this.EndAngle;
-                this.EndAngle = lvalue;
+                this.EndAngle += 360;
             }
         }
         public override string ToString()
         {
-            return string.Format("{0} {1} center {2} rad {3} {4} {5}", this.StartPoint, this.EndPoint,this.CenterPoint,this.Radius,this.layer.name, this.type);
+            return string.Format("{0} {1} center {2} rad {3} {4} {5}", this.StartPoint, this.EndPoint,this.CenterPoint,this.Radius,this.layer?.name, this.type);
         }
 
 

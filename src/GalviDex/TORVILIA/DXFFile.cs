@@ -31,64 +31,70 @@ namespace GalviDex.TORVILIA
             {
                 bool f_IsInSection = false;
                 // The reader is a field so the section readers below continue from the same
-                // position; it is closed only after the outer loop ends.
+                // position; it is closed when the outer loop ends or a read throws.
                 sr = File.OpenText(Filename);
-                while (sr.Peek() >= 0)
+                try
                 {
-                    // Each step consumes two lines; a file with an odd line count hands a null
-                    // value to the last code.
-                    string TempId = sr.ReadLine();
-                    string TempText = sr.ReadLine();
-                    // A code line that is not an integer throws here and stops the whole read.
-                    int DxfId = Convert.ToInt32(TempId);
-                    switch (DxfId)
+                    while (sr.Peek() >= 0)
                     {
-                        case 0:
-                            switch (TempText.ToUpper())
-                            {
-                                case "EOF": break;
-                                case "SECTION": f_IsInSection = true; break;
-                            }
-                            break;
-                        case 2:
-                            // A section name is acted on only right after a SECTION marker, so
-                            // name codes elsewhere at top level are ignored.
-                            if (f_IsInSection == true)
-                            {
+                        // Each step consumes two lines; a file with an odd line count hands a null
+                        // value to the last code.
+                        string TempId = sr.ReadLine();
+                        string TempText = sr.ReadLine();
+                        // A code line that is not an integer throws here and stops the whole read.
+                        int DxfId = Convert.ToInt32(TempId);
+                        switch (DxfId)
+                        {
+                            case 0:
                                 switch (TempText.ToUpper())
                                 {
-                                    case "EOF": continue;
-                                    case "HEADER":
-                                        // Sections that are not needed are skipped line by line up
-                                        // to ENDSEC, without pairing codes and values.
-                                        skipUntilEnd("ENDSEC");
-                                        f_IsInSection = false;
-                                        break;
-                                    case "TABLES":
-                                        ReadTables();
-                                        f_IsInSection = false;
-                                        break;
-                                    case "BLOCKS":
-                                        skipUntilEnd("ENDSEC");
-                                        f_IsInSection = false;
-                                        break;
-                                    case "ENTITIES":
-                                        ReadEntities();
-                                        f_IsInSection = false;
-                                        break;
+                                    case "EOF": break;
+                                    case "SECTION": f_IsInSection = true; break;
                                 }
-                            }
-                            break;
+                                break;
+                            case 2:
+                                // A section name is acted on only right after a SECTION marker, so
+                                // name codes elsewhere at top level are ignored.
+                                if (f_IsInSection == true)
+                                {
+                                    switch (TempText.ToUpper())
+                                    {
+                                        case "EOF": continue;
+                                        case "HEADER":
+                                            // Sections that are not needed are skipped line by line up
+                                            // to ENDSEC, without pairing codes and values.
+                                            skipUntilEnd("ENDSEC");
+                                            f_IsInSection = false;
+                                            break;
+                                        case "TABLES":
+                                            ReadTables();
+                                            f_IsInSection = false;
+                                            break;
+                                        case "BLOCKS":
+                                            skipUntilEnd("ENDSEC");
+                                            f_IsInSection = false;
+                                            break;
+                                        case "ENTITIES":
+                                            ReadEntities();
+                                            f_IsInSection = false;
+                                            break;
+                                    }
+                                }
+                                break;
+                        }
                     }
                 }
-                sr.Close();
+                finally
+                {
+                    sr.Close();
+                }
             }
         }
 
         private void ReadEntities()
         {
-            // Stays null until the first POINT, LINE or ARC, so a layer code before any of these
-            // throws, while coordinate codes are dropped.
+            // Null until the first POINT, LINE or ARC and for every other entity type, so the
+            // codes of those entities are dropped.
             DXFGeomertyEntitiy CurrentEntity = null;
             bool NegativeRadius = false; double TempValue = 0;
 
@@ -105,18 +111,17 @@ namespace GalviDex.TORVILIA
                         NegativeRadius = false;
                         switch (TempText.ToUpper())
                         {
-                            // Entity types other than these three keep CurrentEntity on the
-                            // previous entity, so their codes may overwrite its fields.
                             case "POINT": CurrentEntity = Entities.Add(new DxfPoint()); break;
                             case "LINE": CurrentEntity = Entities.Add(new DxfLine()); break;
                             case "ARC": CurrentEntity = Entities.Add(new DxfArc()); break;
                             case "ENDSEC": return;
+                            default: CurrentEntity = null; break;
                         }
                         break;
                     case 8:
-                        // GetLayer returns null for a name missing from the layer table, leaving
-                        // the entity without a layer.
-                        CurrentEntity.layer = Layers.GetLayer(TempText);
+                        // A name missing from the layer table is added to the layers, as the
+                        // entity names it.
+                        if (CurrentEntity != null) CurrentEntity.layer = Layers.GetLayer(TempText) ?? Layers.AddLayer(TempText);
                         break;
                     case 10: //X value of 1st Point
                         TempValue = DXFUtilities.ConvertToDouble(TempText);

@@ -16,11 +16,11 @@ namespace GalviDex.TORVILIA
         }
 
         /// <summary>
-        /// The new layer is only returned, not added to the list.
+        /// Adds a new layer of that name at the end of the list and returns it.
         /// </summary>
         public DXFLayer AddLayer(string name)
         {
-            return new DXFLayer() { name = name };
+            return AddLayer(new DXFLayer() { name = name });
         }
 
         public DXFLayer AddLayer(string name, int Before)

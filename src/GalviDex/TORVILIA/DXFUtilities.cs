@@ -359,12 +359,12 @@ namespace GalviDex.TORVILIA
             // result.
             double minDistancefound = 1000;
 
-            // The first profile is added up front. If a profile is picked as the nearest match it
-            // is added again, and the outer loop also later visits profiles that were already
-            // merged.
+            // The first profile is added up front; each search then starts from the end of the
+            // profile merged last, until no profile is left within reach.
             result.AddRange(profiles[0].Entities);
 
-            foreach (DXFProfile searchProfile in profiles)
+            DXFProfile searchProfile = profiles[0];
+            while (searchProfile != null)
             {
                 if (tmpProfiles.Count == 0)
                     break;
@@ -397,7 +397,9 @@ namespace GalviDex.TORVILIA
                         else
                         {
                             minDistancefound = dist1;
-                            lineProfiles.EndPoint = profileEndPoint;
+                            // A copy, as reversing the profile below moves the coordinates of its
+                            // line end points.
+                            lineProfiles.EndPoint = new GeomPoint(profileEndPoint.X, profileEndPoint.Y, profileEndPoint.Z);
                             lineProfiles.layer = entityLast.layer;
                         }
 
@@ -406,6 +408,7 @@ namespace GalviDex.TORVILIA
                 }
 
                 minDistancefound = 1000;
+                searchProfile = profileFound;
 
                 if (profileFound != null)
                 {

@@ -49,10 +49,11 @@ namespace GalviDex.TORVILIA
                 result.ea = GeomCalculations.Deg2Rad(arc1.EndAngle);
 
                 GeomPoint ptTemp = new GeomPoint();
-                // The point at the mean angle lies on the arc only when EndAngle >= StartAngle.
-                // For example, 350° to 10° gives 180°, which is on the opposite side.
-                ptTemp.X = result.midPoint.x + Math.Abs(result.rad) * GeomCalculations.CosD((arc1.EndAngle + arc1.StartAngle) / 2);
-                ptTemp.Y = result.midPoint.y + Math.Abs(result.rad) * GeomCalculations.SinD((arc1.EndAngle + arc1.StartAngle) / 2);
+                // The point at the mean angle; a span crossing 0°, e.g. 350° to 10°, turns it by
+                // half a circle, to 0°, so that it lies on the arc.
+                double meanAngle = (arc1.EndAngle + arc1.StartAngle) / 2 + (arc1.EndAngle < arc1.StartAngle ? 180 : 0);
+                ptTemp.X = result.midPoint.x + Math.Abs(result.rad) * GeomCalculations.CosD(meanAngle);
+                ptTemp.Y = result.midPoint.y + Math.Abs(result.rad) * GeomCalculations.SinD(meanAngle);
 
                 result.pointOnArc = ConvertToPoint(ptTemp);
 

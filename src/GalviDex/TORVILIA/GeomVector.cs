@@ -48,15 +48,20 @@ namespace GalviDex.TORVILIA
                 return null;
             }
 
-            if (IsSame(Vector2, tolerance) == true)
+            // Directions are compared, so both vectors are taken at unit length.
+            GeomVector cVector1 = Clone();
+            cVector1.Normalize();
+            cVector2 = Vector2.Clone();
+            cVector2.Normalize();
+
+            if (cVector1.IsSame(cVector2, tolerance) == true)
             {
                 return null;
             }
 
-            cVector2 = Vector2.Clone();
             cVector2.Reverse();
 
-            if (IsSame(cVector2, tolerance) == true)
+            if (cVector1.IsSame(cVector2, tolerance) == true)
             {
                 return null;
             }

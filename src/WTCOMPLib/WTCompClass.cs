@@ -41,7 +41,7 @@ namespace WTCOMPLib {
 
 	/// <summary>
 	/// The connection point is looked up on the first subscription and released again when the last
-	/// sink is removed.
+	/// sink is removed or the provider is disposed.
 	/// </summary>
 	internal sealed class _IWTCompEvents_EventProvider
 		: _IWTCompEvents_Event,
@@ -170,6 +170,30 @@ namespace WTCOMPLib {
 
         public void Dispose()
         {
+            bool hasWriteLock = false;
+            try
+            {
+                Monitor.Enter(this, ref hasWriteLock);
+                // Sinks still advised are unadvised and the connection point is released, as when
+                // the last handler is removed.
+                if (this.m_ConnectionPoint != null)
+                {
+                    foreach (_IWTCompEvents_SinkHelper sinkHelper in this.m_aEventSinkHelpers)
+                    {
+                        this.m_ConnectionPoint.Unadvise(sinkHelper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+            finally
+            {
+                if (hasWriteLock)
+                {
+                    Monitor.Exit(this);
+                }
+            }
             System.GC.SuppressFinalize(this);
         }
     }

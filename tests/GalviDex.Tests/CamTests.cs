@@ -215,6 +215,20 @@ namespace GalviDex.Tests
         }
 
         [Fact]
+        public void C4_AToolOfAMappedNewClassKeepsItsNXTypeInTheFeeds()
+        {
+            File.WriteAllText(Path.Combine(dir, "NXConfiguration.xml"),
+                "<NXConfiguration><Setting name='CustomToolPath'>mappings</Setting></NXConfiguration>");
+            File.WriteAllText(Path.Combine(dir, "mappings", "NXNY01.xml"),
+                "<FieldMapping T='02' ST='01' UGT='01' UGST='01'><Field name='User-1'>'NY'</Field></FieldMapping>");
+            using (var wtdp = new WTOleDbDataProvider(db))
+                wtdp.ExecuteNonQuery("UPDATE Classes SET Comment = @A WHERE Nr = @B", new[] { "@A", "@B" }, new object[] { "/UGNY01", 101 });
+            Assert.Equal(0, Run("/T", "101", "/Q"));
+            Assert.Equal("NY", Tools("metric")["101"]["User-1"]);
+            Assert.Equal(new[] { "01", "01" }, Rows("mat/FEEDS_SPEEDS.DAT").Select(r => r[2]));
+        }
+
+        [Fact]
         public void C5_HolderRowsAndFormSegmentsFollowFromTheDrawnOutline()
         {
             Assert.Equal(0, Run("/T", "103", "/Q"));
@@ -223,6 +237,15 @@ namespace GalviDex.Tests
             Assert.Equal(new[] { "0|7.0000|0.0000", "1|12.0000|1.5708", "2|65.0000|1.5708" },
                 Rows("metric/SEGMENTED_TOOL_DATABASE.DAT").Select(r => string.Join("|", r[4], r[5], r[6])));
             Assert.True(File.Exists(Path.Combine(dir, "models", "103.geo")));
+        }
+
+        [Fact]
+        public void C5_ShapesAreDrawnIntoAModelsFolderWhosePathHasASpace()
+        {
+            string models = Path.Combine(dir, "my models");
+            Directory.CreateDirectory(models);
+            Assert.Equal(0, Run("/UM", models, "/T", "103", "/Q"));
+            Assert.True(File.Exists(Path.Combine(models, "103.dxf")));
         }
     }
 }

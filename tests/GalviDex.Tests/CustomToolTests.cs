@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using GalviDex.Base;
 using GalviDex.WTCAMInterface.CustomTool;
@@ -69,6 +70,23 @@ namespace GalviDex.Tests
         public void StringsAreJoinedAndIifPicksByItsComparison(string formula, string expected)
         {
             Assert.Equal(expected, Eval(formula));
+        }
+
+        [Fact]
+        public void AByteFieldIsANumber()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "galvidex-byte-" + Guid.NewGuid().ToString("N") + ".mdb");
+            DataFixture.MakeDb(path, "schema.sql");
+            using (var bytes = new WTOleDbDataProvider(path))
+            {
+                // Jet's Byte type; the stand-in gives a TINYINT column as System.Byte.
+                bytes.ExecuteNonQuery("ALTER TABLE Tools ADD COLUMN Grade TINYINT");
+                bytes.ExecuteNonQuery("INSERT INTO Tools (Nr, Grade) VALUES (@A, @B)", new[] { "@A", "@B" }, new object[] { 901, 3 });
+                var interpreter = new CustomToolInterpreter(bytes, 901, new PartData(901, 1), new PartData(901, 1), new PartData(902, 2));
+                Assert.True(interpreter.Parse("OBRETIX(Tools.Grade) * 2"));
+                Assert.Equal(6.0, interpreter.result.Value);
+            }
+            File.Delete(path);
         }
 
         [Theory]

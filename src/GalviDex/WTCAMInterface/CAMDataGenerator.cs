@@ -1080,6 +1080,17 @@ namespace GalviDex.WTCAMInterface
             }
 
             /// <summary>
+            /// The NX type code of the wrapped class, written as OPERTYPE of the feed/speed rows.
+            /// </summary>
+            public override string UGT
+            {
+                get
+                {
+                    return origToolInstance.UGT;
+                }
+            }
+
+            /// <summary>
             /// Only valid once customDataReader is set. ProcessCustomMappings assigns it right
             /// after construction.
             /// </summary>
@@ -4723,9 +4734,8 @@ namespace GalviDex.WTCAMInterface
             /// </summary>
             public void Write(String folder, PartParameterData partData)
             {
-                StreamWriter writer = new StreamWriter(Path.Combine(folder, FileName), false, Encoding.Default);
-                writer.WriteLine(formatRow(GetFieldList(partData), GetValues(partData)));
-                writer.Close();
+                using (StreamWriter writer = new StreamWriter(Path.Combine(folder, FileName), false, Encoding.Default))
+                    writer.WriteLine(formatRow(GetFieldList(partData), GetValues(partData)));
             }
 
         }

@@ -969,6 +969,9 @@ namespace GalviDex.WTCAMInterface
             ProcessStartInfo psi = new ProcessStartInfo();
             psi.FileName = ShapeExePath;
             psi.WorkingDirectory = IFDataGenerator.UserModelsPath;
+            // The folder goes in quotes, so a path with spaces stays one argument; trailing
+            // backslashes are doubled, so they don't escape the closing quote.
+            string modelsArg = "\"" + System.Text.RegularExpressions.Regex.Replace(UserModelsPath, @"\\+$", "$0$0") + "\"";
 
             try
             {
@@ -987,11 +990,12 @@ namespace GalviDex.WTCAMInterface
                         // tools marked Transferred.
                         if (td.generateShape || !File.Exists(shapePath))
                         {
-                            psi.Arguments = "/T " + td.Nr + " /" + ext.ToUpperInvariant() + " /P " + UserModelsPath;
+                            psi.Arguments = "/T " + td.Nr + " /" + ext.ToUpperInvariant() + " /P " + modelsArg;
                             // Waits at most 10 seconds per tool and then moves on. If the shape
                             // program is still running, the file check in UpdateCAMToolsTable may
                             // not find the file yet.
-                            Process.Start(psi).WaitForExit(10000);
+                            using (Process shape = Process.Start(psi))
+                                shape.WaitForExit(10000);
                         }
                         UpdateCAMToolsTable(shapePath, td.Nr);
                         p++;
@@ -1016,12 +1020,13 @@ namespace GalviDex.WTCAMInterface
                         psi.Arguments = "/M " + WTCAMInterfaceApp.parsedArgs.machine;
                         break;
                 }
-                psi.Arguments += " /" + ext.ToUpperInvariant() + " /P " + UserModelsPath + " /SHOWPROGRESS" + (WTCAMInterfaceApp.Ignore_TransferredFlag ? " /ITF" : "");
+                psi.Arguments += " /" + ext.ToUpperInvariant() + " /P " + modelsArg + " /SHOWPROGRESS" + (WTCAMInterfaceApp.Ignore_TransferredFlag ? " /ITF" : "");
                 psi.Arguments += " /CAMID " + CAMID;
 
                 // Waits with no time limit here, unlike the 10 second wait per tool. One call
                 // draws every tool of the tool, list or machine.
-                Process.Start(psi).WaitForExit();
+                using (Process shape = Process.Start(psi))
+                    shape.WaitForExit();
 
                 foreach (toolDataContainer td in WTTools)
                 {

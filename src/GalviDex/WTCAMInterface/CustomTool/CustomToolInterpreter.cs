@@ -16,10 +16,9 @@ namespace GalviDex.WTCAMInterface.CustomTool
     {
         public ExpressionResult result;
         /// <summary>
-        /// Static, so every instance shares the provider last passed to a constructor. A new
-        /// interpreter replaces it for all others.
+        /// The provider passed to the constructor; the fields of this interpreter read through it.
         /// </summary>
-        public static WTDataProvider wtdp;
+        public WTDataProvider wtdp;
 
         private Parser parser = new Parser();
 

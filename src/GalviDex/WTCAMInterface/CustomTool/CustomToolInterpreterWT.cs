@@ -58,11 +58,11 @@ namespace GalviDex.WTCAMInterface.CustomTool
                     case TypeCode.Object:
                     case TypeCode.DBNull:
                     case TypeCode.Char:
-                    case TypeCode.SByte:
-                    case TypeCode.Byte:
                         return false;
                     // Boolean counts as numeric, so a yes/no field converts to 1 or 0.
                     case TypeCode.Boolean:
+                    case TypeCode.SByte:
+                    case TypeCode.Byte:
                     case TypeCode.Int16:
                     case TypeCode.UInt16:
                     case TypeCode.Int32:

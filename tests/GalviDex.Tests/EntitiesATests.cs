@@ -184,6 +184,32 @@ namespace GalviDex.Tests
         }
 
         [Fact]
+        public void APurchaseEndsWithAFollowUpOfNoneAndTheBookedPriceBecomesThePartsPrice()
+        {
+            User("Ben");
+            wtdp.ExecuteNonQuery("INSERT INTO Accounts VALUES (5, 2, 'Ordered', 1)");
+            wtdp.ExecuteNonQuery("INSERT INTO RoleActionAccounts (ActionTypeNr, UserRoleId, AccountNrFrom, AccountNrTo) VALUES (@Type, @Role, @From, @To)",
+                new[] { "@Type", "@Role", "@From", "@To" }, new object[] { (int)WTActionTypes.Purchase, 2, 5, 1 });
+            var part = new WTPart();
+            part.Load(1);
+            var purchase = WTActions.TransStart(Path(5, 1), part.CurrentPart, 10, "order", 5f);
+            // A refusal shows a message box; a timer closes it.
+            var timer = new Timer { Interval = 300 };
+            timer.Tick += (s, e) => { foreach (var form in Application.OpenForms.Cast<Form>().ToList()) form.Close(); };
+            timer.Start();
+            try
+            {
+                WTActions.TransEnd(Path(5, 1), purchase, part.CurrentPart);
+            }
+            finally
+            {
+                timer.Dispose();
+            }
+            part.Load(1);
+            Assert.Equal(5f, part.CurrentPart.Price);
+        }
+
+        [Fact]
         public void PastOneHundredActionsAReturnIsRefusedAndTheIssueStaysOpen()
         {
             User("Ben");

@@ -322,14 +322,11 @@ namespace GalviDex.TORVILIA
                     // Same test as diffXPt > 0.
                     if (profTmp.Entities[profTmp.Entities.Count - 1].EndPoint.X > profTmp.Entities[0].StartPoint.X)
                     {
-                        // Reverses the list order and swaps the end points of each entity. Arc
-                        // angles are left as they are.
+                        // Reverses the list order and each entity, an arc with its angles.
                         profTmp.Entities.Reverse();
                         foreach (DXFGeomertyEntitiy entity in profTmp.Entities)
                         {
-                            GeomPoint tmpPoint = entity.StartPoint;
-                            entity.StartPoint = entity.EndPoint;
-                            entity.EndPoint = tmpPoint;
+                            entity.Reverse();
                         }
                     }
                 }

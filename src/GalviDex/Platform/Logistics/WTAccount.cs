@@ -279,9 +279,9 @@ namespace GalviDex.Platform.Logistics
 
             RoleActionAccount RAA = RoleActionAccount.CurrentRoleActionAccount;
             Part.FillData(false); //Daten vom Part holen
-            // A Value of 0 on the original action marks the end of a purchase; a purchase type is
-            // accepted only in that case and books no new action.
-            bool isPurchaseEnd = Action.Value == 0;
+            // A follow-up Value of 0 marks the end of a purchase; a purchase type is accepted only
+            // in that case and books no new action.
+            bool isPurchaseEnd = Value == 0;
             switch (RAA.ActionType)
             {
                 case WTActionTypes.Purchase: if (!isPurchaseEnd) { WTForms.ShowInfoMessageBox("Unzulässiger ActionType"); return null; } break;

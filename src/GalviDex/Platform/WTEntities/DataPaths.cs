@@ -413,11 +413,11 @@ namespace GalviDex.Platform.WTEntities
                         File.Copy(fromFilePath, toFilePath);
                 }
             }
-            catch (IOException)
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
             {
-                // Any IO failure, including a missing default file, is rethrown as one IOException
-                // with a localised message that lists the folder and every file, not only the file
-                // that failed.
+                // Any IO failure or denied write, including a missing default file, is rethrown as
+                // one IOException with a localised message that lists the folder and every file,
+                // not only the file that failed.
                 throw new IOException(string.Format(
                     WTLanguage.GetInstance("OBRETIX", false).GetMsgSafe(328, "The directory \n{0}\n isn't writeable and some configuration files are missing. Please copy following files manually from the LanriNor installation directory:\n{1}"),
                     Path.Combine(WTDataPaths.FileServerPath, "Conf"),

@@ -73,7 +73,7 @@ namespace GalviDex.Platform.WTEntities
         {
             // Only entries with a tool-list tool whose copy's location, or that location's parent,
             // has location type 3, and only jobs with status between 31 and 69.
-            using ( var table = WTDataProvider.WTDP.OpenDataTable ( @"SELECT ToolDuplos.Id AS DuploId, Jobs.Id AS JobId FROM Jobs INNER JOIN (((Locations AS CurLocation INNER JOIN ToolDuplos ON CurLocation.LocationId = ToolDuplos.CurLoc) INNER JOIN JobDuplos ON ToolDuplos.Id = JobDuplos.DuploId) INNER JOIN Locations AS UpLocationOfCurLocation ON CurLocation.UpLocationId = UpLocationOfCurLocation.LocationId) ON Jobs.Id = JobDuplos.JobId WHERE NOT (JobDuplos.ToolListTool IS NULL) AND (CurLocation.LocationTypeId = 3 OR UpLocationOfCurLocation.LocationTypeId = 3) AND Jobs.Status>30 AND Jobs.Status<70" ) ) {
+            using ( var table = WTDataProvider.WTDP.OpenDataTable ( @"SELECT ToolDuplos.Id AS DuploId, Jobs.Id AS JobId FROM Jobs INNER JOIN (((Locations AS CurLocation INNER JOIN ToolDuplos ON CurLocation.LocationId = ToolDuplos.CurLoc) INNER JOIN JobDuplos ON ToolDuplos.Id = JobDuplos.DuploId) LEFT JOIN Locations AS UpLocationOfCurLocation ON CurLocation.UpLocationId = UpLocationOfCurLocation.LocationId) ON Jobs.Id = JobDuplos.JobId WHERE NOT (JobDuplos.ToolListTool IS NULL) AND (CurLocation.LocationTypeId = 3 OR UpLocationOfCurLocation.LocationTypeId = 3) AND Jobs.Status>30 AND Jobs.Status<70" ) ) {
                 foreach (DataRow row in table.Rows )
                     yield return new JobDuplos ( ) { DuploId = row.Field<int> ( "DuploId" ), JobId = row.Field<int> ( "JobId" ) };
             }

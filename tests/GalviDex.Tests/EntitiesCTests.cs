@@ -12,15 +12,27 @@ namespace GalviDex.Tests
 {
     public class DrawingOptionsTests
     {
-        [Fact]
-        public void DrawingOptionsAreWrittenToWTCompXmlAndReadBack()
+        /// <summary>A new folder holding a copy of the default drawing options file.</summary>
+        private static string CopyOfDefault()
         {
             var dir = Path.Combine(Path.GetTempPath(), "galvidex-p11-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             File.Copy(Path.Combine(WTIO.WTApplicationRootDirectory, DrawingXMLConfig.DefaultConfigFileName), Path.Combine(dir, DrawingXMLConfig.ConfigFileName));
+            return dir;
+        }
 
+        private static DrawingXMLConfig Loaded(string dir)
+        {
             var config = new DrawingXMLConfig(dir);
             config.Load(DrawingXMLConfig.ConfigFileName);
+            return config;
+        }
+
+        [Fact]
+        public void DrawingOptionsAreWrittenToWTCompXmlAndReadBack()
+        {
+            var dir = CopyOfDefault();
+            var config = Loaded(dir);
             var options = config.GetOptions("import", "Drawing");
             Assert.Equal("scale=1 join=true tolerance=0.01 0=CONTOUR CUT=CUT NOCUT=NOCUT SHANK=CONTOURSHANK",
                 string.Join(" ", options.ConvertAll(o => o.Name + "=" + o.Value)));
@@ -29,8 +41,7 @@ namespace GalviDex.Tests
             config.CuttingMeasurement = true;
             config.Save(options);
 
-            var again = new DrawingXMLConfig(dir);
-            again.Load(DrawingXMLConfig.ConfigFileName);
+            var again = Loaded(dir);
             var read = again.GetOptions("import", "Drawing");
             Assert.True(again.CuttingMeasurement);
             Assert.Equal(options.Count, read.Count);
@@ -44,17 +55,13 @@ namespace GalviDex.Tests
         [Fact]
         public void AccentedLettersAndEveryOptionOfTheListAreWritten()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "galvidex-p11-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            File.Copy(Path.Combine(WTIO.WTApplicationRootDirectory, DrawingXMLConfig.DefaultConfigFileName), Path.Combine(dir, DrawingXMLConfig.ConfigFileName));
-            var config = new DrawingXMLConfig(dir);
-            config.Load(DrawingXMLConfig.ConfigFileName);
+            var dir = CopyOfDefault();
+            var config = Loaded(dir);
             var options = config.GetOptions("import", "Drawing");
             options.GetOptionByName("SHANK").Name = "Schaft Fräser";
             config.Save(options);
 
-            var again = new DrawingXMLConfig(dir);
-            again.Load(DrawingXMLConfig.ConfigFileName);
+            var again = Loaded(dir);
             Assert.Equal("CONTOURSHANK", again.GetOptions("import", "Drawing").GetOptionByName("Schaft Fräser")?.Value);
             Directory.Delete(dir, true);
 

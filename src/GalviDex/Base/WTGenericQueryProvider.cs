@@ -118,18 +118,16 @@ namespace GalviDex.Base {
 	
 			int i;
 
-			List<string> blearn = this.wtdp.GetColumnsByType(tableName, dataColumnCriteria);
-			string[] s1 = new string[blearn.Count];
+			List<string> columns = this.wtdp.GetColumnsByType(tableName, dataColumnCriteria);
+			string[] sizeTerms = new string[columns.Count];
 
-			for (i = 0; i < blearn.Count; i++) {
-				s1[i] = string.Format(S_BuildBLOBSizeSQLString_token_tpl, blearn[i]);
+			for (i = 0; i < columns.Count; i++) {
+				sizeTerms[i] = string.Format(S_BuildBLOBSizeSQLString_token_tpl, columns[i]);
 			}
 
-			var bname1 = string.Join("+", s1);
+			var sizeSum = string.Join("+", sizeTerms);
 
-			var bname = string.Format(sql, bname1);
-		
-			return bname;
+			return string.Format(sql, sizeSum);
 		
 		}
 
@@ -151,9 +149,7 @@ namespace GalviDex.Base {
 		/// </summary>
 		public string GetQueryByPropertyName(string propName) {
 			try {
-				var query = Reflection.GetFieldOrPropertyValueByName(this, propName);
-
-				return Convert.ToString(query);
+				return Convert.ToString(Reflection.GetFieldOrPropertyValueByName(this, propName));
 
 			} catch (WTItemNotFoundException ) {
 				throw new WTDataException("{0} hasn't found the requested query '{1}'", this.GetType().Name, propName);

@@ -221,20 +221,20 @@ namespace GalviDex.Base
 
         protected void WriteSettingList(WTDataProvider wtdp, int AppUserId, List<string> settingList, STypeChar settingType)
         {
-            object xObj = null;
+            object settingValue = null;
             string optionalUserDepFilter = UserDependent ? string.Format(" AND AppUserId = {0}", AppUserId) : string.Empty;
 
             foreach (var settingName in settingList)
             {
                 try
                 {
-                    xObj = GetSetting(settingName);
+                    settingValue = GetSetting(settingName);
                 }
                 catch
                 {
-                    xObj = null;
+                    settingValue = null;
                 }
-                if (xObj == null)
+                if (settingValue == null)
                 {
                     wtdp.ExecuteNonQuery(GetDeleteQuery(settingName) + optionalUserDepFilter);
                 }
@@ -243,7 +243,7 @@ namespace GalviDex.Base
                     using (var ds = wtdp.OpenDataset(GetSelectQuery(settingName, settingType) + optionalUserDepFilter))
                         wtdp.ExecuteNonQuery(
                             GetUpdateOrInsertQuery(settingName, settingType, AppUserId, !ds.IsEmpty(), optionalUserDepFilter),
-                            new[] {"@SettingVal"}, new object[] {xObj});
+                            new[] {"@SettingVal"}, new object[] {settingValue});
                 }
             }
         }

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 using System.Linq;
 
 
-namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
+namespace GalviDex.Base
 {
 	/// <summary>
 	/// ORM class for easy to use master - dependent datagridview frames. The releation is parent (master) - child (dependent) between objects. The class represent the behavoir and deatils of the master.
@@ -449,13 +449,13 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 			}
 			catch (WTDataBoundException)
 			{
-				log.Debug("FillData() failed for {0}", Diag.OleDbCommand2String(SelectCommand));
+				log.Debug("FillData() failed for {0}", Diag.DbCommand2String(SelectCommand));
 				throw;
 			}
 			catch (Exception e)
 			{
 				log.Debug("FillData() failed for {0}\n\tInner exception:\n\t{1}\n\tcaused by: {2}",
-					Diag.OleDbCommand2String(SelectCommand), e.Message, this.ToString());
+					Diag.DbCommand2String(SelectCommand), e.Message, this.ToString());
 				throw new WTDataBoundException(GetType().Name + ": An error while getting an active entity has occured", e);
 			}
 		}
@@ -638,7 +638,7 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 			{
 				throw new WTDataBoundException(
 					string.Format("DBUpdate() failed for {0}\n\tInner exception:\n\t{1}",
-						Diag.OleDbCommand2String(UpdateCommand), e.Message
+						Diag.DbCommand2String(UpdateCommand), e.Message
 					), e);
 			}
 			// A successful update clears Changed; when no row matched, the object stays changed,
@@ -687,8 +687,8 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 		/// </summary>
 		public virtual void DBDeleteAll()
 		{
-			DbCommand DeleteCommand = WTDP.GetCommand("DELETE FROM " + TableName + ";");
-			DeleteCommand.ExecuteNonQuery();
+			DbCommand deleteAllCommand = WTDP.GetCommand("DELETE FROM " + TableName + ";");
+			deleteAllCommand.ExecuteNonQuery();
 		}
 
 		// no abstracts in static methods
@@ -741,7 +741,7 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 			catch (Exception e)
 			{
 				throw new WTDataBoundException(string.Format("DBInsert() failed for {0}\n\tInner exception:\n\t{1}"
-					, Diag.OleDbCommand2String(InsertCommand), e.Message), e);
+					, Diag.DbCommand2String(InsertCommand), e.Message), e);
 			}
 			return res;
 		}
@@ -852,26 +852,26 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 														string filter
 														)
 		{
-			IHasBLOBMember ths = (IHasBLOBMember)this;
+			IHasBLOBMember blobMember = (IHasBLOBMember)this;
 
 			// 256000 is the byte limit passed on; rows whose BLOB exceeds it are returned.
 			using (WTDataSet wtds = WTDataSet.BLOBLenDataSet(WTDP
 					, TableName
 					, BLOBName
-					, ths.BLOBDescriptionName1
-					, ths.BLOBDescriptionName2
+					, blobMember.BLOBDescriptionName1
+					, blobMember.BLOBDescriptionName2
 					, 256000
 					, filter
 			))
 			{
 				if (!wtds.IsEmpty())
 				{
-					if (ths.DisplayingOfAllBLOBEntriesRequested())
+					if (blobMember.DisplayingOfAllBLOBEntriesRequested())
 					{
 						foreach (DataRow drow in wtds.GetRows())
 						{
 							// Listing stops as soon as the user declines to see more records.
-							if (!ths.DisplayOneBLOBEntry(drow))
+							if (!blobMember.DisplayOneBLOBEntry(drow))
 								break;
 						}
 					}
@@ -902,13 +902,13 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 		/// <returns></returns>
 		public virtual bool DisplayOneBLOBEntry(DataRow drow)
 		{
-			IHasBLOBMember ths = (IHasBLOBMember)this;
+			IHasBLOBMember blobMember = (IHasBLOBMember)this;
 			WTLanguage wtl = WTLanguage.GetInstance("WTT", false);
 
 			return (WTForms.ShowResultMessageBox(string.Format("{0}: {1}/{2}\n\n{3}"
 				, TableName
-				, WTDataProvider.GetFieldValue<string>(drow, ths.BLOBDescriptionName1)
-				, WTDataProvider.GetFieldValue<string>(drow, ths.BLOBDescriptionName2)
+				, WTDataProvider.GetFieldValue<string>(drow, blobMember.BLOBDescriptionName1)
+				, WTDataProvider.GetFieldValue<string>(drow, blobMember.BLOBDescriptionName2)
 				, wtl.GetMsgSafe(92, "Display more records?")
 
 			),
@@ -1121,7 +1121,7 @@ namespace GalviDex.Base   // file: GalviDex_Base/WTDataBound.cs
 			}
 		}
 
-		public static string OleDbCommand2String(DbCommand cmd)
+		public static string DbCommand2String(DbCommand cmd)
 		{
 			return string.Format("Query \"{0}\"\n\tparametrized with\n\t\"{1}\"",
 				 cmd.CommandText, QueryParametersValuesAsString(cmd));

@@ -64,8 +64,7 @@ namespace GalviDex.Base
                 // BeginInvoke followed by EndInvoke blocks the calling thread until the call has
                 // run on the owning thread and gives back its result.
                 var asyncResult = isi.BeginInvoke(call, new object[] { isi });
-                var result = (TResult)(isi.EndInvoke(asyncResult));
-                return result;
+                return (TResult)isi.EndInvoke(asyncResult);
             }
             else
             {

@@ -247,9 +247,8 @@ namespace GalviDex.Base
             {
                 //Load the Windows state from Database
                 Size sNew = WTForms.GetSavedWindowSize(Application.ProductName, this);
-                var sOld = Size;
                 // Size is assigned only when it differs, to avoid needless resize and layout work.
-                if (!sOld.Equals(sNew)) Size = sNew;
+                if (!Size.Equals(sNew)) Size = sNew;
 
                 FormWindowState wsMaxStateNew = WTForms.GetSavedMaxWindowState(Application.ProductName, this);
                 if (WindowState != wsMaxStateNew) WindowState = wsMaxStateNew;
@@ -553,8 +552,8 @@ namespace GalviDex.Base
 
         public static void enableControlByStateAndRight(Control ctrl, RevisionStates state = RevisionStates.Unrevisioned, bool enabled = true)
         {
-            // Only states with a value below 2 stay editable, and only when enabled is true.
-            bool enable = enabled && (int)state < 2;
+            // Only states below Release stay editable, and only when enabled is true.
+            bool enable = enabled && state < RevisionStates.Release;
             ctrl.Lock(!enable);
         }
 

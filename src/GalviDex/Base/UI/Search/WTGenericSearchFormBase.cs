@@ -128,7 +128,7 @@ namespace GalviDex.Base.UI.Search
         }
 
         /// <summary>Makes the row step rows away current and hands it out to be shown (DataChanged) and as a move (NextOrPrevClicked).</summary>
-        private void Move(int step)
+        private void MoveCurrentRow(int step)
         {
             if (!dgv_Entities.IsItemSelected) return;
             int index = dgv_Entities.CurrentRow.Index + step;
@@ -140,12 +140,12 @@ namespace GalviDex.Base.UI.Search
 
         public override void goPrev()
         {
-            Move(-1);
+            MoveCurrentRow(-1);
         }
 
         public override void goNext()
         {
-            Move(1);
+            MoveCurrentRow(1);
         }
 
         private void InitializeComponent()

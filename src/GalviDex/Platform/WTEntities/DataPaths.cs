@@ -304,9 +304,9 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         public static void InitAll(int workstationId)
         {
-            var lentr = WTLanguage.GetDefaultInstance().GetEntry("DB", "DataPaths", FSPDPName, true);
-            if (!string.IsNullOrEmpty(lentr.Caption))
-                FileServerPH = lentr.Caption;
+            var languageEntry = WTLanguage.GetDefaultInstance().GetEntry("DB", "DataPaths", FSPDPName, true);
+            if (!string.IsNullOrEmpty(languageEntry.Caption))
+                FileServerPH = languageEntry.Caption;
             else
                 FileServerPH = FSPDPName;
             // The square brackets mark the placeholder inside stored paths, so RealPath only
@@ -437,7 +437,7 @@ namespace GalviDex.Platform.WTEntities
             // own, apart from InitAll.
             local = local.Init();
 
-            var batch2 = new DataPaths[]
+            var batch = new DataPaths[]
              {
                  #region LOCAL
                 new DataPaths { WTDP = wtdp, UpNr = local.NrAsInt, Pos = 1, DPName = "Export", WorkstationId = workstationId },
@@ -446,7 +446,7 @@ namespace GalviDex.Platform.WTEntities
                  #endregion
              };
 
-            foreach (var dps in batch2)
+            foreach (var dps in batch)
             {
                 dps.IsDataPath = true;
                 dps.Init();

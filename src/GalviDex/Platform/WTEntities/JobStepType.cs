@@ -223,11 +223,11 @@ namespace GalviDex.Platform.WTEntities
         public int GetNextStep()
         {
             // Loads the master to get its JobType; an undefined JobType falls back to easy.
-            JobMaster myJob = new JobMaster(WTDP, JobMasterId);
-            myJob.FillData(true);
+            JobMaster jobMaster = new JobMaster(WTDP, JobMasterId);
+            jobMaster.FillData(true);
             JTNr jobtype = JTNr.easy;
-            if (Enum.IsDefined(typeof(JTNr), myJob.JobType))
-                jobtype = myJob.JobType;
+            if (Enum.IsDefined(typeof(JTNr), jobMaster.JobType))
+                jobtype = jobMaster.JobType;
             return GetNextStep((int)jobtype, JobStep);
         }
 

@@ -177,12 +177,12 @@ namespace GalviDex.Platform.WTEntities
                 if (dtActions.Rows.Count > 0) // noch von Aktionen referenziert
                 {
                     // Builds one "(UserRoleId=n)" term per role of the user, to be joined with OR.
-                    System.Collections.Generic.IEnumerable<string> appuserroles = from au in appUser.AppUserRoles
+                    System.Collections.Generic.IEnumerable<string> roleConditions = from au in appUser.AppUserRoles
                                                                                   select String.Format("(UserRoleId={0})", au.UserRoleId);
                     using (DataTable dtRolesOk = WTDP.OpenDataTable(
                         string.Format("SELECT RoleActionAccounts.Nr FROM RoleActionAccounts WHERE (ActionTypeNr={0}) AND (AccountNrTo={1}) AND (AccountNrFrom={2}) AND ({3})"
                             , ActionTypeNr, AccountNrTo, AccountNrFrom
-                            , String.Join(" OR ", appuserroles.ToArray()))
+                            , String.Join(" OR ", roleConditions.ToArray()))
                         ))
                     {
                         // Deletion is refused only when exactly one permission for the triple
@@ -224,8 +224,8 @@ namespace GalviDex.Platform.WTEntities
                 if (Int32.TryParse(previousSibling.Length >= 2 ? previousSibling.Substring(previousSibling.Length - 2) : "", out lastCaptionNr))
                     return defaultCaption + " " + (lastCaptionNr + 1).ToString("00");
                 // If the last caption has no numeric end, MAX(Nr)+1 is used as the suffix instead.
-                return defaultCaption + " " + ((Int32)(WTDP.OpenDataTable(
-                    "SELECT MAX(Nr) AS MaxNr FROM RoleActionAccounts").Rows[0].Field<int>("MaxNr") + 1));
+                return defaultCaption + " " + (WTDP.OpenDataTable(
+                    "SELECT MAX(Nr) AS MaxNr FROM RoleActionAccounts").Rows[0].Field<int>("MaxNr") + 1);
             }
             catch (Exception ex)
             {

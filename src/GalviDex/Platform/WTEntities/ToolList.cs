@@ -199,9 +199,9 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         public static int? GetNrByIdent(string ident, int? excludeNr = null)
         {
-            var where = "SELECT TOP 1 Nr FROM ToolLists WHERE Ident=@ident"
+            var sql = "SELECT TOP 1 Nr FROM ToolLists WHERE Ident=@ident"
                       + (excludeNr == null ? "" : string.Format(" AND Nr<>{0}", excludeNr));
-            using (DataTable dt = WTApplication.WTDP.OpenDataTable(where, new string[] { "@ident" }, new object[] { ident }))
+            using (DataTable dt = WTApplication.WTDP.OpenDataTable(sql, new string[] { "@ident" }, new object[] { ident }))
                 return dt.Rows.Count == 0 ? null : (int?)dt.Rows[0]["Nr"];
         }
 

@@ -55,7 +55,7 @@ namespace GalviDex.Platform.WTEntities
                     if (Int32.TryParse(previousSibling.Length >= 2 ? previousSibling.Substring(previousSibling.Length - 2) : "", out lastCaptionNr))
                         return defaultAccountCaption + " " + (lastCaptionNr + 1).ToString("00");
                     else
-                        return defaultAccountCaption + " " + ((Int32)(Convert.ToInt32(wtdp.ExecuteScalar("SELECT MAX(Nr) FROM Accounts"))) + 1);
+                        return defaultAccountCaption + " " + (Convert.ToInt32(wtdp.ExecuteScalar("SELECT MAX(Nr) FROM Accounts")) + 1);
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace GalviDex.Platform.WTEntities
         {
             // GetScalarAsInt is given 0 as its fallback, so for an empty table the first TID
             // becomes 1.
-            return WTDataProvider.WTDP.GetScalarAsInt(string.Format("SELECT Max(TID) FROM Actions;"), 0);
+            return WTDataProvider.WTDP.GetScalarAsInt("SELECT Max(TID) FROM Actions;", 0);
         }
 
         [DBFieldInt(DefaultValue = null)]

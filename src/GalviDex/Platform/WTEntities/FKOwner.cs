@@ -134,7 +134,7 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         public virtual void SetNewKeys(Int16? masterOwnerNr)
         {
-            SetNewKeys((IHasOwner)this, masterOwnerNr);
+            SetNewKeys(this, masterOwnerNr);
             OName = owner.OName;
         }
 
@@ -161,13 +161,13 @@ namespace GalviDex.Platform.WTEntities
                         // numbering uses the full Int16 range upward. With no row of the owner,
                         // MAX gives one row holding Null.
                         if (data.IsEmpty() || data.GetFieldValue("maxNr") == DBNull.Value)
-                            owned.NrAsInt = -32768;
+                            owned.NrAsInt = Int16.MinValue;
                         else
                         {
                             int max = data.GetFieldValue<int>("maxNr");
                             // A MAX of 32767 means the Int16 range for this owner is used up.
-                            if (max == 32767)
-                                throw new ArgumentOutOfRangeException("Nr", (Int16)32767, String.Format("Number of parts for requested owner({0}) reached its limit", masterOwnerNr));
+                            if (max == Int16.MaxValue)
+                                throw new ArgumentOutOfRangeException("Nr", Int16.MaxValue, String.Format("Number of parts for requested owner({0}) reached its limit", masterOwnerNr));
                             owned.NrAsInt = (max + 1);
                         }
                     }

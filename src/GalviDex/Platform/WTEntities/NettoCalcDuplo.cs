@@ -247,8 +247,7 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         public object Clone()
         {
-            var tmpClone = this.MemberwiseClone();
-            return tmpClone;
+            return this.MemberwiseClone();
         }
 
         private RequiredPartsList requiredParts;

@@ -803,10 +803,9 @@ namespace GalviDex.Platform.WTEntities
         /// </summary>
         public static object GetDuploIdByToolNr(WTDataProvider wtdp, int toolNr)
         {
-            var id = wtdp.ExecuteScalar("SELECT Id FROM ToolDuplos WHERE ToolNr=@toolNr",
+            return wtdp.ExecuteScalar("SELECT Id FROM ToolDuplos WHERE ToolNr=@toolNr",
                 new[] {"@toolNr"},
                 new object[] {toolNr});
-            return id;
         }
 
         /// <summary>

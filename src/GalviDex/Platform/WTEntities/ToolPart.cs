@@ -742,16 +742,14 @@ namespace GalviDex.Platform.WTEntities
             {
                 // Only the ToolParts columns are written; the joined Parts and Owner columns are
                 // read-only for this entity.
-                string fields = "PartID, Nbr, How, AdjDMVal, AdjZVal, AdjArcVal, AdjXVal";
-                return fields;
+                return "PartID, Nbr, How, AdjDMVal, AdjZVal, AdjArcVal, AdjXVal";
             }
 
             protected override string GetInsertFieldsAsString()
             {
                 // Inserts add the key columns Pos and ToolNr, which updates leave out because they
                 // identify the row.
-                string fields = GetUpdateFieldsList() + ", Pos, ToolNr";
-                return fields;
+                return GetUpdateFieldsList() + ", Pos, ToolNr";
             }
         }
 

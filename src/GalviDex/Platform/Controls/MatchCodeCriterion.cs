@@ -51,7 +51,7 @@ namespace GalviDex.Platform.Controls
             // add-on rules.
             if (!instance.ToolMatchNone)
             {
-                var ss = new List<string>();
+                var sizeConditions = new List<string>();
 
                 // Rows with Adapter = 0 pass whatever the machine is. Rows with an adapter must
                 // carry the machine's match code in MatchM1.
@@ -60,15 +60,15 @@ namespace GalviDex.Platform.Controls
 
                 // Rows with AddOn or MeasurePoint set pass the size check regardless of their
                 // codes.
-                ss.Add("(AddOn <> 0) OR (MeasurePoint <> 0)");
-                if (instance.ToolDirectionC) ss.Add(MatchCodesCFilter(  instance.ToolMatchC1, instance.ToolMatchCMode1, instance.ToolMatchCMin1, instance.ToolMatchCMax1, 
+                sizeConditions.Add("(AddOn <> 0) OR (MeasurePoint <> 0)");
+                if (instance.ToolDirectionC) sizeConditions.Add(MatchCodesCFilter(  instance.ToolMatchC1, instance.ToolMatchCMode1, instance.ToolMatchCMin1, instance.ToolMatchCMax1, 
                                                                         instance.ToolMatchC2, instance.ToolMatchCMode2, instance.ToolMatchCMin2, instance.ToolMatchCMax2, 
                                                                         instance.ToolMatchC3, instance.ToolMatchCMode3, instance.ToolMatchCMin3, instance.ToolMatchCMax3));
-                else ss.Add(MatchCodesMFilter(instance.ToolMatchM1, instance.ToolMatchMMode1, instance.ToolMatchSize1));
+                else sizeConditions.Add(MatchCodesMFilter(instance.ToolMatchM1, instance.ToolMatchMMode1, instance.ToolMatchSize1));
 
                 // The whole OR group is bracketed so it binds as one AND term after the earlier
                 // clauses.
-                FilterClause += " AND (" + string.Join(" OR ", ss.ToArray()) + ")";
+                FilterClause += " AND (" + string.Join(" OR ", sizeConditions.ToArray()) + ")";
             }
         }
 
@@ -140,7 +140,7 @@ namespace GalviDex.Platform.Controls
         /// </summary>
         private string MatchCodesMFilter(int? M1, short MMode1, float Size1)
         {
-            List<string> ss = new List<string>();
+            List<string> conditions = new List<string>();
 
             string sSize1 = Size1.ToStr();
 
@@ -151,12 +151,12 @@ namespace GalviDex.Platform.Controls
                 // "(10<=MatchCMax2) AND (10>=MatchCMin2)".
                 string sCond = "(NOT MatchC{0} IS NULL) AND (MatchC{0} = " + M1.Value + ") AND " +
                                 "((MatchCMode{0} = 1) OR ((MatchCMode{0} = 2) AND (MatchCMin{0} = " + sSize1 + ")) OR ((MatchCMode{0} = 3) AND ((" + sSize1 + "<=MatchCMax{0}) AND (" + sSize1 + ">=MatchCMin{0}))))";
-                for (int l = 1; l <= 3; l++)
+                for (int slot = 1; slot <= 3; slot++)
                 {
-                    ss.Add(string.Format(sCond, l));
+                    conditions.Add(string.Format(sCond, slot));
                 }
 
-                return string.Join(" OR ", ss.ToArray());
+                return string.Join(" OR ", conditions.ToArray());
             }
         }
     }

@@ -73,14 +73,14 @@ namespace GalviDex.Platform.Logistics
             WTActions TransactionsFrom = new WTActions(ActionDirection.FromAccount);
             TransactionsFrom.ConditionAdd("AccountNrFrom=" + AccountNr);
             TransactionsFrom.Load();
-            bool t1 = !(TransactionsFrom.Empty);
+            bool hasActionsFrom = !(TransactionsFrom.Empty);
             WTActions TransactionsTo = new WTActions(ActionDirection.ToAccount);
             TransactionsTo.ConditionAdd("AccountNrTo=" + AccountNr);
             TransactionsTo.Load();
-            bool t2 = !(TransactionsTo.Empty);
+            bool hasActionsTo = !(TransactionsTo.Empty);
             // True as soon as the account appears on either side of any action at the current
             // site.
-            return (t1 || t2);
+            return (hasActionsFrom || hasActionsTo);
         }
     }
 
@@ -236,7 +236,7 @@ namespace GalviDex.Platform.Logistics
             Part.Stock += deltaStock;
             // Type number 6 and site-to-site transfers do not mark the part as used at the source
             // site.
-            if (RAA.ActionTypeNr != 6 && !(RAA.ActionTypeNr == (int)WTActionTypes.Transfer && isSiteTransfer))
+            if (RAA.ActionTypeNr != (int)WTActionTypes.Cancel && !(RAA.ActionTypeNr == (int)WTActionTypes.Transfer && isSiteTransfer))
                 Part.PSUsed = true; /* PartSite flag on Part */
             Part.DBUpdate();
             WTEntityChangeObserver.GetInstance().NotifyPartLogisticsDataChange(Part, Part.PartID, UpdateMode.ById, EntityState.Modified);
@@ -303,7 +303,7 @@ namespace GalviDex.Platform.Logistics
             {
                 // Reduces the open quantity on the original action; for example, a Debit of 10
                 // with a receipt of 4 leaves 6 open.
-                Action.Debit = Action.Debit - Convert.ToInt32(Value);
+                Action.Debit = Action.Debit - Value;
                 Action.DBUpdate();
 
                 Part.Available += Convert.ToInt16(DeltaAvailable(action));

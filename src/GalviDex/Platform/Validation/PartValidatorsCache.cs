@@ -39,9 +39,9 @@ namespace GalviDex.Platform.Validation
             // Cleared first so a reload replaces the set instead of adding duplicates of every
             // rule.
             Clear();
-            var prvAll = new PartValidationList(WTDataProvider.WTDP);
-            prvAll.Load();
-            AddRange(prvAll.Select(pv => new RuleValidator(pv, EvaluatorFabric)));
+            var partValidations = new PartValidationList(WTDataProvider.WTDP);
+            partValidations.Load();
+            AddRange(partValidations.Select(pv => new RuleValidator(pv, EvaluatorFabric)));
         }
 
         public IEnumerable<RuleValidator> GetValidators(string fieldName, object validationContext)

@@ -143,8 +143,7 @@ namespace GalviDex.Platform {
     /// which returns many options, alike.
     /// </summary>
     public virtual DrawingXMLConfigOptions GetOptionsFromXMLNode(XPathNavigator node) {
-      DrawingXMLConfigOption newOption = new DrawingXMLConfigOption(node);
-      return new DrawingXMLConfigOptions("") { newOption };
+      return new DrawingXMLConfigOptions("") { new DrawingXMLConfigOption(node) };
     }
 
 

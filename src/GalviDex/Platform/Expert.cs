@@ -47,8 +47,7 @@ namespace GalviDex.Platform
       // search.
       if (FullFilePath != "")
       {
-        var mydialog = new WTExpertAppLauncher(FullFilePath, "WTExperts.NET");
-        mydialog.LaunchWTApp(string.Format("/entity:{0}", ToolOrPartEntityName), "", "");
+        new WTExpertAppLauncher(FullFilePath, "WTExperts.NET").LaunchWTApp(string.Format("/entity:{0}", ToolOrPartEntityName), "", "");
       }
     }
 

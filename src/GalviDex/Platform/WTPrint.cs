@@ -37,8 +37,7 @@ namespace GalviDex.Platform {
         throw new WTPrintException("Error! WTPrint has not been initialized properly.");
 
       try {
-        var entry = new WTDIDListEntry(null, 0);
-        entry.DBDeleteAll();
+        new WTDIDListEntry(null, 0).DBDeleteAll();
 
         // A string also counts as IEnumerable, so it is walked character by character.
         if (val is IEnumerable)

@@ -35,20 +35,20 @@ namespace GalviDex.Platform.Controls
                 int id = toolDuplo.Field<int>("Id");
                 toolDuplo.SetField("DAction", -1);
                 // loop all calculatedDuplo to find the new diff of the current tooldulo (new tool-in-place)
-                foreach (var calculatedDuplo in CalculatedNetListData.Rows)
+                foreach (DataRow calculatedDuplo in CalculatedNetListData.Rows)
                 {
-                    var newPlace = (calculatedDuplo as DataRow).Field<int>("NewPlace");
-                    var toolNr = (calculatedDuplo as DataRow).Field<int>("ToolNr");
-                    var dAction = (calculatedDuplo as DataRow).Field<int>("DAction");
+                    var newPlace = calculatedDuplo.Field<int>("NewPlace");
+                    var toolNr = calculatedDuplo.Field<int>("ToolNr");
+                    var dAction = calculatedDuplo.Field<int>("DAction");
 
                     // Id 0 never matches, so rows without a place keep the values from the query.
                     if (id != 0 && newPlace == id)
                     {                       
                         toolDuplo.SetField("DAction", dAction);
                         toolDuplo.SetField("CurTool", toolNr);
-                        toolDuplo.SetField("Nr", (calculatedDuplo as DataRow).Field<int>("DuploNr"));
-                        toolDuplo.SetField("ToolDescript", (calculatedDuplo as DataRow).Field<string>("Descript"));
-                        toolDuplo.SetField("ToolSize", (calculatedDuplo as DataRow).Field<int>("Size"));
+                        toolDuplo.SetField("Nr", calculatedDuplo.Field<int>("DuploNr"));
+                        toolDuplo.SetField("ToolDescript", calculatedDuplo.Field<string>("Descript"));
+                        toolDuplo.SetField("ToolSize", calculatedDuplo.Field<int>("Size"));
                         break;
                     }
 

@@ -67,7 +67,7 @@ namespace GalviDex.Platform.Controls
                 int jobType = WTDataProvider.GetFieldValue<int>(row, "JobType");
                 // A JobType that is not defined in JTNr is treated as 1. Characters 1 and 2 of the
                 // raw Status must be digits, for example "X05" gives 5.
-                row["Status"] = GalviDex.Platform.WTProcess.Base.GetStatusText((JTNr)(System.Enum.IsDefined(typeof(JTNr), jobType) ? jobType : 1), 
+                row["Status"] = GalviDex.Platform.WTProcess.Base.GetStatusText((JTNr)(System.Enum.IsDefined(typeof(JTNr), jobType) ? jobType : (int)JTNr.easy), 
                                                                         System.Convert.ToInt32(row["Status"].ToString().Substring(1, 2)), 
                                                                         GalviDex.Platform.WTProcess.COMPLETION.Done);
             }

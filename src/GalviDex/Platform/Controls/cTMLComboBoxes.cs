@@ -269,7 +269,7 @@ namespace GalviDex.Platform.Controls
       /// <param name="matClassNr"></param>
 	 public void SetSelectedValue(int matClassNr)
       {
-          this.SelectedValue = (int)matClassNr;
+          this.SelectedValue = matClassNr;
       }
 
 	#endregion

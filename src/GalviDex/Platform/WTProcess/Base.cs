@@ -18,7 +18,7 @@ namespace GalviDex.Platform.WTProcess {
 
     public static void InitializeStandardTexts() {
       // Language holen mit Übergabe DT + Status
-      foreach (JTNr jt in (JTNr[])Enum.GetValues(typeof(JTNr))) {
+      foreach (JTNr jt in Enum.GetValues(typeof(JTNr))) {
         foreach (int stat in JobStep.JobStepAL) {
           foreach (COMPLETION dt in Enum.GetValues(typeof(COMPLETION))) {
             try {

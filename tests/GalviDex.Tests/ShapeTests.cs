@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GalviDex.Tests
 {
-    /// <summary>S1 (.geo outlines) and S2 (DXF drawing to .geo).</summary>
+    /// <summary>.geo outlines, and DXF drawings converted to .geo.</summary>
     public class ShapeTests
     {
         static string Data(string name)
@@ -135,7 +135,7 @@ namespace GalviDex.Tests
         [Fact]
         public void MergeProfilesBridgesEachProfileFromTheEndOfTheOneBefore()
         {
-            List<DXFGeomertyEntitiy> merged = DXFUtilities.MergeProfiles(new List<DXFProfile> {
+            List<DXFGeometryEntity> merged = DXFUtilities.MergeProfiles(new List<DXFProfile> {
                 Profile(0, 0, -10, 0), Profile(-11, 0, -30, 0), Profile(-10.6, 3, -10.6, 20) });
             Assert.Equal("(-10.6/20)(-10.6/3) (-10.6/3)(-11/0) (-11/0)(-30/0) (-30/0)(-10/0) (-10/0)(0/0)",
                 string.Join(" ", merged.Select(e => e.StartPoint.ToString() + e.EndPoint)));

@@ -22,11 +22,11 @@ namespace GalviDex.ShapeLibrary
             get { return "geo"; }
         }
 
-        public override void WriteToFile(List<GEOEntity> geoEnities)
+        public override void WriteToFile(List<GEOEntity> geoEntities)
         {
             using (file = new StreamWriter(filePath))
             {
-                foreach (GEOEntity ge in geoEnities)
+                foreach (GEOEntity ge in geoEntities)
                 {
                     foreach (FieldInfo fieldInfo in typeof(GEOEntity).GetFields())
                     {

@@ -14,7 +14,7 @@ namespace GalviDex.ShapeLibrary
 		protected StreamWriter file;
 
 		public abstract String FileExtension { get; }
-		public abstract void WriteToFile(List<GEOEntity> geoEnities);
+		public abstract void WriteToFile(List<GEOEntity> geoEntities);
 
         public ShapeWriter(string directory, string fileName)
 		{

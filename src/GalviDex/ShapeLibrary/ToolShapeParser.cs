@@ -407,10 +407,10 @@ namespace GalviDex.ShapeLibrary
                                 // The start point on the axis lies just past the last cutter's
                                 // end. It is 90% of the span from the first cutter's start to the
                                 // last cutter's end, and at least 1e-6.
-                                double deltaTo_Index_0 = Math.Max((lastCutter.EndGeo.p2x - firstCutter.StartGeo.p1x) * -1 * 0.9, 0.000001);
+                                double axisOffset = Math.Max((lastCutter.EndGeo.p2x - firstCutter.StartGeo.p1x) * -1 * 0.9, 0.000001);
                                 GEOEntity g1 = firstCutter.StartGeo;
                                 GEOEntity line = GEOEntity.NewCuttingLine();
-                                line.startPoint = new Point(lastCutter.EndGeo.p2x + deltaTo_Index_0, 0);
+                                line.startPoint = new Point(lastCutter.EndGeo.p2x + axisOffset, 0);
                                 line.endPoint = g1.startPoint;
                                 cuttingPoints.Insert(0, line);
                             }
@@ -514,7 +514,7 @@ namespace GalviDex.ShapeLibrary
                 secondShankGeo = ShapeGroups[index + 1] as ShankGeoList;
                 // The step used to move closing points along the axis is one tenth of the cutter's
                 // horizontal length, and at least 1e-6.
-                double deltaTo_Index_0 = Math.Max(currentCutter.HorizontalLength / 10, 0.000001);
+                double axisOffset = Math.Max(currentCutter.HorizontalLength / 10, 0.000001);
                 GEOEntity g1 = currentCutter.EndGeo;
                 GEOEntity g2 = currentCutter.StartGeo;
                 GEOEntity line = GEOEntity.NewCuttingLine();
@@ -525,13 +525,13 @@ namespace GalviDex.ShapeLibrary
                 // moved back along the chord's slope until it reaches y = 0.
                 if ((g1.endPoint.x - g2.startPoint.x) > 0)
                 {//special-case --> wrong shape - last point is not on the X-Axis! 
-                    delta_x = g1.endPoint.x - (g2.startPoint.x - deltaTo_Index_0);
+                    delta_x = g1.endPoint.x - (g2.startPoint.x - axisOffset);
                     delta_y = (g1.endPoint.y - g2.startPoint.y) / delta_x;
                     line.p2x = line.p2x - g1.endPoint.y / delta_y;
                 }
                 else
-                    if (g2.startPoint.x <= g1.endPoint.x + deltaTo_Index_0)
-                        line.p2x -= deltaTo_Index_0 + deltaTo_Index_0 / 10;
+                    if (g2.startPoint.x <= g1.endPoint.x + axisOffset)
+                        line.p2x -= axisOffset + axisOffset / 10;
                 // Appending at Count has the same effect as Add. The closing line always becomes
                 // the cutter's last segment.
                 currentCutter.Insert(currentCutter.Count, line);
@@ -539,7 +539,7 @@ namespace GalviDex.ShapeLibrary
                 if (firstShankGeo != null)
                 {
                     GEOEntity newStart = GEOEntity.NewCuttingLine();
-                    newStart.startPoint = new Point(line.p2x + deltaTo_Index_0, 0);
+                    newStart.startPoint = new Point(line.p2x + axisOffset, 0);
                     newStart.endPoint = g2.startPoint;
                     currentCutter.Insert(0, newStart);
                     shankPoints.AddRange(firstShankGeo);
@@ -624,7 +624,7 @@ namespace GalviDex.ShapeLibrary
         /// </summary>
         private void parseElement(List<string> elements)
         {
-            String[] line = new string[2];
+            String[] line;
             Dictionary<String, double> curElement = new Dictionary<String, double>();
             GEOEntity ge = new GEOEntity();
             foreach (String curLine in elements)
@@ -676,7 +676,7 @@ namespace GalviDex.ShapeLibrary
         /// the start of the fifth-from-last. Removing twice at Count − 4 drops the two segments
         /// that were at Count − 4 and Count − 3 before the first removal.
         /// </summary>
-        public void straigthenHolderGroove()
+        public void straightenHolderGroove()
         {
             GEOEntity lastLine = Holder[Holder.Count - 3];
             lastLine.p1x = Holder[Holder.Count - 5].p1x;

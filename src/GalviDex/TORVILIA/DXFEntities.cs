@@ -7,14 +7,14 @@ namespace GalviDex.TORVILIA
     /// </summary>
     class DXFEntities
     {
-        public List<DXFGeomertyEntitiy> Entities;
+        public List<DXFGeometryEntity> Entities;
 
         public DXFEntities()
         {
-            Entities = new List<DXFGeomertyEntitiy>();
+            Entities = new List<DXFGeometryEntity>();
         }
 
-        public DXFGeomertyEntitiy Add(DXFGeomertyEntitiy entity)
+        public DXFGeometryEntity Add(DXFGeometryEntity entity)
         {
             Entities.Add(entity);
             return entity;

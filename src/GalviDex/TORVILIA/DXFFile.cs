@@ -95,7 +95,7 @@ namespace GalviDex.TORVILIA
         {
             // Null until the first POINT, LINE or ARC and for every other entity type, so the
             // codes of those entities are dropped.
-            DXFGeomertyEntitiy CurrentEntity = null;
+            DXFGeometryEntity CurrentEntity = null;
             bool NegativeRadius = false; double TempValue = 0;
 
             while (sr.Peek() >= 0)
@@ -222,11 +222,11 @@ namespace GalviDex.TORVILIA
             }
         }
 
-        private void skipUntilEnd(string p)
+        private void skipUntilEnd(string endMarker)
         {
             // The single & always runs both operands, so a line is read before the end-of-stream
             // test; the loop stops on the matching line or at the end of the file.
-            while (!sr.ReadLine().Equals(p, StringComparison.InvariantCultureIgnoreCase) &
+            while (!sr.ReadLine().Equals(endMarker, StringComparison.InvariantCultureIgnoreCase) &
                     !sr.EndOfStream)
             {
             }

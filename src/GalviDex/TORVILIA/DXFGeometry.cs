@@ -47,16 +47,16 @@ namespace GalviDex.TORVILIA
         }
         public override string ToString()
         {
-            return string.Format("({0}/{1})", (object)this.X, (object)this.Y);
+            return string.Format("({0}/{1})", this.X, this.Y);
         }
-        internal void SetXyz(double m_X, double m_Y, double m_Z)
+        internal void SetXyz(double x, double y, double z)
         {
-            this.X = m_X;
-            this.Y = m_Y;
-            this.Z = m_Z;
+            this.X = x;
+            this.Y = y;
+            this.Z = z;
         }
     }
-    abstract class DXFGeomertyEntitiy
+    abstract class DXFGeometryEntity
     {
         public DXFLayer layer;
         protected DXFEntityType type;
@@ -96,10 +96,10 @@ namespace GalviDex.TORVILIA
         /// </summary>
         public override bool Equals(object obj)
         {
-            if (obj is DXFGeomertyEntitiy && StartPoint != null && (obj as DXFGeomertyEntitiy).StartPoint != null)
+            if (obj is DXFGeometryEntity && StartPoint != null && (obj as DXFGeometryEntity).StartPoint != null)
             {
-                DXFGeomertyEntitiy gomtry = obj as DXFGeomertyEntitiy;
-                if ((StartPoint.Equals(gomtry.StartPoint) && EndPoint.Equals(gomtry.EndPoint) ||(StartPoint.Equals(gomtry.EndPoint) && EndPoint.Equals(gomtry.StartPoint))) && gomtry.layer == this.layer && gomtry.type == this.type)
+                DXFGeometryEntity other = obj as DXFGeometryEntity;
+                if ((StartPoint.Equals(other.StartPoint) && EndPoint.Equals(other.EndPoint) ||(StartPoint.Equals(other.EndPoint) && EndPoint.Equals(other.StartPoint))) && other.layer == this.layer && other.type == this.type)
                     return true;
                 return false;
             }
@@ -115,7 +115,7 @@ namespace GalviDex.TORVILIA
             return StartPoint == null ? base.GetHashCode() : StartPoint.GetHashCode() + EndPoint.GetHashCode();
         }
     }
-    class DxfPoint : DXFGeomertyEntitiy
+    class DxfPoint : DXFGeometryEntity
     {
         public GeomPoint Point = new GeomPoint();
         public DxfPoint()
@@ -124,7 +124,7 @@ namespace GalviDex.TORVILIA
         }
     }
 
-    class DxfLine : DXFGeomertyEntitiy
+    class DxfLine : DXFGeometryEntity
     {
         public GeomPoint m_StartPoint = new GeomPoint();
 
@@ -170,12 +170,12 @@ namespace GalviDex.TORVILIA
         /// </summary>
         public override void Reverse()
         {
-            double lstartPointTemp = this.StartPoint.X;
-            double lstartPointYTemp = this.StartPoint.Y;
+            double startX = this.StartPoint.X;
+            double startY = this.StartPoint.Y;
             this.StartPoint.X = this.EndPoint.X;
             this.StartPoint.Y = this.EndPoint.Y;
-            this.EndPoint.X = lstartPointTemp;
-            this.EndPoint.Y = lstartPointYTemp;
+            this.EndPoint.X = startX;
+            this.EndPoint.Y = startY;
         }
         public override string ToString()
         {
@@ -183,7 +183,7 @@ namespace GalviDex.TORVILIA
         }
 
     }
-    class DxfArc : DXFGeomertyEntitiy
+    class DxfArc : DXFGeometryEntity
     {
         public GeomPoint CenterPoint = new GeomPoint();
 
@@ -211,7 +211,7 @@ namespace GalviDex.TORVILIA
         {
             get
             {
-                return 2.0 * Math.Abs(this.Radius) * 3.1415926535897931 * (this.EndAngle - this.StartAngle + (this.EndAngle < this.StartAngle ? 360 : 0)) / 360.0;
+                return 2.0 * Math.Abs(this.Radius) * Math.PI * (this.EndAngle - this.StartAngle + (this.EndAngle < this.StartAngle ? 360 : 0)) / 360.0;
             }
         }
 
@@ -242,11 +242,10 @@ namespace GalviDex.TORVILIA
         public override void transform()
         {
             // Results come back as [0] center, [1] start, [2] end.
-            GeomPoint[] lwcs = new GeomPoint[3];
-            lwcs = DXFUtilities.GetEntityWCSPoints(this);
-            this.CenterPoint = lwcs[0];
-            this.StartPoint = lwcs[1];
-            this.EndPoint = lwcs[2];
+            GeomPoint[] wcsPoints = DXFUtilities.GetEntityWCSPoints(this);
+            this.CenterPoint = wcsPoints[0];
+            this.StartPoint = wcsPoints[1];
+            this.EndPoint = wcsPoints[2];
             // Angles are recomputed from the transformed points only when Normal is not (0,0,1)
             // and not zero. For the default normal the stored angles are kept.
             if (this.Normal.X != 0.0 || this.Normal.Y != 0.0 || this.Normal.Z != 1.0)
@@ -291,7 +290,7 @@ namespace GalviDex.TORVILIA
     }
     class DXFProfile
     {
-        public List<DXFGeomertyEntitiy> Entities = new List<DXFGeomertyEntitiy>();
+        public List<DXFGeometryEntity> Entities = new List<DXFGeometryEntity>();
         public bool closed = false;
 
         public bool ClosedWithXAxis
@@ -331,8 +330,8 @@ namespace GalviDex.TORVILIA
     class NodePointEntity
     {
         public int flag;
-        public DXFGeomertyEntitiy entity;
-        public NodePointEntity(DXFGeomertyEntitiy entity, int flag)
+        public DXFGeometryEntity entity;
+        public NodePointEntity(DXFGeometryEntity entity, int flag)
         {
             this.entity = entity;
             this.flag = flag;

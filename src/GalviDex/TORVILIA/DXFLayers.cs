@@ -25,11 +25,11 @@ namespace GalviDex.TORVILIA
 
         public DXFLayer AddLayer(string name, int Before)
         {
-            DXFLayer TempList = new DXFLayer();
-            TempList.name = name;
+            DXFLayer layer = new DXFLayer();
+            layer.name = name;
             // Before is one-based here: Before 1 inserts at the front.
-            layers.Insert(Before - 1, TempList);
-            return TempList;
+            layers.Insert(Before - 1, layer);
+            return layer;
 
         }
 
@@ -41,12 +41,12 @@ namespace GalviDex.TORVILIA
 
         public DXFLayer AddLayerAfter(string name, int After)
         {
-            DXFLayer TempList = new DXFLayer();
-            TempList.name = name;
+            DXFLayer layer = new DXFLayer();
+            layer.name = name;
             // Inserts right after the zero-based index After; After equal to the last index
             // appends.
-            layers.Insert(After + 1, TempList);
-            return TempList;
+            layers.Insert(After + 1, layer);
+            return layer;
 
         }
 

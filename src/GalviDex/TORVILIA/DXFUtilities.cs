@@ -46,7 +46,7 @@ namespace GalviDex.TORVILIA
         /// Converts every entity in order, with no lead-in line; throws on anything other than a
         /// line or an arc.
         /// </summary>
-        public static List<GEOEntity> GenerateRawGEOEntities(List<DXFGeomertyEntitiy> dxfEntities)
+        public static List<GEOEntity> GenerateRawGEOEntities(List<DXFGeometryEntity> dxfEntities)
         {
             List<GEOEntity> geoEntities = new List<GEOEntity>();
 
@@ -71,14 +71,14 @@ namespace GalviDex.TORVILIA
         /// tolerance of its point, with flag 1 for a start and 2 for an end. Zero-length lines and
         /// arcs are skipped, so they never enter a profile.
         /// </summary>
-        public static List<DXFProfile> SearchForProfiles(List<DXFGeomertyEntitiy> dxfGeomertyEntities, double tolerance)
+        public static List<DXFProfile> SearchForProfiles(List<DXFGeometryEntity> dxfGeometryEntities, double tolerance)
         {
             //search for nodes
             List<NodePoint> nodepoints = new List<NodePoint>();
             GeomPoint startp = null;
             GeomPoint endp = null;
 
-            foreach (DXFGeomertyEntitiy ent in dxfGeomertyEntities)
+            foreach (DXFGeometryEntity ent in dxfGeometryEntities)
             {
                 startp = null;
                 endp = null;
@@ -190,12 +190,9 @@ namespace GalviDex.TORVILIA
             //find all profiles
             List<DXFProfile> profiles = new List<DXFProfile>();
 
-            // bpoints is a snapshot that is never read again.
-            var bpoints = new NodePoint[nodepoints.Count];
             int counter;
             if (nodepoints.Count > 0)
             {
-                nodepoints.CopyTo(bpoints);
                 while (nodepoints.Count > 0)
                 {
                     //first search for cummulative end such as 0 - 10
@@ -234,7 +231,7 @@ namespace GalviDex.TORVILIA
                             break;
                         }
 
-                        DXFGeomertyEntitiy tmpEntity = tmpnode.NodePointEntities[0].entity;
+                        DXFGeometryEntity tmpEntity = tmpnode.NodePointEntities[0].entity;
                         int flag = tmpnode.NodePointEntities[0].flag;
                         // The entity is consumed at this node; SearchForNode then removes its
                         // opposite end from the node it reaches, which becomes the next step of
@@ -324,7 +321,7 @@ namespace GalviDex.TORVILIA
                     {
                         // Reverses the list order and each entity, an arc with its angles.
                         profTmp.Entities.Reverse();
-                        foreach (DXFGeomertyEntitiy entity in profTmp.Entities)
+                        foreach (DXFGeometryEntity entity in profTmp.Entities)
                         {
                             entity.Reverse();
                         }
@@ -337,9 +334,9 @@ namespace GalviDex.TORVILIA
         /// Joins all profiles into one entity list, bridging each gap with a line to the nearest
         /// free end of a remaining profile.
         /// </summary>
-        public static List<DXFGeomertyEntitiy> MergeProfiles(List<DXFProfile> profiles)
+        public static List<DXFGeometryEntity> MergeProfiles(List<DXFProfile> profiles)
         {           
-            List<DXFGeomertyEntitiy> result = new List<DXFGeomertyEntitiy>();
+            List<DXFGeometryEntity> result = new List<DXFGeometryEntity>();
 
             if (profiles.Count == 0)
                 return result;
@@ -350,7 +347,7 @@ namespace GalviDex.TORVILIA
 
             List<DXFProfile> tmpProfiles = new List<DXFProfile>(profiles);
 
-            DxfLine lineProfiles = null;
+            DxfLine bridgeLine = null;
             DXFProfile profileFound = null;
             // Gaps of 1000 or more are never bridged, and such a profile is left out of the
             // result.
@@ -372,8 +369,8 @@ namespace GalviDex.TORVILIA
 
                 foreach (DXFProfile profileToCheck in tmpProfiles)
                 {
-                    DXFGeomertyEntitiy entityFirst = profileToCheck.Entities[0];
-                    DXFGeomertyEntitiy entityLast = profileToCheck.Entities[profileToCheck.Entities.Count - 1];
+                    DXFGeometryEntity entityFirst = profileToCheck.Entities[0];
+                    DXFGeometryEntity entityLast = profileToCheck.Entities[profileToCheck.Entities.Count - 1];
                     GeomPoint profileStartPoint = entityFirst.StartPoint;
                     GeomPoint profileEndPoint = entityLast.EndPoint;
 
@@ -382,22 +379,22 @@ namespace GalviDex.TORVILIA
 
                     if (minDistancefound > Math.Min(dist1, dist2))
                     { 
-                        lineProfiles = new DxfLine();
-                        lineProfiles.StartPoint = searchStartPoint;
+                        bridgeLine = new DxfLine();
+                        bridgeLine.StartPoint = searchStartPoint;
 
                         if (dist1 > dist2)
                         {
                             minDistancefound = dist2;
-                            lineProfiles.EndPoint = profileStartPoint;
-                            lineProfiles.layer = entityFirst.layer;
+                            bridgeLine.EndPoint = profileStartPoint;
+                            bridgeLine.layer = entityFirst.layer;
                         }
                         else
                         {
                             minDistancefound = dist1;
                             // A copy, as reversing the profile below moves the coordinates of its
                             // line end points.
-                            lineProfiles.EndPoint = new GeomPoint(profileEndPoint.X, profileEndPoint.Y, profileEndPoint.Z);
-                            lineProfiles.layer = entityLast.layer;
+                            bridgeLine.EndPoint = new GeomPoint(profileEndPoint.X, profileEndPoint.Y, profileEndPoint.Z);
+                            bridgeLine.layer = entityLast.layer;
                         }
 
                         profileFound = profileToCheck;
@@ -411,15 +408,15 @@ namespace GalviDex.TORVILIA
                 {
                     tmpProfiles.Remove(profileFound);
 
-                    if (lineProfiles.length > 0)
-                        result.Add(lineProfiles);
+                    if (bridgeLine.length > 0)
+                        result.Add(bridgeLine);
                     
                     // Uses the exact Equals overload, without a tolerance. If the bridge ends on
                     // the profile's start, the profile is kept as is; otherwise it is reversed so
                     // the bridge meets its start.
-                    if (!profileFound.Entities[0].StartPoint.Equals(lineProfiles.EndPoint))
+                    if (!profileFound.Entities[0].StartPoint.Equals(bridgeLine.EndPoint))
                     {
-                        profileFound.Entities.ForEach(delegate (DXFGeomertyEntitiy entity)
+                        profileFound.Entities.ForEach(delegate (DXFGeometryEntity entity)
                         {
                             entity.Reverse();
                         });
@@ -522,7 +519,7 @@ namespace GalviDex.TORVILIA
         /// 1 = start
         /// 2 = end
         /// </summary>
-        public static GeomPoint ExtremityPoint(DXFGeomertyEntitiy Entity, short flag)
+        public static GeomPoint ExtremityPoint(DXFGeometryEntity Entity, short flag)
         {
             // Any flag other than 1 or 2 returns null.
             if (flag >= 1 & flag <= 2)
@@ -545,7 +542,7 @@ namespace GalviDex.TORVILIA
         /// foundIndex gets the node's 1-based position, or 0 with a null return when nothing
         /// matches.
         /// </summary>
-        private static NodePoint SearchForNode(ref List<NodePoint> nodepoints, ref DXFGeomertyEntitiy tmpEntity, int p, ref int foundIndex)
+        private static NodePoint SearchForNode(ref List<NodePoint> nodepoints, ref DXFGeometryEntity tmpEntity, int flag, ref int foundIndex)
         {
             int counter = 0;
             int innercounter = 0;
@@ -561,7 +558,7 @@ namespace GalviDex.TORVILIA
                 foreach (NodePointEntity nentity in node.NodePointEntities)
                 {
                     innercounter = innercounter + 1;
-                    if (nentity.entity == tmpEntity && nentity.flag == p)
+                    if (nentity.entity == tmpEntity && nentity.flag == flag)
                     {
                         node.NodePointEntities.RemoveAt(innercounter - 1);
                         foundIndex = counter;
@@ -586,7 +583,7 @@ namespace GalviDex.TORVILIA
         /// Returns an array of five points: [0] is the centre, [1] the start and [2] the end, in
         /// world coordinates. The other slots stay null, and only arcs fill any slot.
         /// </summary>
-        public static GeomPoint[] GetEntityWCSPoints(DXFGeomertyEntitiy Entity)
+        public static GeomPoint[] GetEntityWCSPoints(DXFGeometryEntity Entity)
         {
             GeomVector Normal = null;
             GeomVector Ax = new GeomVector();
@@ -599,17 +596,17 @@ namespace GalviDex.TORVILIA
 
             if (Entity is DxfArc)
             {
-                DxfArc arcArc = Entity as DxfArc;
+                DxfArc arc = Entity as DxfArc;
 
                 // A zero normal is taken as no extrusion, so the points stay in the arc's own XY
                 // plane.
-                bool hasTransformation = !arcArc.Normal.IsZero();
+                bool hasTransformation = !arc.Normal.IsZero();
 
                 //Center
-                pPoint = arcArc.CenterPoint;
+                pPoint = arc.CenterPoint;
                 if (hasTransformation)
                 {
-                    Normal = arcArc.Normal.Clone();
+                    Normal = arc.Normal.Clone();
                     Normal.Normalize();
                     GetOCS(Normal, ref Ax, ref Ay);
                     // Only the centre and the finished end points are transformed. The end points
@@ -623,7 +620,7 @@ namespace GalviDex.TORVILIA
 
                 //Start Point                    
                 ptTemp = new GeomPoint();
-                ptTemp.X = pPoint.X + Math.Abs(arcArc.Radius) * GeomCalculations.CosD(arcArc.StartAngle);
+                ptTemp.X = pPoint.X + Math.Abs(arc.Radius) * GeomCalculations.CosD(arc.StartAngle);
                 // Coordinates within 1e-6 of zero are snapped to exactly 0, so points on the axis
                 // compare cleanly.
                 if (Math.Abs(ptTemp.X) < 1E-06)
@@ -631,7 +628,7 @@ namespace GalviDex.TORVILIA
                     ptTemp.X = 0;
                 }
 
-                ptTemp.Y = pPoint.Y + Math.Abs(arcArc.Radius) * GeomCalculations.SinD(arcArc.StartAngle);
+                ptTemp.Y = pPoint.Y + Math.Abs(arc.Radius) * GeomCalculations.SinD(arc.StartAngle);
                 if (Math.Abs(ptTemp.Y) < 1E-06)
                 {
                     ptTemp.Y = 0;
@@ -648,13 +645,13 @@ namespace GalviDex.TORVILIA
 
                 //End Point
                 ptTemp = new GeomPoint();
-                ptTemp.X = pPoint.X + Math.Abs(arcArc.Radius) * GeomCalculations.CosD(arcArc.EndAngle);
+                ptTemp.X = pPoint.X + Math.Abs(arc.Radius) * GeomCalculations.CosD(arc.EndAngle);
                 if (Math.Abs(ptTemp.X) < 1E-06)
                 {
                     ptTemp.X = 0;
                 }
 
-                ptTemp.Y = pPoint.Y + Math.Abs(arcArc.Radius) * GeomCalculations.SinD(arcArc.EndAngle);
+                ptTemp.Y = pPoint.Y + Math.Abs(arc.Radius) * GeomCalculations.SinD(arc.EndAngle);
                 if (Math.Abs(ptTemp.Y) < 1E-06)
                 {
                     ptTemp.Y = 0;
@@ -702,7 +699,7 @@ namespace GalviDex.TORVILIA
         private static GeomPoint TransformPoint(GeomPoint Point, double[,] mat4x4)
         {
             double tw = 0;
-            GeomPoint tMatP = new GeomPoint()
+            GeomPoint result = new GeomPoint()
             {
                 X = Point.X * mat4x4[0, 0] + Point.Y * mat4x4[0, 1] + Point.Z * mat4x4[0, 2] + mat4x4[0, 3],
                 Y = Point.X * mat4x4[1, 0] + Point.Y * mat4x4[1, 1] + Point.Z * mat4x4[1, 2] + mat4x4[1, 3],
@@ -713,11 +710,11 @@ namespace GalviDex.TORVILIA
 
             // With the last row 0,0,0,1, tw is always 1, so these divisions leave the point
             // unchanged.
-            tMatP.X = tMatP.X / tw;
-            tMatP.Y = tMatP.Y / tw;
-            tMatP.Z = tMatP.Z / tw;
+            result.X = result.X / tw;
+            result.Y = result.Y / tw;
+            result.Z = result.Z / tw;
 
-            return tMatP;
+            return result;
         }
 
         /// <summary>
@@ -726,8 +723,7 @@ namespace GalviDex.TORVILIA
         /// </summary>
         public static void GetOCS(GeomVector Normal, ref GeomVector Ax, ref GeomVector Ay)
         {
-            // Holds (0,1,0), the world Y axis, despite its name.
-            GeomVector WCS_X = new GeomVector(0, 1, 0);
+            GeomVector WCS_Y = new GeomVector(0, 1, 0);
             GeomVector WCS_Z = new GeomVector(0, 0, 1);
 
             double SMALL_MARGIN = 0.015625; // 2 ^ -6
@@ -737,7 +733,7 @@ namespace GalviDex.TORVILIA
                 // Cross returns null for a parallel input, which would make the next line throw.
                 // That cannot happen here, because the branch guarantees that Normal is far from
                 // the chosen axis.
-                Ax = WCS_X.Cross(Normal, 0.000001);
+                Ax = WCS_Y.Cross(Normal, 0.000001);
             }
             else
             {
@@ -777,11 +773,11 @@ namespace GalviDex.TORVILIA
             return TransformPoint(geomPoint, matTemp);
         }
 
-        public static void TransformAllEntities(List<DXFGeomertyEntitiy> entities)
+        public static void TransformAllEntities(List<DXFGeometryEntity> entities)
         {
-            foreach (DXFGeomertyEntitiy entty in entities)
+            foreach (DXFGeometryEntity entity in entities)
             {
-                entty.transform();
+                entity.transform();
             }
         }
 
@@ -795,24 +791,24 @@ namespace GalviDex.TORVILIA
         /// previous entity's end. The first entity never gets one, and the result is always marked
         /// closed.
         /// </summary>
-        public static DXFProfile CloseProfile(List<DXFGeomertyEntitiy> entities, double tolerance)
+        public static DXFProfile CloseProfile(List<DXFGeometryEntity> entities, double tolerance)
         {
-            List<DXFGeomertyEntitiy> resultEntities = new List<DXFGeomertyEntitiy>();
+            List<DXFGeometryEntity> resultEntities = new List<DXFGeometryEntity>();
             GeomPoint startP = null;
             GeomPoint startP2 = null;
             GeomPoint endP = null;
 
-            foreach (DXFGeomertyEntitiy enty in entities)
+            foreach (DXFGeometryEntity entity in entities)
             {
-                startP = enty.StartPoint;
-                GeomPoint endp_this = enty.EndPoint;
+                startP = entity.StartPoint;
+                GeomPoint endp_this = entity.EndPoint;
 
                 if (endp_this != null && startP != null && startP2 != null && endP != null)
                 {
                     if (!startP.Equals(endP, tolerance))
                     {
                         DxfLine tmpline = new DxfLine();
-                        tmpline.layer = enty.layer;
+                        tmpline.layer = entity.layer;
                         tmpline.EndPoint.X = startP.X;
                         tmpline.EndPoint.Y = startP.Y;
                         tmpline.StartPoint.X = endP.X;
@@ -820,11 +816,11 @@ namespace GalviDex.TORVILIA
                         resultEntities.Add(tmpline);
                     }
 
-                    resultEntities.Add(enty);
+                    resultEntities.Add(entity);
                 }
                 else
                 {
-                    resultEntities.Add(enty);
+                    resultEntities.Add(entity);
                 }
 
                 endP = endp_this;
@@ -835,12 +831,12 @@ namespace GalviDex.TORVILIA
 
         }
 
-        public static DXFProfile CloseCompleteProfile(List<DXFGeomertyEntitiy> entities, double tolerance)
+        public static DXFProfile CloseCompleteProfile(List<DXFGeometryEntity> entities, double tolerance)
         {
             // Throws when the result has no entities.
             DXFProfile profile = CloseProfile(entities, tolerance);
 
-            DXFGeomertyEntitiy firstEntity = profile.Entities[0];
+            DXFGeometryEntity firstEntity = profile.Entities[0];
 
             if (firstEntity is DxfLine || firstEntity is DxfArc)
             {
@@ -857,7 +853,7 @@ namespace GalviDex.TORVILIA
                 }
             }
 
-            DXFGeomertyEntitiy lastEntity = profile.Entities[profile.Entities.Count - 1];
+            DXFGeometryEntity lastEntity = profile.Entities[profile.Entities.Count - 1];
 
             if (lastEntity is DxfLine || lastEntity is DxfArc)
             { 
@@ -911,15 +907,15 @@ namespace GalviDex.TORVILIA
             /// </summary>
             public static FindProfile Calc(DXFProfile prof, GeomPoint startP, GeomPoint endP)
             {
-                double distProfILE_End_DiagramSSTART = endP.DistanceToPoint(prof.Entities[0].StartPoint);
-                double distProfILE_End_DiagramEND = endP.DistanceToPoint(prof.Entities[prof.Entities.Count - 1].EndPoint);
-                double distProfileSTART_DiagramEND = startP.DistanceToPoint(prof.Entities[prof.Entities.Count - 1].EndPoint);
-                double distProfileSTART_DiagramSTART = startP.DistanceToPoint(prof.Entities[0].StartPoint);
+                double endToStartDist = endP.DistanceToPoint(prof.Entities[0].StartPoint);
+                double endToEndDist = endP.DistanceToPoint(prof.Entities[prof.Entities.Count - 1].EndPoint);
+                double startToEndDist = startP.DistanceToPoint(prof.Entities[prof.Entities.Count - 1].EndPoint);
+                double startToStartDist = startP.DistanceToPoint(prof.Entities[0].StartPoint);
 
-                double minDistance = Math.Min(Math.Min(distProfILE_End_DiagramSSTART, distProfILE_End_DiagramEND), Math.Min(distProfileSTART_DiagramEND, distProfileSTART_DiagramSTART));
+                double minDistance = Math.Min(Math.Min(endToStartDist, endToEndDist), Math.Min(startToEndDist, startToStartDist));
 
                 return new FindProfile() {
-                    ProfileConnection = GetConnType(minDistance, distProfILE_End_DiagramSSTART, distProfILE_End_DiagramEND, distProfileSTART_DiagramEND, distProfileSTART_DiagramSTART),
+                    ProfileConnection = GetConnType(minDistance, endToStartDist, endToEndDist, startToEndDist, startToStartDist),
                     MinDistanceToProfile = minDistance,
                     Profile = prof
                 };

@@ -9,7 +9,7 @@ namespace GalviDex.TORVILIA
         /// The layer name sets iscut for CUT, SHANK and NOCUT only; any other layer leaves iscut at
         /// its default. The match is case-sensitive.
         /// </summary>
-        public static GEOEntity Convert(DXFGeomertyEntitiy entity)
+        public static GEOEntity Convert(DXFGeometryEntity entity)
         {
             GEOEntity result = new GEOEntity();
 

@@ -6,7 +6,7 @@ using GalviDex.Platform.WTEntities;
 
 namespace GalviDexExample
 {
-    /// <summary>Users and logistics (jobs P1, P2) on the database file DB, at the site of its local settings.</summary>
+    /// <summary>Users and logistics on the database file DB, at the site of its local settings.</summary>
     static class EntitiesA
     {
         private static WTDataProvider Open(string[] args)

@@ -6,7 +6,7 @@ using GalviDex.TORVILIA;
 
 namespace GalviDexExample
 {
-    /// <summary>Jobs S1 and S2: read a .geo tool outline; convert a DXF drawing to one.</summary>
+    /// <summary>Reads a .geo tool outline; converts a DXF drawing to one.</summary>
     static class Shapes
     {
         public static int Geo(string file)

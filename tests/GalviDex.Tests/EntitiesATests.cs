@@ -9,7 +9,7 @@ using Xunit;
 
 namespace GalviDex.Tests
 {
-    /// <summary>Users and logistics (P1, P2) and the rules they rest on.</summary>
+    /// <summary>Users and logistics and the rules they rest on.</summary>
     [Collection("data")]
     public class EntitiesATests
     {

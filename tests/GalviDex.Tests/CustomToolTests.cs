@@ -91,9 +91,9 @@ namespace GalviDex.Tests
 
         [Theory]
         [InlineData("OBRETIX(Tools.Nope)", typeof(WTDataFieldNotFoundException))]
-        [InlineData("OBRETIX(Holder.DMC)", typeof(InvalidSyntaxExecption))]
-        [InlineData("('a') + 1", typeof(InvalidMathOperationExecption))]
-        [InlineData("OBRETIX(Tools.Descript) * 2", typeof(InvalidMathOperationExecption))]
+        [InlineData("OBRETIX(Holder.DMC)", typeof(InvalidSyntaxException))]
+        [InlineData("('a') + 1", typeof(InvalidMathOperationException))]
+        [InlineData("OBRETIX(Tools.Descript) * 2", typeof(InvalidMathOperationException))]
         [InlineData("iif(5, 1, 0)", typeof(InvalidCompareExpressionException))]
         public void BadFieldsAndOperandsRaiseTheirErrors(string formula, Type expected)
         {
@@ -107,7 +107,7 @@ namespace GalviDex.Tests
         [InlineData("1 # 2", "position: 3\nInvalid: #")]
         public void SyntaxErrorsTellTheirColumn(string formula, string message)
         {
-            Assert.Contains(message, Assert.IsType<InvalidSyntaxExecption>(Record.Exception(() => Eval(formula))).Message);
+            Assert.Contains(message, Assert.IsType<InvalidSyntaxException>(Record.Exception(() => Eval(formula))).Message);
         }
     }
 }

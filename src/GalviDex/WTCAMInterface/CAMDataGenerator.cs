@@ -155,16 +155,16 @@ namespace GalviDex.WTCAMInterface
 
             // Before NX 10 the files are written in the system ANSI code page. From 10 on they are
             // UTF-8 without a BOM, so the first header line has no leading marker bytes.
-            var utf8enc = nxVersion < new Version("10.0") ? Encoding.Default : new UTF8Encoding(false);
-            toolDBMetric = new StreamWriter(subDirMetric + Path.DirectorySeparatorChar + "TOOL_DATABASE.DAT", false, utf8enc);
-            toolDBInch = new StreamWriter(subDirInch + Path.DirectorySeparatorChar + "TOOL_DATABASE.DAT", false, utf8enc);
-            segmentedToolDBMetric = new StreamWriter(subDirMetric + Path.DirectorySeparatorChar +   "SEGMENTED_TOOL_DATABASE.DAT", false, utf8enc);
-            segmentedToolDBInch = new StreamWriter(subDirInch + Path.DirectorySeparatorChar + "SEGMENTED_TOOL_DATABASE.DAT", false, utf8enc);
-            toolMat = new StreamWriter(subDirMat + Path.DirectorySeparatorChar + "TOOL_MATERIALS.DAT", false, utf8enc);
-            feedSpeed = new StreamWriter(subDirMat + Path.DirectorySeparatorChar + "FEEDS_SPEEDS.DAT", false, utf8enc);
-            partMaterial = new StreamWriter(subDirMat + Path.DirectorySeparatorChar + "PART_MATERIALS.DAT", false, utf8enc);
-            holderDBMetric = new StreamWriter(subDirMetric + Path.DirectorySeparatorChar + "HOLDER_DATABASE.DAT", false, utf8enc);
-            holderDBInch = new StreamWriter(subDirInch + Path.DirectorySeparatorChar + "HOLDER_DATABASE.DAT", false, utf8enc);
+            var fileEncoding = nxVersion < new Version("10.0") ? Encoding.Default : new UTF8Encoding(false);
+            toolDBMetric = new StreamWriter(subDirMetric + Path.DirectorySeparatorChar + "TOOL_DATABASE.DAT", false, fileEncoding);
+            toolDBInch = new StreamWriter(subDirInch + Path.DirectorySeparatorChar + "TOOL_DATABASE.DAT", false, fileEncoding);
+            segmentedToolDBMetric = new StreamWriter(subDirMetric + Path.DirectorySeparatorChar +   "SEGMENTED_TOOL_DATABASE.DAT", false, fileEncoding);
+            segmentedToolDBInch = new StreamWriter(subDirInch + Path.DirectorySeparatorChar + "SEGMENTED_TOOL_DATABASE.DAT", false, fileEncoding);
+            toolMat = new StreamWriter(subDirMat + Path.DirectorySeparatorChar + "TOOL_MATERIALS.DAT", false, fileEncoding);
+            feedSpeed = new StreamWriter(subDirMat + Path.DirectorySeparatorChar + "FEEDS_SPEEDS.DAT", false, fileEncoding);
+            partMaterial = new StreamWriter(subDirMat + Path.DirectorySeparatorChar + "PART_MATERIALS.DAT", false, fileEncoding);
+            holderDBMetric = new StreamWriter(subDirMetric + Path.DirectorySeparatorChar + "HOLDER_DATABASE.DAT", false, fileEncoding);
+            holderDBInch = new StreamWriter(subDirInch + Path.DirectorySeparatorChar + "HOLDER_DATABASE.DAT", false, fileEncoding);
 
             // Headers must appear once per file. These flags record whether a header was already
             // written. The segmented and holder flags are separate because not every tool writes
@@ -208,7 +208,7 @@ namespace GalviDex.WTCAMInterface
                             new PartData(tb.PartHold.ID, tb.PartHold.ToolPart.Pos));
                         tool.customDataReader.ReadAndInterpretValues(interpreter);
                     }
-                    catch (InterpreterExecption e)
+                    catch (InterpreterException e)
                     {
                         throw new WTException(String.Format("Error while interpreting data using mapping '{1}':\n{2}", tb.Nr, tool.customDataReader.FileName, e.Message));
                     }
@@ -251,7 +251,7 @@ namespace GalviDex.WTCAMInterface
                 }
 
                 List<string> segmentedToolGeoFields = null;
-                Dictionary<string, string> formMillData = new Dictionary<string, string>();
+                Dictionary<string, string> segmentedRowData = new Dictionary<string, string>();
                 if (tool is IFormTool)
                 {
                     // Form tools compute their segment rows from the geometry just converted. For
@@ -269,9 +269,9 @@ namespace GalviDex.WTCAMInterface
 
                     foreach (SegmentedToolDatabaseRow f in segmentedToolDataBase.Geometry)
                     {
-                        formMillData = GetValues(f);
-                        segmentedToolDB.WriteLine(formatRow(segmentedToolGeoFields, formMillData));
-                        formMillData.Clear();
+                        segmentedRowData = GetValues(f);
+                        segmentedToolDB.WriteLine(formatRow(segmentedToolGeoFields, segmentedRowData));
+                        segmentedRowData.Clear();
                     }
                     isFirstSegmentedTool = false;
                 }
@@ -288,8 +288,7 @@ namespace GalviDex.WTCAMInterface
                 // this far.
                 var toolMatClass = new ToolMaterials(tb);
                 Dictionary<string, string> toolMatValues = new Dictionary<string, string>();
-                List<string> matFields = new List<string>();
-                matFields = GetFieldList(toolMatClass);
+                List<string> matFields = GetFieldList(toolMatClass);
                 if (isFirstTool)
                     toolMat.WriteLine(formatHeader(matFields));
                 toolMatValues = GetValues(toolMatClass);
@@ -298,8 +297,7 @@ namespace GalviDex.WTCAMInterface
                 // CutData is null and is never read.
                 var FeedSpeedClass = new FeedsSpeeds();
                 Dictionary<string, string> feedSpeedValues = new Dictionary<string, string>();
-                List<string> fsFields = new List<string>();
-                fsFields = GetFieldList(FeedSpeedClass);
+                List<string> fsFields = GetFieldList(FeedSpeedClass);
                 if (isFirstTool)
                     feedSpeed.WriteLine(formatHeader(fsFields));
                 // One feed/speed row per cut data entry. OPERTYPE is the tool's NX type code UGT.
@@ -312,8 +310,7 @@ namespace GalviDex.WTCAMInterface
 
                 var PartMaterialClass = new PartMaterial();
                 Dictionary<string, string> partMaterialValues = new Dictionary<string, string>();
-                List<string> pmFields = new List<string>();
-                pmFields = GetFieldList(PartMaterialClass);
+                List<string> pmFields = GetFieldList(PartMaterialClass);
                 if (isFirstTool)
                     partMaterial.WriteLine(formatHeader(pmFields));
                 // Part materials are written once per cut data entry of every tool. The same
@@ -998,7 +995,7 @@ namespace GalviDex.WTCAMInterface
                 get
                 {
                     var sortedParts = sortedToolParts(Tools.PartsArray);
-                    var p = sortedParts.Find(_ => _.NG && _.PartID == Tools.PartNG.ID);
+                    var p = sortedParts.Find(tp => tp.NG && tp.PartID == Tools.PartNG.ID);
                     // When zero-adjustment values are allowed, a missing AdjZVal falls back to
                     // ZInfluence. Otherwise the nullable is cast directly and throws when it is
                     // null.
@@ -1647,8 +1644,8 @@ namespace GalviDex.WTCAMInterface
                 {
                     // Convert.ToInt16 rounds to the nearest integer, e.g. 54.6 becomes 55, and
                     // throws for values outside the short range.
-                    short s = System.Convert.ToInt16(Tools.PartCut.CArc);
-                    switch (s)
+                    short insertAngle = System.Convert.ToInt16(Tools.PartCut.CArc);
+                    switch (insertAngle)
                     {
                         case 0:
                             return "R";
@@ -4569,7 +4566,7 @@ namespace GalviDex.WTCAMInterface
             /// </summary>
             public void CopyParametricProbePart(string NXToolGraphicsDir, bool userModelFlag, bool isInchTool)
             {
-                string folder = Path.Combine(NXToolGraphicsDir, LIBRF.ToString());
+                string folder = Path.Combine(NXToolGraphicsDir, LIBRF);
                 if (!Directory.Exists(folder))
                     Directory.CreateDirectory(folder);
 
@@ -5166,7 +5163,7 @@ namespace GalviDex.WTCAMInterface
                 List<SegmentedToolDatabaseRow> toolGeom = new List<SegmentedToolDatabaseRow>();
                 // Form mill segments are numbered from 0, holder segments from 1.
                 int seqNr = 0;
-                CalcFormMillSegments().ForEach(geo => toolGeom.Add(new FormMillGeometrySegementRow(geo, seqNr++, Libref)));
+                CalcFormMillSegments().ForEach(geo => toolGeom.Add(new FormMillGeometrySegmentRow(geo, seqNr++, Libref)));
                 return toolGeom;
             }
 
@@ -5229,13 +5226,13 @@ namespace GalviDex.WTCAMInterface
                         geo.midy = 0;
                     }
 
-                    GEOEntity test = new GEOEntity() { startPoint = geo.startPoint, endPoint = geo.midPoint.PolarToPoint(geo.rad, geo.sa) };
-                    GEOEntity test2 = new GEOEntity() { startPoint = geo.startPoint, endPoint = geo.midPoint.PolarToPoint(geo.rad, geo.ea) };
+                    GEOEntity toStartAngle = new GEOEntity() { startPoint = geo.startPoint, endPoint = geo.midPoint.PolarToPoint(geo.rad, geo.sa) };
+                    GEOEntity toEndAngle = new GEOEntity() { startPoint = geo.startPoint, endPoint = geo.midPoint.PolarToPoint(geo.rad, geo.ea) };
 
                     // Compares the distances from the start point to the arc points at sa and ea.
                     // If the ea point is nearer, the arc runs from ea to sa, and sweep and angle
                     // are mirrored.
-                    bool rotateDir = Math.Min(test.Length, test2.Length) == test2.Length; // rotate direction
+                    bool rotateDir = Math.Min(toStartAngle.Length, toEndAngle.Length) == toEndAngle.Length; // rotate direction
                     FormMillGeo fmGeo = new FormMillGeo();
                     if (geo.type == GEOType.circle)
                     {
@@ -5245,13 +5242,13 @@ namespace GalviDex.WTCAMInterface
                         // reference.
                         Point p1 = lastPoint == null ? new Point(-geo.rad, 0) : lastPoint;
                         Point p2 = new Point(geo.midx, geo.midy);
-                        double res = Math.Abs(Math.Atan2(p1.y - p2.y, p1.x - p2.x)); // bogenmaß
+                        double angle = Math.Abs(Math.Atan2(p1.y - p2.y, p1.x - p2.x)); // bogenmaß
                         if (rotateDir)
                         {
                             // Start/Endwinkel ist bereits korrigiert
-                            res = System.Math.PI - res;
+                            angle = System.Math.PI - angle;
                         }
-                        fmGeo.ANGLE = res;
+                        fmGeo.ANGLE = angle;
                     }
                     else
                     {
@@ -5313,13 +5310,13 @@ namespace GalviDex.WTCAMInterface
             }
         }
 
-        protected class FormMillGeometrySegementRow : SegmentedToolDatabaseRow
+        protected class FormMillGeometrySegmentRow : SegmentedToolDatabaseRow
         {
             private int SeqNr;
             private FormMillGeo Geo;
 
-            public FormMillGeometrySegementRow() { }
-            public FormMillGeometrySegementRow(FormMillGeo geo, int seqNr, string librf) : base(librf)
+            public FormMillGeometrySegmentRow() { }
+            public FormMillGeometrySegmentRow(FormMillGeo geo, int seqNr, string librf) : base(librf)
             {
                 Geo = geo;
                 SeqNr = seqNr;
@@ -5348,7 +5345,7 @@ namespace GalviDex.WTCAMInterface
             {
                 List<SegmentedToolDatabaseRow> toolGeom = new List<SegmentedToolDatabaseRow>();
                 int seqNr = 0;
-                CalcFormDrillSegments().ForEach(geo => toolGeom.Add(new FormDrillGeometrySegementRow(geo, seqNr++, Libref)));
+                CalcFormDrillSegments().ForEach(geo => toolGeom.Add(new FormDrillGeometrySegmentRow(geo, seqNr++, Libref)));
                 return toolGeom;
             }
 
@@ -5394,15 +5391,15 @@ namespace GalviDex.WTCAMInterface
                 FormDrillGeo fmGeo = new FormDrillGeo();
                 bool processTipShank = false;
                 bool processRestOfShank = false;
-                int p1 = 0;
-                int p2 = 0;
+                int tipElement = 0;
+                int groupElement = 0;
                 double lastX = 0;
-                int counter = 0;
+                int tipElementCount = 0;
                 foreach (var geo in shank)
                 {
                     if (!processTipShank)
                     {
-                        if (p1 == 0)
+                        if (tipElement == 0)
                         {
                             // The point angle is twice the remainder to π. A negative start angle,
                             // or a result of π or more, counts as no point (0).
@@ -5411,14 +5408,14 @@ namespace GalviDex.WTCAMInterface
                             {
                                 fmGeo.ANGLE = 0;
                             }
-                            counter++;
+                            tipElementCount++;
                         }
-                        else if (p1 == 1)
+                        else if (tipElement == 1)
                         {
                             if (geo.type == GEOType.circle)
                             {
                                 fmGeo.RAD = geo.rad;
-                                counter++;
+                                tipElementCount++;
                             }
                             else
                             {
@@ -5427,7 +5424,7 @@ namespace GalviDex.WTCAMInterface
                                 {
                                     fmGeo.HEI = geo.HorizontalLength;
                                     fmGeo.DIAM = geo.p1y * 2;
-                                    counter++;
+                                    tipElementCount++;
                                 }
                                 else
                                 {
@@ -5438,14 +5435,14 @@ namespace GalviDex.WTCAMInterface
                                 }
                             }
                         }
-                        else if (p1 == 2)
+                        else if (tipElement == 2)
                         {
                             processTipShank = true;
                             if (geo.IsHorizontalLine)
                             {
                                 fmGeo.HEI = geo.HorizontalLength;
                                 fmGeo.DIAM = geo.p1y * 2;
-                                counter++;
+                                tipElementCount++;
                             }
                             else
                             {
@@ -5464,13 +5461,13 @@ namespace GalviDex.WTCAMInterface
                             break;
                         }
                     }
-                    p1++;
+                    tipElement++;
                 }//end foreach
 
                 fmGeo = new FormDrillGeo();
                 // Only the elements used by the tip are removed. An element that merely ended the
                 // tip stays and starts the rest.
-                shank.RemoveRange(0, counter);
+                shank.RemoveRange(0, tipElementCount);
                 // Second pass: each group of up to three elements (optional vertical line or arc,
                 // optional arc, then a sloped or horizontal line) becomes one segment with
                 // diameter, angle, height and radius.
@@ -5478,7 +5475,7 @@ namespace GalviDex.WTCAMInterface
                 {
                     if (!processRestOfShank)
                     {
-                        if (p2 == 0)
+                        if (groupElement == 0)
                         {
                             lastX = geo.p1x;
                             if (geo.type == GEOType.circle)
@@ -5498,7 +5495,7 @@ namespace GalviDex.WTCAMInterface
                                 fmGeo.HEI = Math.Abs(lastX - geo.p2x);
                             }
                         }
-                        else if (p2 == 1)
+                        else if (groupElement == 1)
                         {
                             if (geo.type == GEOType.circle)
                             {
@@ -5513,7 +5510,7 @@ namespace GalviDex.WTCAMInterface
                                 fmGeo.HEI = Math.Abs(lastX - geo.p2x);
                             }
                         }
-                        else if (p2 == 2)
+                        else if (groupElement == 2)
                         {
                             processRestOfShank = true;
                             fmGeo.DIAM = geo.p1y * 2;
@@ -5530,14 +5527,14 @@ namespace GalviDex.WTCAMInterface
                     // the next element. An unfinished group at the end is not added.
                     if (processRestOfShank) //new FormDrillGeo must be created
                     {
-                        lastX = p2 = 0;
+                        lastX = groupElement = 0;
                         fmGeos.Add(fmGeo);
                         fmGeo = new FormDrillGeo();
                         processRestOfShank = false;
                     }
                     else
                     {
-                        p2++;
+                        groupElement++;
                     }
                 }
                 
@@ -5592,17 +5589,17 @@ namespace GalviDex.WTCAMInterface
             }
         }
 
-        protected class FormDrillGeometrySegementRow : SegmentedToolDatabaseRow
+        protected class FormDrillGeometrySegmentRow : SegmentedToolDatabaseRow
         {
             private int SeqNr;
             public FormDrillGeo Geo;
 
-            public FormDrillGeometrySegementRow(FormDrillGeo geo, int seqNr, string librf) : base(librf)
+            public FormDrillGeometrySegmentRow(FormDrillGeo geo, int seqNr, string librf) : base(librf)
             {
                 this.Geo = geo;
                 this.SeqNr = seqNr;
             }
-            public FormDrillGeometrySegementRow() { }
+            public FormDrillGeometrySegmentRow() { }
 
             public override string FORMAT { get { return base.FORMAT; } }
             public override string LIBRF { get { return base.LIBRF; } }
@@ -5639,7 +5636,7 @@ namespace GalviDex.WTCAMInterface
             private void SetData()
             {
                 List<ToolParts> parts = sortedToolParts(Tools.PartsArray);
-                var p = parts.Find(_ => _.NG && _.PartID == Tools.PartNG.ID);
+                var p = parts.Find(tp => tp.NG && tp.PartID == Tools.PartNG.ID);
                 // The NG part's adjustment Z. It is 0 if the part is missing from the list. A null
                 // value falls back to ZInfluence only when zero-adjustment values are allowed.
                 var AdjZPartNG = p == null ? 0 : IFDataGenerator.UseZeroAdjustmentVal ? p.AdjZVal ?? p.ZInfluence : (double)p.AdjZVal;
@@ -5677,8 +5674,8 @@ namespace GalviDex.WTCAMInterface
                     SDIA = DMNeck;
                     // The tip cone height is added to HEI, together with the same 0.0001 offset
                     // the Tap class uses.
-                    double minarc = Tools.CArc % 180 == 0 ? 0 : Tools.DMC / 2 / System.Math.Tan(Tools.CArc / 2 * System.Math.PI / 180);
-                    HEI = ((ng.ZConflict + minarc * 1) + 0.0001);
+                    double coneHeight = Tools.CArc % 180 == 0 ? 0 : Tools.DMC / 2 / System.Math.Tan(Tools.CArc / 2 * System.Math.PI / 180);
+                    HEI = ((ng.ZConflict + coneHeight * 1) + 0.0001);
                 }
                 else
                 {
@@ -5693,16 +5690,16 @@ namespace GalviDex.WTCAMInterface
                 // CLength. Otherwise a distinct conflict diameter starts it at the longer of use
                 // and cutting length. Otherwise the whole adjustment length is the height.
                 double DM = ng.DMNose > 0 ? ng.DMNose : ng.DMC;
-                bool cond1 = ng.NeckDia > 0 && ng.NeckDia != DM;
-                bool cond2 = ng.ZConflict > 0 && ng.DMConflict > 0 && ng.NeckDia != ng.DMConflict && DM != ng.DMConflict;
-                if (cond1)
+                bool neckDiffers = ng.NeckDia > 0 && ng.NeckDia != DM;
+                bool conflictDiffers = ng.ZConflict > 0 && ng.DMConflict > 0 && ng.NeckDia != ng.DMConflict && DM != ng.DMConflict;
+                if (neckDiffers)
                 {
                     TSTLEN = 0;
                     TSDIA = ng.NeckDia;
                     TSLEN = (AdjZPartNG - ng.CLength);
                     HEI = ng.CLength;
                 }
-                else if (cond2)
+                else if (conflictDiffers)
                 {
                     // Taper length is the conflict length beyond the usable length. With ZConflict
                     // 60 and max(UseLength, CLength) 40, this gives 20.

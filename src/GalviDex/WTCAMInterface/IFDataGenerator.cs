@@ -578,7 +578,7 @@ namespace GalviDex.WTCAMInterface
                 "Clutch, Keyword, AddOn FROM Parts " +
                 "LEFT JOIN Classes ON Classes.Nr = Parts.UClass " +
                 "WHERE ID = @PartID";
-            QueryParametersDefinition qPartID = new QueryParametersDefinition("PartID", null, DbType.Int32, 0, Convert.ToInt32(tp.PartID));
+            QueryParametersDefinition qPartID = new QueryParametersDefinition("PartID", null, DbType.Int32, 0, tp.PartID);
 
             if (!wtDP.IsConnectionActive) wtDP.OpenConnection();
             PartsTable = WTDataProvider.GetTable(wtDP.OpenDataset(SQL, new QueryParametersDefinition[] { qPartID }));
@@ -801,7 +801,7 @@ namespace GalviDex.WTCAMInterface
         private void saveMatSelections(cutDataContainer cdc)
         {
             GalviDex.Base.AppUserSelections.GetInstance().SelMaterialNr = cdc.MatNr;
-            GalviDex.Base.AppUserSelections.GetInstance().SelMatClassNr = Convert.ToInt32(cdc.MatClass);
+            GalviDex.Base.AppUserSelections.GetInstance().SelMatClassNr = cdc.MatClass;
         }
 
         public virtual void generateList(string listID)
@@ -939,10 +939,8 @@ namespace GalviDex.WTCAMInterface
 
             // Packs the file version into one number, e.g. 3.0.1 gives 3*100 + 0*10 + 1 = 301 and
             // 2.9.9 gives 299. Versions that score 301 or more get the /L, /M and /CAMID switches;
-            // below that, shapes are made one tool at a time with /T. The minor part is weighted
-            // by NumOfWTCoolantTypes, which is 10, so changing that constant shifts this
-            // threshold.
-            return (vi.FileMajorPart * 100 + vi.FileMinorPart * IFDataGenerator.NumOfWTCoolantTypes + vi.FileBuildPart >= 301);
+            // below that, shapes are made one tool at a time with /T.
+            return (vi.FileMajorPart * 100 + vi.FileMinorPart * 10 + vi.FileBuildPart >= 301);
         }
 
         void bwgs_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -1109,9 +1107,7 @@ namespace GalviDex.WTCAMInterface
                     if (ss.store && td.ClassNr.HasValue)
                     {
                         string classCfg = " /" + CAMTag + result.StyleId;
-                        string SQL = string.Empty;
-
-                        SQL = "SELECT Classes.Comment FROM Classes WHERE Classes.Nr = @ClassNr;";
+                        string SQL = "SELECT Classes.Comment FROM Classes WHERE Classes.Nr = @ClassNr;";
                         if ((WTDataProvider.GetFieldValue(wtDP.OpenDataset(SQL, new QueryParametersDefinition[] { new QueryParametersDefinition("@ClassNr", null, DbType.Int32, 0, td.ClassNr) }).DataSet, "Comment").ToString().Length > 255) 
                             && !WTCAMInterfaceApp.Quiet)
                             System.Windows.Forms.MessageBox.Show(string.Format("Too many Settings defined in Class {0}", td.ClassNr), WTCAMInterfaceApp.AppBaseName,
@@ -1133,11 +1129,11 @@ namespace GalviDex.WTCAMInterface
                         NewCCfg = NewCCfg.Trim();
                         // Other tools of the same class already collected take the new style, so
                         // the user is not asked again for each one.
-                        foreach (toolDataContainer val in WTTools)
+                        foreach (toolDataContainer other in WTTools)
                         {
-                            if (val.ClassNr == td.ClassNr)
+                            if (other.ClassNr == td.ClassNr)
                             {
-                                val.ToolStyle = result.StyleId;
+                                other.ToolStyle = result.StyleId;
                             }
                         }
 

@@ -106,52 +106,52 @@ namespace GalviDex.WTCAMInterface
                 var cutterGeo = Cutter.First();
                 // The walk starts from whichever first piece begins at the larger x, shaft or
                 // cutter.
-                var firstGeom = shaftGeo.startPoint.x > cutterGeo.startPoint.x ? shaftGeo : cutterGeo;
+                var currentGeo = shaftGeo.startPoint.x > cutterGeo.startPoint.x ? shaftGeo : cutterGeo;
                 var shankGeoList = new List<GEOEntity>(Shaft);
                 var cutterGeoList = new List<GEOEntity>(Cutter);
                 var CutterShape = new List<GEOEntity>();
-                shankGeoList.Remove(firstGeom);
-                cutterGeoList.Remove(firstGeom);
-                CutterShape.Add(firstGeom);
+                shankGeoList.Remove(currentGeo);
+                cutterGeoList.Remove(currentGeo);
+                CutterShape.Add(currentGeo);
 
                 // One pass per shaft and cutter piece bounds the walk, since each step consumes
                 // one piece; it may stop earlier when no piece starts at the current end point.
                 foreach (var g in new List<GEOEntity>(Shaft).AddList(Cutter))
                 {
-                    var shank = shankGeoList.FindAll(s => s.startPoint.TolerantEquals(firstGeom.endPoint)).Count;
-                    var cutter = cutterGeoList.FindAll(s => s.startPoint.TolerantEquals(firstGeom.endPoint)).Count;
+                    var shankCount = shankGeoList.FindAll(s => s.startPoint.TolerantEquals(currentGeo.endPoint)).Count;
+                    var cutterCount = cutterGeoList.FindAll(s => s.startPoint.TolerantEquals(currentGeo.endPoint)).Count;
                     // From a shank piece the walk prefers a cutter piece when both kinds connect;
                     // from a cutter piece it prefers a shank piece, so the outline switches parts
                     // at a joint.
-                    if (firstGeom.iscut == GEOIsCut.shank)
+                    if (currentGeo.iscut == GEOIsCut.shank)
                     {
-                        if (shank > 0 && cutter > 0)
+                        if (shankCount > 0 && cutterCount > 0)
                         {
-                            firstGeom = GetNextGEO(firstGeom, cutterGeoList, CutterShape);
+                            currentGeo = GetNextGEO(currentGeo, cutterGeoList, CutterShape);
                         }
-                        else if (shank == 0 && cutter > 0)
+                        else if (shankCount == 0 && cutterCount > 0)
                         {
-                            firstGeom = GetNextGEO(firstGeom, cutterGeoList, CutterShape);
+                            currentGeo = GetNextGEO(currentGeo, cutterGeoList, CutterShape);
                         }
-                        else if (cutter == 0 && shank > 0)
+                        else if (cutterCount == 0 && shankCount > 0)
                         {
-                            firstGeom = GetNextGEO(firstGeom, shankGeoList, CutterShape);
+                            currentGeo = GetNextGEO(currentGeo, shankGeoList, CutterShape);
                         }
                         else break;
                     }
-                    else if (firstGeom.iscut == GEOIsCut.cutter)
+                    else if (currentGeo.iscut == GEOIsCut.cutter)
                     {
-                        if (shank > 0 && cutter > 0)
+                        if (shankCount > 0 && cutterCount > 0)
                         {
-                            firstGeom = GetNextGEO(firstGeom, shankGeoList, CutterShape);
+                            currentGeo = GetNextGEO(currentGeo, shankGeoList, CutterShape);
                         }
-                        else if (shank == 0 && cutter > 0)
+                        else if (shankCount == 0 && cutterCount > 0)
                         {
-                            firstGeom = GetNextGEO(firstGeom, cutterGeoList, CutterShape);
+                            currentGeo = GetNextGEO(currentGeo, cutterGeoList, CutterShape);
                         }
-                        else if (cutter == 0 && shank > 0)
+                        else if (cutterCount == 0 && shankCount > 0)
                         {
-                            firstGeom = GetNextGEO(firstGeom, shankGeoList, CutterShape);
+                            currentGeo = GetNextGEO(currentGeo, shankGeoList, CutterShape);
                         }
                         else break;
                     }
@@ -203,10 +203,9 @@ namespace GalviDex.WTCAMInterface
             // counting at least one match.
             var geo = GeoCheckList.First(g => g.startPoint.TolerantEquals(CurrentGeo.endPoint));
             CutterShape.Add(geo);
-            CurrentGeo = geo;
             // Removing the used piece keeps it from being chained twice.
             GeoCheckList.Remove(geo);
-            return CurrentGeo;
+            return geo;
 
         }
     }

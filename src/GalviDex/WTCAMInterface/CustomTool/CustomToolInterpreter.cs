@@ -109,16 +109,16 @@ namespace GalviDex.WTCAMInterface.CustomTool
         }
 
         private int toolNr;
-        private PartData partNGId;
-        private PartData partCutId;
-        private PartData partHolderId;
+        private PartData partNG;
+        private PartData partCut;
+        private PartData partHolder;
 
-        public CustomToolInterpreter(WTDataProvider _wtdp, int toolNr, PartData partNGId, PartData partCutId, PartData partHolderId)
+        public CustomToolInterpreter(WTDataProvider _wtdp, int toolNr, PartData partNG, PartData partCut, PartData partHolder)
         {
             this.toolNr = toolNr;
-            this.partNGId = partNGId;
-            this.partCutId = partCutId;
-            this.partHolderId = partHolderId;
+            this.partNG = partNG;
+            this.partCut = partCut;
+            this.partHolder = partHolder;
 
             wtdp = _wtdp;
             Setup();
@@ -153,12 +153,12 @@ namespace GalviDex.WTCAMInterface.CustomTool
                     case ParseMessage.LexicalError:
                         // Cannot recognize token
                         done = true;
-                        throw new InvalidSyntaxExecption(String.Format("At value position: {0}\nInvalid: {1}", parser.CurrentToken().Position().Column, parser.CurrentToken().Data));
+                        throw new InvalidSyntaxException(String.Format("At value position: {0}\nInvalid: {1}", parser.CurrentToken().Position().Column, parser.CurrentToken().Data));
 
                     case ParseMessage.SyntaxError:
                         // Expecting a different token
                         done = true;
-                        throw new InvalidSyntaxExecption(String.Format("At value position: {0}\nInvalid: {1}\nExpected is one of the following: {2}",
+                        throw new InvalidSyntaxException(String.Format("At value position: {0}\nInvalid: {1}\nExpected is one of the following: {2}",
                             parser.CurrentToken().Position().Column,
                             parser.CurrentToken().Data,
                             parser.ExpectedSymbols().Text()));
@@ -185,17 +185,17 @@ namespace GalviDex.WTCAMInterface.CustomTool
                     case ParseMessage.InternalError:
                         // INTERNAL ERROR! Something is horribly wrong.
                         done = true;
-                        throw new InterpreterExecption("Parser engine: " + response.ToString());
+                        throw new InterpreterException("Parser engine: " + response.ToString());
 
                     case ParseMessage.NotLoadedError:
                         // Table Not Loaded
                         done = true;
-                        throw new InterpreterExecption("Parser engine: " + response.ToString());
+                        throw new InterpreterException("Parser engine: " + response.ToString());
 
                     case ParseMessage.GroupError:
                         // Unexpected end of file
                         done = true;
-                        throw new InterpreterExecption("Parser engine: " + response.ToString());
+                        throw new InterpreterException("Parser engine: " + response.ToString());
                 }
             }
 
@@ -253,7 +253,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
                     // MathOperation.GetDoubleValue.
                     if (this.ContainsStringData(r[0].Data, r[2].Data))
                     {
-                        throw new InvalidMathOperationExecption("+");
+                        throw new InvalidMathOperationException("+");
                     }
 
                     // Left-recursive rule, so a-b-c builds as (a-b)-c. Example: 10-3-2 = 5.
@@ -265,7 +265,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
                 case ProductionIndex.Addexp_Minus:
                     if (this.ContainsStringData(r[0].Data, r[2].Data))
                     {
-                        throw new InvalidMathOperationExecption("-");
+                        throw new InvalidMathOperationException("-");
                     }
 
                     ret = new MathOperation((Computable)r[0].Data, new MinusOper(), (Computable)r[2].Data);
@@ -277,7 +277,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
 
                     if (ContainsStringData(r[0].Data, r[2].Data))
                     {
-                        throw new InvalidMathOperationExecption("*");
+                        throw new InvalidMathOperationException("*");
                     }
 
                     ret = new MathOperation((Computable)r[0].Data, new MultiplyOper(), (Computable)r[2].Data);
@@ -289,7 +289,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
 
                     if (this.ContainsStringData(r[0].Data, r[2].Data))
                     {
-                        throw new InvalidMathOperationExecption("/");
+                        throw new InvalidMathOperationException("/");
                     }
 
                     ret = new MathOperation((Computable)r[0].Data, new DivideOper(), (Computable)r[2].Data);
@@ -470,13 +470,13 @@ namespace GalviDex.WTCAMInterface.CustomTool
         {
             // A new field object is made for each call, so each Wt() occurrence queries the
             // database on its own.
-            WTToolField wt = new WTToolField(wtdp, toolNr, partNGId, partCutId, partHolderId);
+            WTToolField wt = new WTToolField(wtdp, toolNr, partNG, partCut, partHolder);
 
             if (!wt.IsValid(WTIdentifier))
             {
                 // Reached only when the identifier does not have 2 or 3 dot-separated parts. Bad
                 // table or field names throw inside IsValid with a more specific message.
-                throw new InvalidSyntaxExecption(String.Format("Invalid field name '{0}' in OBRETIX() function.\n Table or field doesn't exist", WTIdentifier));
+                throw new InvalidSyntaxException(String.Format("Invalid field name '{0}' in OBRETIX() function.\n Table or field doesn't exist", WTIdentifier));
             }
 
             return wt;

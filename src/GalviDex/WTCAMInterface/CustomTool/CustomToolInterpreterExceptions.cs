@@ -6,17 +6,17 @@ namespace GalviDex.WTCAMInterface.CustomTool
     /// Base for all formula errors, so callers can catch this one type for parse and lookup
     /// failures.
     /// </summary>
-    public class InterpreterExecption : Exception
+    public class InterpreterException : Exception
     {
-        public InterpreterExecption(string message)
+        public InterpreterException(string message)
             :base(message)
         {
         }
     }
 
-    public class InvalidSyntaxExecption : InterpreterExecption
+    public class InvalidSyntaxException : InterpreterException
     {
-        public InvalidSyntaxExecption(string message)
+        public InvalidSyntaxException(string message)
             : base(message)
         {
         }
@@ -25,15 +25,15 @@ namespace GalviDex.WTCAMInterface.CustomTool
     /// <summary>
     /// Derives from the syntax error type, although MathOperation also throws it during evaluation.
     /// </summary>
-    public class InvalidMathOperationExecption : InvalidSyntaxExecption
+    public class InvalidMathOperationException : InvalidSyntaxException
     {
-        public InvalidMathOperationExecption(string oper) 
+        public InvalidMathOperationException(string oper) 
             : base(String.Format("Mathematical operator '{0}' can only be applied to valid numbers. Check for nullable database values using IsNull() with OBRETIX() and make sure no string value is used.", oper)) 
         {
         }
     }
 
-    public class InvalidCompareExpressionException : InvalidSyntaxExecption
+    public class InvalidCompareExpressionException : InvalidSyntaxException
     {
         public InvalidCompareExpressionException()
             : base("Comparison expression in iif() statement is not valid. It must use lt, gt, lt=, gt=, =, != or IsNull().")

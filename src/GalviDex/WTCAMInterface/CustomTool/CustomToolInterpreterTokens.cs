@@ -46,12 +46,12 @@ namespace GalviDex.WTCAMInterface.CustomTool
 
         public string GetValue()
         {
-            return this.value.ToString();
+            return this.value;
         }
 
         public override string ToString()
         {
-            return this.value.ToString();
+            return this.value;
         }
 
         public override object GetObjectValue()
@@ -130,7 +130,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
             }
             else
             {
-                throw new InvalidMathOperationExecption(this.oper.op);
+                throw new InvalidMathOperationException(this.oper.op);
             }            
         }
 

@@ -89,12 +89,12 @@ namespace GalviDex.WTCAMInterface.CustomTool
             }
         }
 
-        public WTToolField(WTDataProvider wtdp, int toolNr, PartData partNGId, PartData partCutId, PartData partHolderId)
+        public WTToolField(WTDataProvider wtdp, int toolNr, PartData partNG, PartData partCut, PartData partHolder)
         {
             this.toolNr = toolNr;
-            this.partNG = partNGId;
-            this.partCut = partCutId;
-            this.partHolder = partHolderId;
+            this.partNG = partNG;
+            this.partCut = partCut;
+            this.partHolder = partHolder;
             this.wtdp = wtdp;            
         }
 
@@ -111,7 +111,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
                 // its a valid table
                 if (String.IsNullOrEmpty(validTables.Find(tp => tp.EqualsIgnoringDiacriticsAndCase(toolField[0]))))
                 {
-                    throw new InvalidSyntaxExecption(String.Format("Invalid table name '{0}' in OBRETIX() function. Valid are: {1}", toolField[0], String.Join(", ", validTables.ToArray())));
+                    throw new InvalidSyntaxException(String.Format("Invalid table name '{0}' in OBRETIX() function. Valid are: {1}", toolField[0], String.Join(", ", validTables.ToArray())));
                 }
 
                 // The table is stored as typed, not as the matched list entry. Because the match
@@ -128,11 +128,11 @@ namespace GalviDex.WTCAMInterface.CustomTool
                 if ((String.IsNullOrEmpty(validTPTables.Find(tp => tp.EqualsIgnoringDiacriticsAndCase(toolField[0]))))
                     || !toolField[1].Equals("ToolPart", StringComparison.InvariantCultureIgnoreCase))
                 {
-                    throw new InvalidSyntaxExecption(String.Format("ToolPart value: Invalid name '{0}' in OBRETIX() function.", value));
+                    throw new InvalidSyntaxException(String.Format("ToolPart value: Invalid name '{0}' in OBRETIX() function.", value));
                 }
                 if (String.IsNullOrEmpty(validTPFields.Find(tp => tp.EqualsIgnoringDiacriticsAndCase(toolField[2]))))
                 {
-                    throw new InvalidSyntaxExecption(String.Format("Invalid ToolPart field name '{0}' in OBRETIX() function. Valid are: {1}", toolField[2], String.Join(", ", validTPFields.ToArray())));
+                    throw new InvalidSyntaxException(String.Format("Invalid ToolPart field name '{0}' in OBRETIX() function. Valid are: {1}", toolField[2], String.Join(", ", validTPFields.ToArray())));
                 }
 
                 this.table = toolField[0];

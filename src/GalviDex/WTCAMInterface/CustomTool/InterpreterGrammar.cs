@@ -5,7 +5,7 @@ using GalviDex.Base;
 namespace GalviDex.WTCAMInterface.CustomTool
 {
     // Implements a wrong OBRETIX() field exception caused by a nonexistent field name in DB
-    public class WTDataFieldNotFoundException : InterpreterExecption
+    public class WTDataFieldNotFoundException : InterpreterException
     {
         public WTDataFieldNotFoundException(string fieldName)
             : base( String.Format("Function OBRETIX() failed: Data field '{0}' doesn't exist.", fieldName))
@@ -197,7 +197,7 @@ namespace GalviDex.WTCAMInterface.CustomTool
         {
             // Fails with InvalidCastException if the chosen branch is a string, because
             // StringToken is not Computable.
-            return Convert.ToDouble(((Computable)this.Evaluate()).GetDoubleValue());
+            return ((Computable)this.Evaluate()).GetDoubleValue();
         }
 
         public override string ToString()

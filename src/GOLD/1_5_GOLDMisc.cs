@@ -97,8 +97,7 @@ namespace GOLD
 		// Get Symbol List as a string in Backus-Naur Form. Each symbol is separated by a comma.
 		public override string ToString()
 		{
-			string S = Text();
-			return S;
+			return Text();
 		}
 
 		// Get SymbolList as a string in Backus-Naur Form.
@@ -117,9 +116,8 @@ namespace GOLD
 				Symbol Sym = ( Symbol ) ( m_Array[ I ] );
 				// The separator goes only between symbols. For example, A, B and C with ", " give
 				// "A, B, C", and an empty list gives an empty string.
-				S = Conversions.ToString(
-                    S + ( I==0 ? "" : Separator ) + 
-                    Sym.Text(AlwaysDelimitTerminals) );
+				S = S + ( I==0 ? "" : Separator ) + 
+                    Sym.Text(AlwaysDelimitTerminals);
 			}
 			return S;
 		}
@@ -249,8 +247,7 @@ namespace GOLD
 		[DescriptionAttribute("Returns the total number of tokens in the list.")]
 		public int Count()
 		{
-			int i = m_Array.Count;
-			return i;
+			return m_Array.Count;
 		}
 
 		internal void Clear()

@@ -63,8 +63,7 @@ namespace GOLD
 		// For STACK only: get an item from the front of the list: LIFO, as a STACK
 		public Token Pop()
 		{
-			Token TheItem = Dequeue();
-			return TheItem;
+			return Dequeue();
 		}
 	}
 }

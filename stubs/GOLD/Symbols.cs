@@ -1,5 +1,5 @@
 // Stand-in for the GOLD parser engine's Symbol, Group, Position, Production and Reduction (no
-// package serves the engine). Written from their callers in src/GOLD/1_5_GOLDMisc.cs and
+// package serves the engine). Written from their callers in src/GOLD/GOLDMisc.cs and
 // CustomTool/CustomToolInterpreter.cs: the members those call, and what stubs/GOLD/Parser.cs needs.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

@@ -192,10 +192,8 @@ namespace AxWTCOMPLib
 			// interop pass the optional parameter as omitted.
 			object[] array = new object[1];
 			array[0] = Type.Missing;
-			object[] args = array;
-			Type typeIWTComp = typeof(WTCOMPLib.IWTComp);
-			MethodInfo methodInfo = typeIWTComp.GetMethod("showMainWindow");
-			methodInfo.Invoke(ocx, args);
+			MethodInfo methodInfo = typeof(WTCOMPLib.IWTComp).GetMethod("showMainWindow");
+			methodInfo.Invoke(ocx, array);
 		}
 
 
@@ -248,10 +246,8 @@ namespace AxWTCOMPLib
 			// Same as showMainWindow(): the optional tag is passed as omitted through reflection.
 			object[] array = new object[1];
 			array[0] = Type.Missing;
-			object[] args = array;
-			Type typeIWTComp = typeof(WTCOMPLib.IWTComp);
-			MethodInfo methodInfo = typeIWTComp.GetMethod("exportClipboard");
-			methodInfo.Invoke(ocx, args);
+			MethodInfo methodInfo = typeof(WTCOMPLib.IWTComp).GetMethod("exportClipboard");
+			methodInfo.Invoke(ocx, array);
 		}
 
 		public virtual void exportClipboard(object tag)

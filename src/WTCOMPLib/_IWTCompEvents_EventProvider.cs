@@ -55,14 +55,14 @@ namespace WTCOMPLib {
 
 		public void add_progressInfo(_IWTCompEvents_progressInfoEventHandler handler)
 		{
-			bool hasWriteLock = false;
+			bool lockTaken = false;
             checked
             {
                 try
                 {
                     // The lock is taken on this instance. The flag makes the finally block exit
                     // only if the lock was actually acquired.
-                    Monitor.Enter(this, ref hasWriteLock);
+                    Monitor.Enter(this, ref lockTaken);
                     // The connection point is also null after the last handler was removed, so
                     // Init recreates both it and the sink list.
                     if (m_ConnectionPoint == null)
@@ -81,7 +81,7 @@ namespace WTCOMPLib {
                 }
                 finally
                 {
-                    if (hasWriteLock)
+                    if (lockTaken)
                     {
                         Monitor.Exit(this);
                     }
@@ -92,12 +92,12 @@ namespace WTCOMPLib {
 
         public void remove_progressInfo(_IWTCompEvents_progressInfoEventHandler handler)
         {
-            bool hasWriteLock = false;
+            bool lockTaken = false;
             checked
             {
                 try
                 {
-                    Monitor.Enter(this, ref hasWriteLock);
+                    Monitor.Enter(this, ref lockTaken);
                     // This is null before the first subscription and again after the last removal.
                     if (this.m_aEventSinkHelpers != null)
                     {
@@ -142,7 +142,7 @@ namespace WTCOMPLib {
                 }
                 finally
                 {
-                    if (hasWriteLock)
+                    if (lockTaken)
                     {
                         Monitor.Exit(this);
                     }
@@ -158,7 +158,7 @@ namespace WTCOMPLib {
             // FindConnectionPoint throws if the container has no connection point for this IID,
             // and m_ConnectionPoint then remains null.
             this.m_ConnectionPointContainer.FindConnectionPoint(ref riid, out connectionPoint);
-            this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+            this.m_ConnectionPoint = connectionPoint;
             this.m_aEventSinkHelpers = new ArrayList();
         }
 
@@ -170,10 +170,10 @@ namespace WTCOMPLib {
 
         public void Dispose()
         {
-            bool hasWriteLock = false;
+            bool lockTaken = false;
             try
             {
-                Monitor.Enter(this, ref hasWriteLock);
+                Monitor.Enter(this, ref lockTaken);
                 // Sinks still advised are unadvised and the connection point is released, as when
                 // the last handler is removed.
                 if (this.m_ConnectionPoint != null)
@@ -189,7 +189,7 @@ namespace WTCOMPLib {
             }
             finally
             {
-                if (hasWriteLock)
+                if (lockTaken)
                 {
                     Monitor.Exit(this);
                 }
